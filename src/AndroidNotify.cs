@@ -1,0 +1,6 @@
+/// <summary>
+/// Empty Android shell; all behaviour comes from NotifyBase.
+/// </summary>
+public class AndroidNotify : NotifyBase
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Empty App Store shell; all behaviour comes from RateMeBase.
+/// </summary>
+public class RateMeAppStore : RateMeBase 
+{
+}

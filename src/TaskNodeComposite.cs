@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Node holding child conditions in insertion order.
+/// </summary>
+public abstract class TaskNodeComposite : TaskNode {
+	protected List<TaskNode> children;
+	
+	public TaskNodeComposite() {
+		children = new List<TaskNode>();
+	}
+	
+	public void AddChild(TaskNode node) {
+		children.Add(node);
+	}
+	
+	/// <summary>
+	/// This hides rather than overrides TaskNode.Update, so the subclasses' override binds to
+	/// TaskNode.
+	/// </summary>
+	public virtual bool Update(TaskData data) {
+		return true;
+	}
+}

@@ -1,0 +1,73 @@
+using UnityEngine;
+
+public class TileDiscolourTile : TileNormal
+{
+	private TileElementEnum nextTileElmentType;
+
+	public TileDiscolourTile(Tile tile)
+		: base(tile)
+	{
+	}
+
+	/// <summary>
+	/// Picks an element other than the current one. For example, tileElementCount 5 gives bound 6
+	/// (values 1 to 5), and a count below 3 falls back to bound 7. The loop needs at least two
+	/// candidates.
+	/// </summary>
+	private TileElementEnum RandomNextElementType()
+	{
+		int num = 7;
+		int num2 = ConditionConfig.Instance.tileElementCount + 1;
+		num2 = ((num2 >= 4) ? ((num <= num2) ? num : num2) : num);
+		int num3 = Random.Range(1, num2);
+		while (num3 == (int)_tile.tileElementType)
+		{
+			num3 = Random.Range(1, num2);
+		}
+		return (TileElementEnum)num3;
+	}
+
+	/// <summary>
+	/// Swaps the current and next elements, so the tile alternates between two colours after each
+	/// finished move. It then checks whether the new colour forms a match.
+	/// </summary>
+	private void OnMoveFinished(int curMoves)
+	{
+		TileElementEnum tileElementEnum = _tile.tileElementType;
+		_tile.tileElementType = nextTileElmentType;
+		_tile.SetEditorNormalTileItemType(_tile.tileElementType);
+		nextTileElmentType = tileElementEnum;
+		CheckMatchAfterDiscolour();
+	}
+
+	public override void Update()
+	{
+		nextTileElmentType = RandomNextElementType();
+		// The move handler is detached in GoDestroyState.
+		TileGameManager.Instance.OnMoveFinishedEvent += OnMoveFinished;
+	}
+
+	public override void GoDestroyState(object data)
+	{
+		if (stateMachine.currentState != destroyState)
+		{
+			TileGameManager.Instance.OnMoveFinishedEvent -= OnMoveFinished;
+			stateMachine.GoToState(destroyState, data);
+		}
+	}
+
+	private void CheckMatchAfterDiscolour()
+	{
+		TileContainerBase currentContainer = _tile.GetCurrentContainer();
+		TileMatchResult tileMatchResult = TileGameManager.Instance.tileMatch.MatchMove(currentContainer);
+		if (tileMatchResult.matchType != 0)
+		{
+			Debug.Log("Matched: " + tileMatchResult.matchType + " after discolour!");
+			TileGameManager.Instance.tileMerge.MergeMatch(tileMatchResult);
+		}
+		else
+		{
+			Debug.Log("No Match after discolour!");
+		}
+	}
+}
