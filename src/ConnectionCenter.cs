@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using BestHTTP;
 
-public class ConnectionCenter:CenterBase
+public class ConnectionCenter:ManagerBase
 {
 
 	public const string GAME_CONFIG_REQUEST_URL="/index.php/api/config";

@@ -342,7 +342,7 @@ public class ItemFunction
 		// Converting can finish a match with neighbours, so the cell is matched again straight
 		// away.
 		TileMatchResult matchResult = TileGameManager.Instance.tileMatch.MatchMove(target.tileContainerBase);
-		if (matchResult.matchType != TileMergeTypeEnum.NOTHING)
+		if (matchResult.matchType != TileMatchType.NoMatch)
 		{
 			TileGameManager.Instance.tileMerge.MergeMatch(matchResult);
 		}
@@ -364,7 +364,7 @@ public class ItemFunction
 		temp.itemType = ItemType.VerticalMagicStick;
 		NotifyUtil.SendNotifyToUI(UIMessageEnum.OnUsedGameItem, temp);
 		TileMatchResult matchResult = TileGameManager.Instance.tileMatch.MatchMove(target.tileContainerBase);
-		if (matchResult.matchType != TileMergeTypeEnum.NOTHING)
+		if (matchResult.matchType != TileMatchType.NoMatch)
 		{
 			TileGameManager.Instance.tileMerge.MergeMatch(matchResult);
 		}
@@ -386,7 +386,7 @@ public class ItemFunction
 		temp.itemType = ItemType.CrossMagicStick;
 		NotifyUtil.SendNotifyToUI(UIMessageEnum.OnUsedGameItem, temp);
 		TileMatchResult matchResult = TileGameManager.Instance.tileMatch.MatchMove(target.tileContainerBase);
-		if (matchResult.matchType != TileMergeTypeEnum.NOTHING)
+		if (matchResult.matchType != TileMatchType.NoMatch)
 		{
 			TileGameManager.Instance.tileMerge.MergeMatch(matchResult);
 		}

@@ -1793,7 +1793,7 @@ public class TileGameManager : MonoBehaviour {
 						
 						// A match resets every row's checked flag and leaves the row scan, so the
 						// whole board is scanned again after the merge.
-						if (res.matchType != MatchTypeEnum.None)
+						if (res.matchType != TileMatchType.NoMatch)
 						{
                             yield return new WaitForSeconds (0.2f);
 	

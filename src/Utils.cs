@@ -17,7 +17,7 @@ public class AnimationEventHelper : MonoBehaviour
     }
 }
 
-public class Vector3Helper
+public static class Vector3Helper
 {
     public static Vector3 ModifyX(Vector3 v, float x)
     {
@@ -31,7 +31,7 @@ public class Vector3Helper
         return v;
     }
 
-    public static Vector3 ModifyZ(Vector3 v, float z)
+    public static Vector3 ModifyZ(this Vector3 v, float z)
     {
         v.z = z;
         return v;

@@ -1,0 +1,10 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class PetFight : PetBehavior
+{
+    public PetFight(PetBaseState s) : base(s) => throw new System.NotImplementedException();
+    public override void Behavior() => throw new System.NotImplementedException();
+}

@@ -1,0 +1,9 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class ShowScore
+{
+    public void Show(FloatScoreData data) => throw new System.NotImplementedException();
+}

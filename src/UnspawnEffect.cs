@@ -1,0 +1,9 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UnspawnEffect : MonoBehaviour
+{
+    public void Unspawn() => throw new System.NotImplementedException();
+}

@@ -1,0 +1,21 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class WindowInfo
+{
+    public UIPanelEnum parentPanel;
+    public UIPanelEnum selfPanel;
+    public UIPanelEnum discernPanel;
+    public ShopTypeEnum shopTypeEnum;
+    public ItemType itemType;
+    public CoinName coinType;
+    public string id;
+    public int score;
+    public int stars;
+    public bool isNewHighScore;
+    public LevelInfoData levelInfoData;
+    public WinConditionData winConditionData;
+    public CloudLock cloudLock;
+}
