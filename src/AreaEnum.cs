@@ -1,14 +1,14 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Areas "01" to "05" of AreaStars_Config.
+/// </summary>
 public enum AreaEnum
 {
-    MountainArea,
-    None,
-    OceanArea,
-    SwampArea,
-    VillageArea,
-    VolcanoArea,
+	None					= 0,
+	VillageArea				= 1,
+	OceanArea				= 2,
+	SwampArea				= 3,
+	VolcanoArea				= 4,
+	MountainArea			= 5,
 }

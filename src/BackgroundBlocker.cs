@@ -1,8 +1,10 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Empty MonoBehaviour marking the board's background plate; TileGameCenter anchors it with the
+/// board.
+/// </summary>
 public class BackgroundBlocker : MonoBehaviour
 {
+
 }

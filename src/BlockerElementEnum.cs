@@ -1,14 +1,14 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Colour star sprite names, one per colour in TileElementEnum order.
+/// </summary>
 public enum BlockerElementEnum
 {
-    StartFire,
-    StartFlower,
-    StartMashroom,
-    StartSun,
-    StartTree,
-    StartWater,
+	StartFire						= 0,
+	StartFlower						= 1,
+	StartMashroom					= 2,
+	StartSun						= 3,
+	StartTree						= 4,
+	StartWater						= 5,
 }

@@ -1,8 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Empty MonoBehaviour marking the health-bar sprite under a LabelUpTool.
+/// </summary>
 public class BloodSprite : MonoBehaviour
 {
+
 }

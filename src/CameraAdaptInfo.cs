@@ -1,10 +1,11 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
 
+/// <summary>
+/// Camera settings for one screen resolution (see PetCameraAdapter).
+/// </summary>
+[Serializable]
 public class CameraAdaptInfo
 {
-    public float cameraFactor;
-    public float cameraAnchorYOffset;
+	public float cameraFactor;
+	public float cameraAnchorYOffset;
 }

@@ -1,8 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Empty MonoBehaviour marking the level background; its renderer gets the background texture.
+/// </summary>
 public class ChangeBackGround : MonoBehaviour
 {
+
 }

@@ -1,15 +1,15 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Codes 1 to 5 are the keys of levelTarget in Level_Config.
+/// </summary>
 public enum ConditionEnum
 {
-    Collect,
-    DestroyIce,
-    Moves,
-    None,
-    Score,
-    Special,
-    Timed,
+	None					= 0,
+	Moves					= 1,
+	Score					= 2,
+	Collect					= 3,
+	DestroyIce				= 4,
+	Timed					= 5,
+	Special					= 6,
 }

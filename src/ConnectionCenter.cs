@@ -41,7 +41,7 @@ public class ConnectionCenter:ManagerBase
 		HTTPManager.IsCookiesEnabled=false;
 		
 		md5Key="YOUR_SIGNATURE_KEY";
-		baseUrl="http://203.0.113.10:8080/game2/htdocs";
+		baseUrl=(Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://203.0.113.10:8080")+"/game2/htdocs";
 	}
 	public static ConnectionCenter GetInstance(){
 		if(_instance==null){
@@ -160,7 +160,7 @@ public class ConnectionCenter:ManagerBase
 	public void InitConnection ()
 	{
 		Debug.Log ("init");
-		BestHTTP.HTTPRequest request=new BestHTTP.HTTPRequest (new System.Uri ("http://www.baidu.com"), BestHTTP.HTTPMethods.Head, false, (BestHTTP.HTTPRequest req, BestHTTP.HTTPResponse response) => {
+		BestHTTP.HTTPRequest request=new BestHTTP.HTTPRequest (new System.Uri (Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://www.baidu.com"), BestHTTP.HTTPMethods.Head, false, (BestHTTP.HTTPRequest req, BestHTTP.HTTPResponse response) => {
 			isOnline=false;
 			switch (req.State)
 			{

@@ -273,7 +273,7 @@ public class ConnectionManager : GameBaseBehaviour
     }
 
     private string md5_key = "YOUR_SIGNING_KEY";
-    private string baseUrl = "http://203.0.113.10:8080/game/htdocs";
+    private string baseUrl = (Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://203.0.113.10:8080") + "/game/htdocs";
     private string loginUrl = "/index.php/api/login";
     private string levelUrl = "/index.php/api/level";
     private string buyUrl = "/index.php/api/buy";

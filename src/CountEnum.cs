@@ -1,11 +1,11 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Stored as an int in Level_Config ("countType").
+/// </summary>
 public enum CountEnum
 {
-    Moves,
-    None,
-    Times,
+	None					= 0,
+	Moves					= 1,
+	Times					= 2,
 }

@@ -1,8 +1,11 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Stored as an int in the game config files ("device").
+/// </summary>
 public enum DeviceEnum
 {
+	None					= 0,
+	IOS						= 1,
+	Android					= 2,
 }

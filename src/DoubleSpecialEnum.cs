@@ -1,15 +1,15 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Combination set off by swapping two specials. None is the default of every tile.
+/// </summary>
 public enum DoubleSpecialEnum
 {
-    ClearScreenMatch,
-    CombinationCrossMatch,
-    ConvertSameColorToSpecialMatch,
-    DoubleTCrossMatch,
-    MixedCrossMatch,
-    None,
-    StripeMatch,
+	None							= 0,
+	StripeMatch						= 1,
+	MixedCrossMatch					= 2,
+	ConvertSameColorToSpecialMatch	= 3,
+	CombinationCrossMatch			= 4,
+	DoubleTCrossMatch				= 5,
+	ClearScreenMatch				= 6,
 }

@@ -1,11 +1,11 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Stored as an int in Level_Config ("enemyType").
+/// </summary>
 public enum EnemyEnum
 {
-    Dog,
-    Evilness,
-    None,
+	None					= 0,
+	Evilness				= 1,
+	Dog						= 2,
 }

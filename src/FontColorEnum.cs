@@ -1,14 +1,14 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Pink comes first, so an unset field is pink.
+/// </summary>
 public enum FontColorEnum
 {
-    Black,
-    Blue,
-    Brown,
-    Green,
-    LightBrown,
-    Pink,
+	Pink,
+	Blue,
+	Brown,
+	Green,
+	LightBrown,
+	Black,
 }

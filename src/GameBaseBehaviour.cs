@@ -1,13 +1,22 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
+using System;
 
+/// <summary>
+/// Base of the game's own behaviours: a cached transform and the dispose pattern. Subclasses
+/// override Dispose(bool) to free what they hold.
+/// </summary>
 public abstract class GameBaseBehaviour : MonoBehaviour, IDisposable
 {
-    // base of GameUIBase, PanelController, ConnectionManager (all src)
-    protected Transform _transform;
-    protected bool _disposed;
-    public void Dispose() { Dispose(true); }
-    protected virtual void Dispose(bool disposing) => throw new System.NotImplementedException();
+	protected Transform _transform;
+	protected bool _disposed;
+
+	public void Dispose()
+	{
+		Dispose(true);
+	}
+
+	protected virtual void Dispose(bool disposing)
+	{
+		_disposed = true;
+	}
 }

@@ -1,17 +1,18 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Play state of a level. None is normal play (MenuPanel sets it after the level intro and after an
+/// item is used); GameStart, which Tile.OnDragStart requires for a swap, is that same state.
+/// </summary>
 public enum GameStateEnum
 {
-    CanMoveTiles,
-    CantMoveTiles,
-    GameStart,
-    None,
-    UseCrossMagicStickItem,
-    UseHammerItem,
-    UseHorizontalMagicStickItem,
-    UseSwappingItem,
-    UseVerticalMagicStickItem,
+	None							= 0,
+	GameStart						= None,
+	CanMoveTiles					= 1,
+	CantMoveTiles					= 2,
+	UseHammerItem					= 3,
+	UseHorizontalMagicStickItem		= 4,
+	UseVerticalMagicStickItem		= 5,
+	UseCrossMagicStickItem			= 6,
+	UseSwappingItem					= 7,
 }

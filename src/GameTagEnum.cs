@@ -1,10 +1,10 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Each name is the name of a tag.
+/// </summary>
 public enum GameTagEnum
 {
-    GameManager,
-    TileGameRoot,
+	GameManager,
+	TileGameRoot,
 }

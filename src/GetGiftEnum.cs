@@ -1,12 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 public enum GetGiftEnum
 {
-    getGift,
-    hasGift,
-    none,
-    unAvai,
+	none,
+	hasGift,
+	getGift,
+	unAvai,
 }

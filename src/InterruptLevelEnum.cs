@@ -1,11 +1,11 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// What a state does when a new state sequence arrives. Interrupt is the default.
+/// </summary>
 public enum InterruptLevelEnum
 {
-    Append,
-    Ignored,
-    Interrupt,
+	Interrupt						= 0,
+	Append							= 1,
+	Ignored							= 2,
 }

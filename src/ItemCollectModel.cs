@@ -1,10 +1,11 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// A count of one item type, collected or to drop.
+/// </summary>
+[System.Serializable]
 public class ItemCollectModel
 {
-    public ItemTypeEnum itemType;
-    public int itemCount;
+	public ItemTypeEnum itemType;
+	public int itemCount;
 }

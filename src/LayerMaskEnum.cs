@@ -1,13 +1,13 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Each name is the name of a layer.
+/// </summary>
 public enum LayerMaskEnum
 {
-    Blocker,
-    GuideMask,
-    Tile,
-    TileContainer,
-    UI,
+	UI,
+	Tile,
+	TileContainer,
+	Blocker,
+	GuideMask,
 }

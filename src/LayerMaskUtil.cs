@@ -1,9 +1,12 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 public static class LayerMaskUtil
 {
-    public static int GetRaycastLayer(LayerMaskEnum layer) => throw new System.NotImplementedException();
+	/// <summary>
+	/// The ray cast mask holding only the named layer.
+	/// </summary>
+	public static int GetRaycastLayer(LayerMaskEnum layer)
+	{
+		return 1 << LayerMask.NameToLayer(layer.ToString());
+	}
 }

@@ -1,11 +1,11 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Stored as an int in Level_Config ("levelType").
+/// </summary>
 public enum LevelEnum
 {
-    Battle,
-    NoBattle,
-    None,
+	None					= 0,
+	Battle					= 1,
+	NoBattle				= 2,
 }

@@ -1,9 +1,7 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
+/// <summary>
+/// How the player logged in. Its int is saved in front of the account (e.g. "0:" + uuid).
+/// </summary>
 public enum LoginTypeEnum
 {
-    None,
+	None = 0,
 }

@@ -1,9 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Match type of the MatchBase family.
+/// </summary>
 public enum MatchTypeEnum
 {
-    None,
+	None							= 0,
 }

@@ -1,10 +1,10 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// A drop of unit cells owed to a container by sourceTile.
+/// </summary>
 public class Move
 {
-    public Tile sourceTile;
-    public int unit;
+	public int unit;
+	public Tile sourceTile;
 }

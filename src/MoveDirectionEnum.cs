@@ -1,10 +1,10 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Axis of the player's last swap; a four made by a swap becomes a stripe along it.
+/// </summary>
 public enum MoveDirectionEnum
 {
-    Horizontal,
-    Vertical,
+	Horizontal						= 0,
+	Vertical						= 1,
 }

@@ -1,5 +1,10 @@
 namespace MessageID
 {
-    // placement inferred: ParmEnum is only used by SureBuyPanel.cs, which imports MessageID (nothing else from MessageID is used)
-    public enum ParmEnum { energy_time }
+	/// <summary>
+	/// Parameter names of server requests; used through ToString().
+	/// </summary>
+	public enum ParmEnum
+	{
+		energy_time,
+	}
 }

@@ -1,8 +1,23 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
+/// <summary>
+/// Lightning item; OnEnter runs a PetFight behaviour like the throw states.
+/// </summary>
+[System.Serializable]
 public class PetLightningState : PetBaseState
 {
+    public PetLightningState()
+        : base()
+    {
+        this.stateName = StateEnum.LightningState;
+    }
+
+    public override void OnEnter(object data)
+    {
+        petBehavior = new PetFight(this);
+        petBehavior.Behavior();
+    }
+
+    public override void OnExit()
+    {
+        ResetState();
+    }
 }

@@ -1,8 +1,23 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
+/// <summary>
+/// Idle gesture 1; OnEnter runs a PetNormalBehavior, which returns to idle after the clip.
+/// </summary>
+[System.Serializable]
 public class PetPerf1State : PetBaseState
 {
+    public PetPerf1State()
+        : base()
+    {
+        this.stateName = StateEnum.Perf1State;
+    }
+
+    public override void OnEnter(object data)
+    {
+        petBehavior = new PetNormalBehavior(this);
+        petBehavior.Behavior();
+    }
+
+    public override void OnExit()
+    {
+        ResetState();
+    }
 }

@@ -1,8 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Empty MonoBehaviour marking where the pet stands in a battle level.
+/// </summary>
 public class PetSpawnPoint : MonoBehaviour
 {
+
 }

@@ -1,10 +1,23 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using UnityEngine;
 
+/// <summary>
+/// Holds one batch of pet states; PetStateMachine.ProcessStateCollection drains this queue in
+/// order, so a collection is used up after one run.
+/// </summary>
 public class PetStateCollection2
 {
     public Queue<PetBaseState> stateSequence;
-    public void AddState(PetBaseState state) => throw new System.NotImplementedException();
+
+    public PetStateCollection2()
+    {
+        stateSequence = new Queue<PetBaseState>();
+    }
+
+    /// <summary>
+    /// Appends at the back, so states come out in the order they were added.
+    /// </summary>
+    public void AddState(PetBaseState state)
+    {
+        stateSequence.Enqueue(state);
+    }
 }

@@ -1,8 +1,8 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// A probability range of ConditionConfig; declared there but never filled.
+/// </summary>
 public class Range
 {
 }

@@ -1,8 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Empty MonoBehaviour marking the bottom edge of the battle field (found by MenuPanel).
+/// </summary>
 public class ScreenBottom : MonoBehaviour
 {
+
 }

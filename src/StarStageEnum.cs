@@ -1,11 +1,8 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 public enum StarStageEnum
 {
-    OneStar,
-    ThreeStar,
-    TwoStar,
+	OneStar					= 1,
+	TwoStar					= 2,
+	ThreeStar				= 3,
 }

@@ -1,10 +1,11 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Score needed for one star.
+/// </summary>
+[System.Serializable]
 public class StarStageModel
 {
-    public StarStageEnum starType;
-    public int starScore;
+	public StarStageEnum starType;
+	public int starScore;
 }

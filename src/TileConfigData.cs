@@ -1,24 +1,27 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Board tuning values, on the GameManager object. Times are in seconds, speeds in units per
+/// second, and the blocker layers are sprite z depths.
+/// </summary>
 public class TileConfigData : MonoBehaviour
 {
-    public float tileSwapSpeed;
-    public float tileSlideDelay;
-    public float destroyPause;
-    public float spawnPause;
-    public float hintTime;
-    public int rowCountMax;
-    public float blockerIceLayer;
-    public float blockerHeavyIceLayer;
-    public float blockerCrackedStoneLayer;
-    public float blockerStoneLayer;
-    public float blockerRockLayer;
-    public float blockerCageLayer;
-    public float blockerChameleonLayer;
-    public float blockerColorStarLayer;
-    public float blockerQuickSandLayer;
-    public float blockerSpiderWebLayer;
+	public float hintTime = 5f;
+	public float tileSwapSpeed = 0.15f;
+	public float tileSlideDelay = 0.1f;
+	public float tileDropSpeed = 8f;
+	public float spawnPause = 0.1f;
+	public float destroyPause = 0.2f;
+	public int rowCountMax = 9;
+
+	public float blockerIceLayer = 0.1f;
+	public float blockerHeavyIceLayer = 0.1f;
+	public float blockerCrackedStoneLayer = -0.2f;
+	public float blockerStoneLayer = -0.2f;
+	public float blockerRockLayer = -0.2f;
+	public float blockerCageLayer = -0.3f;
+	public float blockerChameleonLayer = -0.3f;
+	public float blockerColorStarLayer = -0.05f;
+	public float blockerQuickSandLayer = -0.05f;
+	public float blockerSpiderWebLayer = -0.3f;
 }

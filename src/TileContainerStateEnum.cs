@@ -1,10 +1,10 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Whether a cell holds a settled tile. A cell starts Unfilled until a tile settles in it.
+/// </summary>
 public enum TileContainerStateEnum
 {
-    Filled,
-    Unfilled,
+	Unfilled						= 0,
+	Filled							= 1,
 }

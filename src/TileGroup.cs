@@ -1,8 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Empty MonoBehaviour marking the parent of the board's tiles.
+/// </summary>
 public class TileGroup : MonoBehaviour
 {
+
 }

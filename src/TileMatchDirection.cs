@@ -1,10 +1,7 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 public enum TileMatchDirection
 {
-    Horizontal,
-    Vertical,
+	Horizontal						= 0,
+	Vertical						= 1,
 }

@@ -1,9 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// How spawners pick colours. Auto is uniform; any other value uses the level's probabilities.
+/// </summary>
 public enum TileSpawnMethodEnum
 {
-    Auto,
+	Auto							= 0,
 }

@@ -1,18 +1,18 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Data handed to a tile state when it is entered; each state reads the fields it needs.
+/// </summary>
 public class TileStateData
 {
-    public TileBehaviour sourceTile;
-    public TileBehaviour switchTile;
-    public TileContainerBase targetContainer;
-    public Vector3 targetPosition;
-    public TileTypeEnum tileType;
-    public ItemTypeEnum itemType;
-    public int score;
-    public GameObject obj;
-    public tk2dTextMesh label;
-    public Gesture gesture;
+	public Gesture gesture;
+	public Vector3 targetPosition;
+	public TileBehaviour sourceTile;
+	public TileBehaviour switchTile;
+	public TileContainerBase targetContainer;
+	public TileTypeEnum tileType;
+	public ItemTypeEnum itemType;
+	public int score;
+	public GameObject obj;
+	public tk2dTextMesh label;
 }

@@ -1,26 +1,26 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Each name is also the name of the method that receives the message in the UI.
+/// </summary>
 public enum UIMessageEnum
 {
-    OnBackpackGameItem,
-    OnButtonEnable,
-    OnDailyGiftReceiveSuc,
-    OnDayRewardFailed,
-    OnGameOver,
-    OnItemUsed,
-    OnLastInfoUpdated,
-    OnOpenLockCloud,
-    OnRefreshDestroyerItem,
-    OnRefreshGameItem,
-    OnUpdateCoinLabel,
-    OnUpdateLivesLabel,
-    OnUpdateMyPicture,
-    OnUpdateTimeToResumeLabel,
-    OnUsedGameItem,
-    OnUsedGameItemGuide,
-    OnUserLogined,
-    OnUpdateStarLabel,
+	OnLastInfoUpdated,
+	OnUserLogined,
+	OnDailyGiftReceiveSuc,
+	OnDayRewardFailed,
+	OnUpdateCoinLabel,
+	OnUpdateLivesLabel,
+	OnUpdateTimeToResumeLabel,
+	OnUpdateStarLabel,
+	OnUpdateMyPicture,
+	OnOpenLockCloud,
+	OnButtonEnable,
+	OnBackpackGameItem,
+	OnRefreshGameItem,
+	OnRefreshDestroyerItem,
+	OnUsedGameItem,
+	OnUsedGameItemGuide,
+	OnItemUsed,
+	OnGameOver,
 }

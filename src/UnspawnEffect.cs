@@ -1,9 +1,12 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Put on a pooled effect that is parented to a tile, so the tile can send it back to the pool.
+/// </summary>
 public class UnspawnEffect : MonoBehaviour
 {
-    public void Unspawn() => throw new System.NotImplementedException();
+	public void Unspawn()
+	{
+		ObjectPoolManager.Unspawn(transform);
+	}
 }

@@ -1,20 +1,70 @@
-// Stand-in for SoundManager Pro (AntiLunchBox Studios).
-using System;
-using System.Collections;
+// Stand-in for SoundManager Pro (AntiLunchBox Studios): plays nothing, records every request in SoundManager.requests and keeps the mute states.
 using System.Collections.Generic;
 using UnityEngine;
-// ---- SoundManager Pro (AntiLunchBox Studios), global namespace ----
+
 public delegate void SongCallBack();
+
 public class SoundManager : MonoBehaviour
 {
-    public static SoundManager Instance;
-    public bool ignoreLevelLoad;
-    public static AudioClip LoadFromGroup(string groupName) => throw new System.NotImplementedException();
-    public static void PlaySFX(AudioClip clip) => throw new System.NotImplementedException();
-    public static void Play(AudioClip clip, bool loop, SongCallBack runOnEndFunction) => throw new System.NotImplementedException();
-    public static bool IsMusicMuted() => throw new System.NotImplementedException();
-    public static bool IsSFXMuted() => throw new System.NotImplementedException();
-    public static bool MuteMusic() => throw new System.NotImplementedException();
-    public static bool MuteSFX() => throw new System.NotImplementedException();
-}
+    // What the game asked for, in order: "PlaySFX <clip>", "Play <clip> loop=<bool>".
+    public static readonly List<string> requests = new List<string>();
 
+    private static SoundManager instance;
+    private static bool musicMuted;
+    private static bool sfxMuted;
+
+    public bool ignoreLevelLoad;
+
+    // The live SoundManager; one is made (and kept across scene loads) when the scene has none.
+    public static SoundManager Instance
+    {
+        get
+        {
+            if (instance == null)
+                instance = FindObjectOfType<SoundManager>();
+            if (instance == null)
+            {
+                GameObject go = new GameObject("SoundManager");
+                DontDestroyOnLoad(go);
+                instance = go.AddComponent<SoundManager>();
+            }
+            return instance;
+        }
+    }
+
+    void Awake()
+    {
+        if (instance == null)
+            instance = this;
+    }
+
+    // The clip of a sound group; groups are set up in the inspector, so the clip only carries the group's name.
+    public static AudioClip LoadFromGroup(string groupName)
+    {
+        AudioClip clip = new AudioClip();
+        clip.name = groupName;
+        return clip;
+    }
+
+    public static void PlaySFX(AudioClip clip)
+    {
+        requests.Add("PlaySFX " + ClipName(clip));
+    }
+
+    public static void Play(AudioClip clip, bool loop, SongCallBack runOnEndFunction)
+    {
+        requests.Add("Play " + ClipName(clip) + " loop=" + loop);
+    }
+
+    public static bool IsMusicMuted() { return musicMuted; }
+    public static bool IsSFXMuted() { return sfxMuted; }
+
+    // Toggle; answers the new state.
+    public static bool MuteMusic() { musicMuted = !musicMuted; return musicMuted; }
+    public static bool MuteSFX() { sfxMuted = !sfxMuted; return sfxMuted; }
+
+    private static string ClipName(AudioClip clip)
+    {
+        return clip == null ? "(none)" : clip.name;
+    }
+}

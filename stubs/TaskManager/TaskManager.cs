@@ -1,23 +1,42 @@
-// Stand-in for Task/TaskManager coroutine wrapper (Ken Rockot's TaskManager.cs, customised).
-using System;
+// Stand-in for the TaskManager of the Task coroutine wrapper: a hidden DontDestroyOnLoad object whose MonoBehaviour runs every Task's coroutine.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-// ---- Ken Rockot's public-domain coroutine wrapper "TaskManager.cs" (Task + TaskManager), customised (StopCoroutines) ----
-public class Task
-{
-    public delegate void FinishedHandler(bool manual);
-    public event FinishedHandler Finished;
-    public Task(IEnumerator c, bool autoStart = true) => throw new System.NotImplementedException();
-    public bool Running { get; }
-    public bool Paused { get; }
-    public void Start() => throw new System.NotImplementedException();
-    public void Stop() => throw new System.NotImplementedException();
-    public void Pause() => throw new System.NotImplementedException();
-    public void Unpause() => throw new System.NotImplementedException();
-}
+
 public class TaskManager : MonoBehaviour
 {
-    public static void StopCoroutines() => throw new System.NotImplementedException();
-}
+    private static TaskManager singleton;
+    private static readonly List<Task> running = new List<Task>();
 
+    /// <summary>Stops every running Task.</summary>
+    public static void StopCoroutines()
+    {
+        foreach (Task task in running.ToArray())
+            task.Stop();
+    }
+
+    internal static void Run(Task task, IEnumerator routine)
+    {
+        if (singleton == null)
+        {
+            GameObject go = new GameObject("TaskManager");
+            go.hideFlags = HideFlags.HideInHierarchy;
+            DontDestroyOnLoad(go);
+            singleton = go.AddComponent<TaskManager>();
+        }
+        running.Add(task);
+        singleton.StartCoroutine(routine);
+    }
+
+    internal static void Stop(Task task, IEnumerator routine)
+    {
+        running.Remove(task);
+        if (singleton != null)
+            singleton.StopCoroutine(routine);
+    }
+
+    internal static void Forget(Task task)
+    {
+        running.Remove(task);
+    }
+}

@@ -1,0 +1,93 @@
+// The scene builders: each creates the root objects that the scene held, with the game's real classes, and sets
+// only the inspector values that the code depends on. Scene files and art are not here.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+public static class Scenes
+{
+    /// <summary>Registers every scene and prefab builder with the player.</summary>
+    public static void Register()
+    {
+        Player.RegisterScene("StartGame", StartGame);
+        Player.RegisterScene("LoaderScene", LoaderScene);
+        Player.RegisterScene("Empty", () => { });
+        Player.RegisterScene("UITest", UITest);
+    }
+
+    /// <summary>True when GAME_SERVER_URL names the game server.</summary>
+    static bool Online { get { return !string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")); } }
+
+    static void StartGame()
+    {
+        var manager = new GameObject("GameManager") { tag = "GameManager" };
+        manager.AddComponent<GameManager>();
+        manager.AddComponent<TileConfigData>();
+        manager.AddComponent<TileGameManager>().isConnectServer = Online;
+        Child("RayCaster", manager).AddComponent<RayCaster>();
+
+        new GameObject("ConnectionManager").AddComponent<ConnectionManager>();
+        GameConfigManager config = new GameObject("GameConfigManager").AddComponent<GameConfigManager>();
+        config.currentConfigName = GameConfigEnum.AndroidGooglePlay1;
+        config.onlineMode = Online;
+        new GameObject("PluginsManager").AddComponent<PluginsManager>();
+        CurveLibrary curves = new GameObject("CurveLibrary").AddComponent<CurveLibrary>();
+        curves.exceptionTran = Child("ExceptionTran", curves.gameObject).AddComponent<ExceptionTran>();
+
+        UIRoot(UIPanelEnum.LoginPanel);
+    }
+
+    static void LoaderScene()
+    {
+        var loader = new GameObject("Loader").AddComponent<Loader>();
+        GameObject splash = Child("SplashRoot", loader.gameObject);
+        splash.AddComponent<SplashRoot>();
+        Animator animator = splash.AddComponent<Animator>();
+        animator.AddState("Splash", 1f, false);
+        animator.AddEvent("Splash", 0.5f, "OnAnimationIn");
+        animator.AddEvent("Splash", 1f, "OnAnimationOut");
+        animator.Play("Splash");
+    }
+
+    static void UITest()
+    {
+        UIRoot(UIPanelEnum.MapPanel);
+    }
+
+    /// <summary>The NGUI root: the UI camera, the bottom camera and a PanelController that holds one prefab per
+    /// panel class and opens the scene's first panel.</summary>
+    static PanelController UIRoot(UIPanelEnum first)
+    {
+        var root = new GameObject("UI Root") { layer = LayerMask.NameToLayer("UI") };
+        Child("Camera", root).AddComponent<Camera>().tag = "UICamera";
+        Child("ButtomCamera", root).AddComponent<Camera>().tag = "ButtomCamera";
+        var main = new GameObject("Main Camera") { tag = "MainCamera" };
+        main.AddComponent<Camera>();
+        PanelController panels = root.AddComponent<PanelController>();
+        panels.defaultPanel = first;
+        panels.panelParent = Child("PanelParent", root).transform;
+        panels.panelList = new List<PanelController.PanelInfo>();
+        foreach (UIPanelEnum type in Enum.GetValues(typeof(UIPanelEnum)))
+        {
+            Type panelClass = typeof(GameBasePanel).Assembly.GetType(type.ToString());
+            if (panelClass == null || !typeof(GameBasePanel).IsAssignableFrom(panelClass)) continue;
+            GameObject prefab = Player.Prefab(() =>
+            {
+                var go = new GameObject(type.ToString());
+                go.AddComponent<UIPanel>();
+                go.AddComponent(panelClass);
+                return go;
+            });
+            panels.panelList.Add(new PanelController.PanelInfo { type = type, prefab = prefab.transform });
+        }
+        return panels;
+    }
+
+    static GameObject Child(string name, GameObject parent)
+    {
+        var go = new GameObject(name) { layer = parent.layer };
+        go.transform.parent = parent.transform;
+        return go;
+    }
+}
