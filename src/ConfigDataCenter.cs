@@ -35,6 +35,7 @@ public class ConfigDataCenter
 			Debug.LogError("Game config not found: " + LOCAL_CONFIG_PATH + GameConfigManager.Instance.currentConfigName);
 			return new GameConfigData();
 		}
+		Debug.Log("Game config read: " + LOCAL_CONFIG_PATH + GameConfigManager.Instance.currentConfigName);
 		return GetConfigDataByRemoteInfo(text);
 	}
 

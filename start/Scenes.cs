@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
-public static class Scenes
+public static partial class Scenes
 {
     /// <summary>Registers every scene and prefab builder with the player.</summary>
     public static void Register()
@@ -13,13 +13,22 @@ public static class Scenes
         Player.RegisterScene("StartGame", StartGame);
         Player.RegisterScene("LoaderScene", LoaderScene);
         Player.RegisterScene("Empty", () => { });
-        Player.RegisterScene("UITest", UITest);
+        RegisterMap();
+        RegisterLevel();
+        RegisterOthers();
     }
 
-    /// <summary>True when GAME_SERVER_URL names the game server.</summary>
-    static bool Online { get { return !string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")); } }
+    /// <summary>The map scene UITest and its prefabs (MapScene.cs).</summary>
+    static partial void RegisterMap();
+    /// <summary>The level scenes Lv_NNN and the board prefabs (LevelScene.cs).</summary>
+    static partial void RegisterLevel();
+    /// <summary>The other scenes and prefabs (OtherScenes.cs).</summary>
+    static partial void RegisterOthers();
 
-    static void StartGame()
+    /// <summary>True when GAME_SERVER_URL names the game server.</summary>
+    public static bool Online { get { return !string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")); } }
+
+    public static void StartGame()
     {
         var manager = new GameObject("GameManager") { tag = "GameManager" };
         manager.AddComponent<GameManager>();
@@ -50,14 +59,9 @@ public static class Scenes
         animator.Play("Splash");
     }
 
-    static void UITest()
-    {
-        UIRoot(UIPanelEnum.MapPanel);
-    }
-
     /// <summary>The NGUI root: the UI camera, the bottom camera and a PanelController that holds one prefab per
     /// panel class and opens the scene's first panel.</summary>
-    static PanelController UIRoot(UIPanelEnum first)
+    public static PanelController UIRoot(UIPanelEnum first)
     {
         var root = new GameObject("UI Root") { layer = LayerMask.NameToLayer("UI") };
         Child("Camera", root).AddComponent<Camera>().tag = "UICamera";
@@ -84,7 +88,7 @@ public static class Scenes
         return panels;
     }
 
-    static GameObject Child(string name, GameObject parent)
+    public static GameObject Child(string name, GameObject parent)
     {
         var go = new GameObject(name) { layer = parent.layer };
         go.transform.parent = parent.transform;

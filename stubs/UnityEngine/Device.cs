@@ -103,13 +103,14 @@ namespace UnityEngine
                 foreach (Transform t in root.transform.SelfAndDescendants())
                 {
                     if (!t.gameObject.activeInHierarchy) continue;
+                    var shown = new HashSet<string>();
                     foreach (Component c in t.gameObject.components)
                     {
                         if (c is Behaviour b && !b.enabled) continue;
                         PropertyInfo text = c.GetType().GetProperty("text", BindingFlags.Public | BindingFlags.Instance);
                         if (text == null || text.PropertyType != typeof(string)) continue;
                         string value = (string)text.GetValue(c);
-                        if (!string.IsNullOrEmpty(value)) w.WriteLine("  " + Path(t) + ": " + value.Replace("\n", " / "));
+                        if (!string.IsNullOrEmpty(value) && shown.Add(value)) w.WriteLine("  " + Path(t) + ": " + value.Replace("\n", " / "));
                     }
                 }
             return w.ToString();

@@ -415,6 +415,7 @@ namespace UnityEngine
             catch (Exception e) { Debug.LogException(e); }
             finally { _deferred = null; }
             Application.loadedLevelName = name;
+            Debug.Log("Scene loaded: " + name);
             foreach (Behaviour b in toWake) Sync(b);
         }
 
