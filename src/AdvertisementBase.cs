@@ -1,24 +1,58 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
 
+/// <summary>
+/// One ad network behind the game's ad calls: interstitial, more apps, offer wall and video. A
+/// network answers an interstitial load through OnRecivedInterstitialAdComplete.
+/// </summary>
 public abstract class AdvertisementBase
 {
-    public bool initialized;
-    public event Action<bool> OnRecivedInterstitialAdComplete;
-    public virtual bool IsInterstitialavailable() => throw new System.NotImplementedException();
-    public virtual void GetOfferWallPoints() => throw new System.NotImplementedException();
-    public virtual void OnDestroy() => throw new System.NotImplementedException();
-    public virtual void LoadInterstitialAd(bool toggleImmediatelyShow) => throw new System.NotImplementedException();
-    public virtual void ShowInterstitialAd() => throw new System.NotImplementedException();
-    public virtual void LoadMoreAppsAd(bool toggleImmediatelyShow) => throw new System.NotImplementedException();
-    public virtual void ShowMoreAppsAd() => throw new System.NotImplementedException();
-    public virtual void LoadOfferwall(bool toggleImmediatelyShow) => throw new System.NotImplementedException();
-    public virtual void ShowOfferwall() => throw new System.NotImplementedException();
-    public virtual void LoadVideo(bool toggleImmediatelyShow) => throw new System.NotImplementedException();
-    public virtual void ShowVideo() => throw new System.NotImplementedException();
-    protected void OnInterstitialDissmissed() => throw new System.NotImplementedException();
-    protected void OnRecivedInterstitialCompleted(bool success) => throw new System.NotImplementedException();
-    protected void OnRecivedAdMoreAppsCompleted(bool success) => throw new System.NotImplementedException();
+	public bool initialized;
+
+	public event Action<bool> OnRecivedInterstitialAdComplete;
+
+	public abstract bool IsInterstitialavailable();
+
+	public abstract void GetOfferWallPoints();
+
+	public abstract void OnDestroy();
+
+	public abstract void LoadInterstitialAd(bool toggleImmediatelyShow);
+
+	public abstract void ShowInterstitialAd();
+
+	public abstract void LoadMoreAppsAd(bool toggleImmediatelyShow);
+
+	public abstract void ShowMoreAppsAd();
+
+	public abstract void LoadOfferwall(bool toggleImmediatelyShow);
+
+	public abstract void ShowOfferwall();
+
+	public abstract void LoadVideo(bool toggleImmediatelyShow);
+
+	public abstract void ShowVideo();
+
+	protected void OnRecivedInterstitialCompleted(bool success)
+	{
+		if (OnRecivedInterstitialAdComplete != null)
+		{
+			OnRecivedInterstitialAdComplete(success);
+		}
+	}
+
+	/// <summary>
+	/// Nothing in the game waits for the more-apps answer, so it is only logged.
+	/// </summary>
+	protected void OnRecivedAdMoreAppsCompleted(bool success)
+	{
+		UnityEngine.Debug.Log(GetType().Name + " more apps ad received: " + success);
+	}
+
+	/// <summary>
+	/// Nothing in the game waits for the interstitial to close, so it is only logged.
+	/// </summary>
+	protected void OnInterstitialDissmissed()
+	{
+		UnityEngine.Debug.Log(GetType().Name + " interstitial dismissed");
+	}
 }

@@ -1,9 +1,6 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 public enum CharacterStateEnum
 {
-    ExampleState,
+	ExampleState				= 0,
 }

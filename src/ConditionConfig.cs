@@ -188,6 +188,9 @@ public class ConditionConfig : MonoBehaviour
     void Awake()
     {
         _instance = this;
+        // With Level_Config loaded, the level's own settings replace the scene's before any tile reads them.
+        LevelInfoData level = TileGameManager.Instance.loadFromConfig ? ConfigContext.Instance.GetLevelInfoByID(Application.loadedLevelName.Substring(3)) : null;
+        if (level != null) { levelType = level.levelType; tileElementCount = level.tileElementCount; refreshTiles = level.refreshTiles; dropItemList = level.dropItemList; }
     }
     void Start()
     {

@@ -63,7 +63,8 @@ public class ConfigContext
 			PlayerPrefs.SetInt("NotFirstInstall",0);
 		}		
 		//check the level ids in the common file to see whether the level info should be created		
-		if (EasySaveManager.IsCommonInfoExist(FileEnum.CommonInfo.ToString(),"LevelIDList")) {
+		// After a device id change the cache was written under the old password, so it is made again.
+		if (EasySaveManager.IsCommonInfoExist(FileEnum.CommonInfo.ToString(),"LevelIDList") && EasySaveManager.LoadCommonString(FileEnum.CommonInfo.ToString(),"NewPassWord") != "1") {
 			List<string> levelIDList = EasySaveManager.LoadCommonStringList(FileEnum.CommonInfo.ToString(),"LevelIDList");			
 			List<Dictionary<string,string>> dicList = new List<Dictionary<string, string>>();
 			for (int i = 0;i < levelIDList.Count;i++) {
@@ -289,6 +290,7 @@ public class ConfigContext
 		resultDic.Add("preId",_data.preId);
 		resultDic.Add("levelName",_data.levelName);
 		resultDic.Add("pathPercent",_data.pathPercent.ToString());
+		resultDic.Add("evilnessAttackList",SwitchListToString(_data.evilnessAttackList));
 		resultDic.Add("pushItems",SwitchListToString(_data.pushItems));
 		resultDic.Add("levelTarget",SwitchDicToString(_data.levelTarget));
 		resultDic.Add("starStage",SwitchStageModelToString(_data.starStage));
@@ -336,6 +338,7 @@ public class ConfigContext
 			data.preId = _DicList[i]["preId"];
 			data.levelName = _DicList[i]["levelName"];
 			data.pathPercent = float.Parse(_DicList[i]["pathPercent"]);
+			data.evilnessAttackList = SwitchStringToList(_DicList[i]["evilnessAttackList"]);
 			data.pushItems = SwitchStringToList(_DicList[i]["pushItems"]);
 			data.levelTarget = SwitchStringToDic(_DicList[i]["levelTarget"]);
 			data.starStage = SwitchStringToStageModel(_DicList[i]["starStage"]);

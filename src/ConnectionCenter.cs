@@ -92,6 +92,7 @@ public class ConnectionCenter:ManagerBase
 			
 			Dictionary<string,Func<string>> commandsAreaLockDic=new Dictionary<string, Func<string>>();
 			commandsAreaLockDic.Add("area_lock",GetAreaLockInfo);
+			commandsDic.Add(AREA_LOCK_URL,commandsAreaLockDic);
 			Dictionary<string,Func<string>> commandsEnergyDic=new Dictionary<string, Func<string>>();
 			commandsEnergyDic.Add("energy",GetEnergy);
 			commandsEnergyDic.Add("energy_time",GetEnergyTime);

@@ -32,19 +32,21 @@ public class ContainerRow
 				return;
 			}
 
-			if (container.containerType == TileContainerTypeEnum.Normal
-			    && container.containerState == TileContainerStateEnum.Unfilled
-			    && !container.isCaged
-			    && !container.isObstacle
-			    && !container.isSpidered
-			    && !container.isIsolated)
-			{
-				isRowStill = false;
-				return;
-			}
-
 			Tile tile = container.GetCurrentTileBesideSpawner();
-			if (tile != null && tile.currentTile != null && !tile.currentTile.TestStationaryState())
+			if (tile == null)
+			{
+				if (container.containerType == TileContainerTypeEnum.Normal
+				    && container.containerState == TileContainerStateEnum.Unfilled
+				    && !container.isCaged
+				    && !container.isObstacle
+				    && !container.isSpidered
+				    && !container.isIsolated)
+				{
+					isRowStill = false;
+					return;
+				}
+			}
+			else if (tile.currentTile != null && !tile.currentTile.TestStationaryState())
 			{
 				isRowStill = false;
 				return;

@@ -92,7 +92,7 @@ public class EasySaveManager
     private string GetPassWord()
     {
         string _passWord = SystemInfo.deviceUniqueIdentifier;
-        string _passWordFile = SwitchToCommonFileAddress("password", _passWord);
+        string _passWordFile = SwitchToCommonFileAddress("password", "password");
 
 
         ES2Settings _pwSetting = new ES2Settings();
@@ -103,7 +103,8 @@ public class EasySaveManager
         // is how the identifier change is detected.
         if (ES2.Exists(_passWordFile, _pwSetting))
         {
-            string _passWordRe = ES2.Load<string>(_passWordFile, _pwSetting);
+            string _passWordRe = string.Empty;
+            try { _passWordRe = ES2.Load<string>(_passWordFile, _pwSetting); } catch (PlayerPrefsException) { }
             if (_passWordRe == _passWord)
             {
                 return _passWord;

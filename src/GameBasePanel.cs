@@ -20,14 +20,16 @@ public class GameBasePanel:GameUIBase
 		if(uiPanels==null||uiPanels.Length<1)
 			uiPanels=GetComponentsInChildren<UIPanel>();
 	}
+	private IEnumerator _opening;
 	//make sure it opens after controller finsih the instance
 	public void DelayOpen(WindowInfo info,int depth){
-		// Stops any earlier open still waiting, so only the latest info and depth get applied.
-		StopAllCoroutines();
+		// Stops only an earlier open still waiting, so only the latest info and depth get applied;
+		// the panel's other coroutines (MapPanel's daily-reward wait) keep running.
+		if(_opening != null) StopCoroutine(_opening);
 		// Coroutines cannot start on an inactive object, so an inactive panel is never opened this
 		// way.
 		if(gameObject.activeSelf)
-			StartCoroutine(OpenInspector(info,depth));
+			StartCoroutine(_opening = OpenInspector(info,depth));
 	}
 	public void SetPanelDepth(int depth)
 	{

@@ -1,13 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// Play state of a level. None is normal play (MenuPanel sets it after the level intro and after an
-/// item is used); GameStart, which Tile.OnDragStart requires for a swap, is that same state.
+/// Play state of a level. None is normal play: MenuPanel sets it after the level intro and after an
+/// item is used, and Tile.OnDragStart starts a swap only in it.
 /// </summary>
 public enum GameStateEnum
 {
 	None							= 0,
-	GameStart						= None,
 	CanMoveTiles					= 1,
 	CantMoveTiles					= 2,
 	UseHammerItem					= 3,

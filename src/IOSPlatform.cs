@@ -187,7 +187,7 @@ public class IOSPlatform : PlatformBase, PlatformInterface
 	{
 	}
 
-	public void Share()
+	public override void Share()
 	{
 	}
 

@@ -1,9 +1,6 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
+/// <summary>
+/// The local notification service of a device (GameConfigData.notify).
+/// </summary>
 public abstract class NotifyBase
 {
-
 }

@@ -1,8 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
+/// <summary>
+/// Stored as an int in the game config files ("notify"); 0 means no notifications.
+/// </summary>
 public enum NotifyEnum
 {
+	None					= 0,
+	IOS						= 1,
+	Android					= 2,
 }

@@ -1,10 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
+/// <summary>
+/// The channel the build is for. Nothing sets ConnectionManager's platform, so it keeps the first
+/// member and ConnectionManager.InitPlatform builds the iOS platform.
+/// </summary>
 public enum PlatformNameEnum
 {
-    IOS,
-    ThreeSixty,
+	IOS						= 0,
+	ThreeSixty				= 1,
 }

@@ -1,12 +1,10 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
+/// <summary>
+/// The player's answer to the rate dialog; NONE when the dialog gives none of the three.
+/// </summary>
 public enum RateMeResultEnum
 {
-    DECLINED,
-    NONE,
-    RATED,
-    REMIND,
+	NONE						= 0,
+	RATED						= 1,
+	REMIND						= 2,
+	DECLINED					= 3,
 }

@@ -40,7 +40,7 @@ public class SocialPlatformManager
         if (SaveLoadManager.Exists(socialPlatformPath))
         {
             string platformData = SaveLoadManager.GetString(socialPlatformPath, true);
-            currentPlatformType = EnumUtil.ParseEnum<SocialPlatformEnum>(platformData);
+            SetPlatform(EnumUtil.ParseEnum<SocialPlatformEnum>(platformData));
         }else
         {
             InitBlankPlatform();

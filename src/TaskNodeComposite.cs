@@ -14,11 +14,7 @@ public abstract class TaskNodeComposite : TaskNode {
 		children.Add(node);
 	}
 	
-	/// <summary>
-	/// This hides rather than overrides TaskNode.Update, so the subclasses' override binds to
-	/// TaskNode.
-	/// </summary>
-	public virtual bool Update(TaskData data) {
+	public override bool Update(TaskData data) {
 		return true;
 	}
 }

@@ -1,10 +1,10 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 public enum TaskType
 {
-    ArchiveStars,
-    ScoreAtLevel,
+	/// <summary>
+	/// 0 names no task, so a config row without a type makes TaskFactory.GenerateTask return null.
+	/// </summary>
+	ScoreAtLevel				= 1,
+	ArchiveStars				= 2,
 }

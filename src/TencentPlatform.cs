@@ -16,7 +16,7 @@ public class TencentPlatform : PlatformBase, PlatformInterface
         
     }
 
-    public void Share()
+    public override void Share()
     {
         
     }

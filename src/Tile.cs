@@ -361,7 +361,7 @@ public class Tile : TileBehaviour
             && !TileGameManager.Instance.inMoveState
             )
         {
-            if (TileGameManager.Instance.gameStateEnum == GameStateEnum.GameStart)
+            if (TileGameManager.Instance.gameStateEnum == GameStateEnum.None)
             {
                 if (TileGameManager.Instance.gameJustStarted)
                 {

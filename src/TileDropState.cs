@@ -20,7 +20,7 @@ public class TileDropState : TileBaseState
 		{
 				base.InitState();
 
-				stateName = StateEnum.TileDropState;
+				stateName = StateEnum.DropState;
 		}
 
 		public override void OnEnter(object data)

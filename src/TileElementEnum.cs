@@ -8,10 +8,6 @@ using UnityEngine;
 public enum TileElementEnum
 {
 	None							= 0,
-	/// <summary>
-	/// Same value as None: TileT tests TileNone where its siblings test None.
-	/// </summary>
-	TileNone						= None,
 	TileFire						= 1,
 	TileFlower						= 2,
 	TileMashroom					= 3,

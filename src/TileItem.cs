@@ -5,7 +5,10 @@ using UnityEngine;
 
 public class TileItem : TileBase
 {
-    public TileItem(Tile tile) => throw new System.NotImplementedException();
+    public TileItem(Tile tile)
+    {
+        _tile = tile;
+    }
     public override bool TestStationaryState() => throw new System.NotImplementedException();
     public override bool TestDestroyState() => throw new System.NotImplementedException();
     public override void GoStationaryState(object data) => throw new System.NotImplementedException();

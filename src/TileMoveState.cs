@@ -31,7 +31,7 @@ public class TileMoveState : TileBaseState
 		{
 				base.InitState();
 
-				stateName = StateEnum.TileMoveState;
+				stateName = StateEnum.MoveState;
 		}
 
 		public override void OnEnter(object data)

@@ -5,7 +5,10 @@ using UnityEngine;
 
 public class TileSpider : TileBase
 {
-    public TileSpider(Tile tile) => throw new System.NotImplementedException();
+    public TileSpider(Tile tile)
+    {
+        _tile = tile;
+    }
     public override bool TestStationaryState() => throw new System.NotImplementedException();
     public override bool TestDestroyState() => throw new System.NotImplementedException();
     public override void GoStationaryState(object data) => throw new System.NotImplementedException();

@@ -77,7 +77,7 @@ public class TileT : TileBase
 		}
 
 		// Switch T to another element type
-		if (_tile.tileElementType == TileElementEnum.TileNone && _tile.GetElementTypeCount() > 0)
+		if (_tile.tileElementType == TileElementEnum.None && _tile.GetElementTypeCount() > 0)
 		{
 			// Switch to some element
 			int randomIndex = UnityEngine.Random.Range(1, _tile.GetElementTypeCount());

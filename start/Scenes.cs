@@ -36,12 +36,13 @@ public static partial class Scenes
         manager.AddComponent<TileGameManager>().isConnectServer = Online;
         Child("RayCaster", manager).AddComponent<RayCaster>();
 
-        new GameObject("ConnectionManager").AddComponent<ConnectionManager>();
+        // The services that every later scene uses sit under the kept manager object.
+        Child("ConnectionManager", manager).AddComponent<ConnectionManager>();
         GameConfigManager config = new GameObject("GameConfigManager").AddComponent<GameConfigManager>();
         config.currentConfigName = GameConfigEnum.AndroidGooglePlay1;
         config.onlineMode = Online;
-        new GameObject("PluginsManager").AddComponent<PluginsManager>();
-        CurveLibrary curves = new GameObject("CurveLibrary").AddComponent<CurveLibrary>();
+        Child("PluginsManager", manager).AddComponent<PluginsManager>();
+        CurveLibrary curves = Child("CurveLibrary", manager).AddComponent<CurveLibrary>();
         curves.exceptionTran = Child("ExceptionTran", curves.gameObject).AddComponent<ExceptionTran>();
 
         UIRoot(UIPanelEnum.LoginPanel);
@@ -59,15 +60,19 @@ public static partial class Scenes
         animator.Play("Splash");
     }
 
-    /// <summary>The NGUI root: the UI camera, the bottom camera and a PanelController that holds one prefab per
-    /// panel class and opens the scene's first panel.</summary>
+    /// <summary>Extra build steps of a panel prefab (children or inspector values its class needs), by panel.</summary>
+    public static readonly Dictionary<UIPanelEnum, Action<GameObject>> PanelPrefabs = new Dictionary<UIPanelEnum, Action<GameObject>>();
+
+    /// <summary>The NGUI root: the UI camera, the bottom camera, a main camera unless the scene has one, and a
+    /// PanelController that holds one prefab per panel class (built further by PanelPrefabs) and opens the scene's
+    /// first panel.</summary>
     public static PanelController UIRoot(UIPanelEnum first)
     {
         var root = new GameObject("UI Root") { layer = LayerMask.NameToLayer("UI") };
         Child("Camera", root).AddComponent<Camera>().tag = "UICamera";
         Child("ButtomCamera", root).AddComponent<Camera>().tag = "ButtomCamera";
-        var main = new GameObject("Main Camera") { tag = "MainCamera" };
-        main.AddComponent<Camera>();
+        if (GameObject.FindGameObjectWithTag("MainCamera") == null)
+            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
         PanelController panels = root.AddComponent<PanelController>();
         panels.defaultPanel = first;
         panels.panelParent = Child("PanelParent", root).transform;
@@ -81,6 +86,7 @@ public static partial class Scenes
                 var go = new GameObject(type.ToString());
                 go.AddComponent<UIPanel>();
                 go.AddComponent(panelClass);
+                if (PanelPrefabs.TryGetValue(type, out Action<GameObject> build)) build(go);
                 return go;
             });
             panels.panelList.Add(new PanelController.PanelInfo { type = type, prefab = prefab.transform });

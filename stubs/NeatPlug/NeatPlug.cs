@@ -224,9 +224,10 @@ public class ChartboostAd
         Debug.Log("ChartboostAd.Init " + appId + " testMode=" + testMode);
     }
 
-    public void LoadInterstitialAd(bool autoShow = false)
+    // Loads an interstitial and shows it as soon as it arrives; with cacheOnly it is kept for ShowInterstitialAd.
+    public void LoadInterstitialAd(bool cacheOnly = false)
     {
-        Debug.Log("ChartboostAd.LoadInterstitialAd autoShow=" + autoShow);
+        Debug.Log("ChartboostAd.LoadInterstitialAd cacheOnly=" + cacheOnly);
         ChartboostAdAgent.Post(delegate
         {
             if (!adAvailable)
@@ -236,7 +237,7 @@ public class ChartboostAd
             }
             interstitialCached = true;
             ChartboostAdAgent.ReceiveAdInterstitial(Location);
-            if (autoShow)
+            if (!cacheOnly)
             {
                 ShowInterstitialAd();
             }
@@ -249,7 +250,7 @@ public class ChartboostAd
         Debug.Log("ChartboostAd.ShowInterstitialAd");
         if (!interstitialCached)
         {
-            LoadInterstitialAd(true);
+            LoadInterstitialAd();
             return;
         }
         interstitialCached = false;
@@ -257,9 +258,9 @@ public class ChartboostAd
         ChartboostAdAgent.Post(delegate { ChartboostAdAgent.DismissScreenInterstitial(Location); });
     }
 
-    public void LoadMoreAppsAd(bool autoShow = false)
+    public void LoadMoreAppsAd(bool cacheOnly = false)
     {
-        Debug.Log("ChartboostAd.LoadMoreAppsAd autoShow=" + autoShow);
+        Debug.Log("ChartboostAd.LoadMoreAppsAd cacheOnly=" + cacheOnly);
         ChartboostAdAgent.Post(delegate
         {
             if (!adAvailable)
@@ -269,7 +270,7 @@ public class ChartboostAd
             }
             moreAppsCached = true;
             ChartboostAdAgent.ReceiveAdMoreApps(Location);
-            if (autoShow)
+            if (!cacheOnly)
             {
                 ShowMoreAppsAd();
             }
@@ -281,16 +282,16 @@ public class ChartboostAd
         Debug.Log("ChartboostAd.ShowMoreAppsAd");
         if (!moreAppsCached)
         {
-            LoadMoreAppsAd(true);
+            LoadMoreAppsAd();
             return;
         }
         moreAppsCached = false;
         Debug.Log("ChartboostAd: more apps shown");
     }
 
-    public void LoadRewardedVideoAd(bool autoShow = false)
+    public void LoadRewardedVideoAd(bool cacheOnly = false)
     {
-        Debug.Log("ChartboostAd.LoadRewardedVideoAd autoShow=" + autoShow + ": no video loaded");
+        Debug.Log("ChartboostAd.LoadRewardedVideoAd cacheOnly=" + cacheOnly + ": no video loaded");
     }
 
     public void ShowRewardedVideoAd()

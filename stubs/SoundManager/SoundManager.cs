@@ -1,4 +1,4 @@
-// Stand-in for SoundManager Pro (AntiLunchBox Studios): plays nothing, records every request in SoundManager.requests and keeps the mute states.
+// Stand-in for SoundManager Pro (AntiLunchBox Studios): plays nothing, records every request in SoundManager.requests and keeps (and logs) the mute states.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -59,9 +59,9 @@ public class SoundManager : MonoBehaviour
     public static bool IsMusicMuted() { return musicMuted; }
     public static bool IsSFXMuted() { return sfxMuted; }
 
-    // Toggle; answers the new state.
-    public static bool MuteMusic() { musicMuted = !musicMuted; return musicMuted; }
-    public static bool MuteSFX() { sfxMuted = !sfxMuted; return sfxMuted; }
+    // Toggle; answers the new state, which is logged.
+    public static bool MuteMusic() { musicMuted = !musicMuted; Debug.Log("SoundManager: music " + (musicMuted ? "muted" : "on")); return musicMuted; }
+    public static bool MuteSFX() { sfxMuted = !sfxMuted; Debug.Log("SoundManager: sound effects " + (sfxMuted ? "muted" : "on")); return sfxMuted; }
 
     private static string ClipName(AudioClip clip)
     {

@@ -102,7 +102,7 @@ namespace UnityEngine
             foreach (GameObject root in objects.Where(g => g.transform.parent == null))
                 foreach (Transform t in root.transform.SelfAndDescendants())
                 {
-                    if (!t.gameObject.activeInHierarchy) continue;
+                    if (!t.gameObject.activeInHierarchy || t.gameObject.components.OfType<Renderer>().Any(r => !r.enabled)) continue;
                     var shown = new HashSet<string>();
                     foreach (Component c in t.gameObject.components)
                     {

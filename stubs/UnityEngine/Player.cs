@@ -271,8 +271,10 @@ namespace UnityEngine
             if (!obj) return;
             if (obj is GameObject go)
             {
-                foreach (Transform t in go.transform.SelfAndDescendants().Reverse().ToList())
-                    foreach (Component c in t.gameObject.components.ToList()) DestroyComponent(c);
+                var all = go.transform.SelfAndDescendants().SelectMany(t => t.gameObject.components).ToList();
+                foreach (Behaviour b in all.OfType<Behaviour>())
+                    if (b.enabledCalled) { b.enabledCalled = false; CallByName(b, "OnDisable"); }
+                foreach (Component c in all) DestroyComponent(c);
                 foreach (Transform t in go.transform.SelfAndDescendants().ToList())
                 {
                     t.gameObject.destroyed = true;

@@ -2,12 +2,13 @@
 // Usage: dotnet run --project stubs/GameServer -- [--port 8085] [--data FILE.json] [--version 1.0]
 using System;
 using System.Collections.Generic;
+using System.Collections.Concurrent;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
 
-public static class Program
+public static class GameServer
 {
     const string GameApi = "/game/htdocs/index.php/api/";
     const string ConfigApi = "/game2/htdocs/index.php/api/";
@@ -16,7 +17,13 @@ public static class Program
     const string ConfigKey = "YOUR_SIGNATURE_KEY";
 
     static UserStore store;
-    static string version = "1.0";
+    static HttpListener listener;
+    /// <summary>The version that /api/adv announces.</summary>
+    public static string Version = "1.0";
+    /// <summary>How many requests of each api (login, level, config...) were answered.</summary>
+    public static readonly ConcurrentDictionary<string, int> Answered = new ConcurrentDictionary<string, int>();
+    /// <summary>The player table.</summary>
+    public static UserStore Users { get { return store; } }
 
     public static int Main(string[] args)
     {
@@ -31,24 +38,55 @@ public static class Program
             }
             if (args[i] == "--port") port = int.Parse(args[i + 1]);
             if (args[i] == "--data") dataFile = args[i + 1];
-            if (args[i] == "--version") version = args[i + 1];
+            if (args[i] == "--version") Version = args[i + 1];
         }
+        Start(port, dataFile);
+        Console.WriteLine("GameServer listening on http://127.0.0.1:" + port + "/" + (dataFile != null ? " (data: " + dataFile + ")" : ""));
+        Serve();
+        return 0;
+    }
+
+    /// <summary>Opens 127.0.0.1:port with the player table read from dataFile (when it names one).</summary>
+    public static void Start(int port, string dataFile)
+    {
         store = new UserStore(dataFile);
-        HttpListener listener = new HttpListener();
+        listener = new HttpListener();
         listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
         listener.Start();
-        Console.WriteLine("GameServer listening on http://127.0.0.1:" + port + "/" + (dataFile != null ? " (data: " + dataFile + ")" : ""));
+    }
+
+    /// <summary>Answers requests, one at a time, until Stop.</summary>
+    public static void Serve()
+    {
+        HttpListener open = listener;
         while (true)
         {
-            Handle(listener.GetContext());
+            HttpListenerContext ctx;
+            try
+            {
+                ctx = open.GetContext();
+            }
+            catch (Exception)
+            {
+                // Stop has closed the listener.
+                return;
+            }
+            Handle(ctx);
         }
+    }
+
+    public static void Stop()
+    {
+        listener.Close();
     }
 
     static void Handle(HttpListenerContext ctx)
     {
         HttpListenerRequest req = ctx.Request;
+        // A refused request gets its status and an empty body, which the client reads as no answer
+        // (OnAdvFinished, OnRequestLoginFinished and the config all test for an empty or unreadable body).
         int status = 200;
-        string body;
+        string body = "", error = "";
         try
         {
             body = Answer(req.HttpMethod, req.Url.AbsolutePath, req.Url.Query);
@@ -56,14 +94,14 @@ public static class Program
         catch (ApiError e)
         {
             status = e.Status;
-            body = Json(new Dictionary<string, object> { { "code", e.Status }, { "error", e.Message } });
+            error = " " + e.Message;
         }
         catch (Exception e)
         {
             status = 500;
-            body = Json(new Dictionary<string, object> { { "code", 500 }, { "error", e.Message } });
+            error = " " + e.Message;
         }
-        Console.WriteLine(DateTime.Now.ToString("HH:mm:ss") + " " + req.HttpMethod + " " + req.RawUrl + " -> " + status + (status != 200 ? " " + body : ""));
+        Console.WriteLine(DateTime.Now.ToString("HH:mm:ss") + " " + req.HttpMethod + " " + req.RawUrl + " -> " + status + error);
         try
         {
             byte[] bytes = Encoding.UTF8.GetBytes(req.HttpMethod == "HEAD" ? "" : body);
@@ -84,6 +122,15 @@ public static class Program
 
     static string Answer(string method, string path, string query)
     {
+        string name;
+        string answer = Answer(method, path, query, out name);
+        Answered.AddOrUpdate(name, 1, (k, n) => n + 1);
+        return answer;
+    }
+
+    static string Answer(string method, string path, string query, out string name)
+    {
+        name = path;
         if (path == "/")
         {
             return Json(new Dictionary<string, object> { { "server", "GameServer" } });
@@ -92,7 +139,7 @@ public static class Program
         {
             throw new ApiError(405, "only GET is served here");
         }
-        string name, key;
+        string key;
         if (path.StartsWith(GameApi))
         {
             name = path.Substring(GameApi.Length);
@@ -116,7 +163,7 @@ public static class Program
         }
         if (path.StartsWith(ConfigApi))
         {
-            return Json(GameConfig());
+            return Json(GameConfig(Int(q, "pid")));
         }
 
         switch (name)
@@ -124,7 +171,7 @@ public static class Program
             case "adv":
                 return Data(new Dictionary<string, object> {
                     { "adv_status", new Dictionary<string, object> { { "chartBoost", "off" }, { "ratePopUp", "off" }, { "offerWall", "off" }, { "adMob", "off" } } },
-                    { "version", version } });
+                    { "version", Version } });
             case "login":
                 return Data(Login(q));
             case "deleteuser":
@@ -225,11 +272,14 @@ public static class Program
         return r.LoginData();
     }
 
-    // The config the client's GameConfigJsonData reads (src/GameConfig.cs): enums as ints, toggles as text; no store, ads or notifications.
-    static Dictionary<string, object> GameConfig()
+    // The config the client's GameConfigJsonData reads (src/GameConfig.cs), enums as ints, toggles as text, for the pid
+    // (GameConfigEnum) asked: the iOS ones (2, 10, 11) get device iOS, the App Store and its rate dialog, the others
+    // device Android, Unibill and the Google Play rate dialog; no ads or notifications.
+    static Dictionary<string, object> GameConfig(int pid)
     {
+        bool ios = pid == 2 || pid == 10 || pid == 11;
         return new Dictionary<string, object> {
-            { "device", 0 }, { "store", 0 }, { "interstitial", 0 }, { "banner", 0 }, { "offerwall", 0 }, { "rate", 0 }, { "notify", 0 },
+            { "device", ios ? 1 : 2 }, { "store", ios ? 1 : 4 }, { "interstitial", 0 }, { "banner", 0 }, { "offerwall", 0 }, { "rate", ios ? 1 : 2 }, { "notify", 0 },
             { "toggleInterstitial", "false" }, { "toggleBanner", "false" }, { "toggleOfferWall", "false" }, { "toggleRateMe", "false" }, { "toggleNotify", "false" },
             { "interstitialKey", "" }, { "interstitialSecret", "" }, { "bannerKey", "" }, { "bannerSecret", "" }, { "offerWallKey", "" }, { "offerWallSecret", "" } };
     }
