@@ -1,5 +1,5 @@
 // Stand-in for the device: a script of touches and keys read from a file (lines such as "at 3.0 tap NAME",
-// "at 5.5 drag NAME right", "at 6 key Alpha1", "at 8 screen") played on the virtual clock, and the print of what
+// "at 5.5 drag NAME right", "at 6 key Alpha1", "at 7 click NAME", "at 8 screen") played on the virtual clock, and the print of what
 // the screen shows. Plug-ins that take touches listen to OnTap and OnDrag.
 using System;
 using System.Collections.Generic;
@@ -51,6 +51,7 @@ namespace UnityEngine
             {
                 case "tap": Tap(p[1]); break;
                 case "drag": Drag(p[1], p[2]); break;
+                case "click": Click(p[1]); break;
                 case "key": Input.ReleaseKey((KeyCode)Enum.Parse(typeof(KeyCode), p[1])); break;
                 case "screen": Console.Write(PrintScreen()); break;
                 default: throw new FormatException("Unknown device action: " + action);
@@ -88,6 +89,21 @@ namespace UnityEngine
                 : throw new FormatException("Unknown drag direction: " + direction);
             Debug.Log("Device: drag " + name + " " + direction);
             OnDrag?.Invoke(go, dir);
+            return true;
+        }
+
+        /// <summary>Presses and releases the mouse button over the object, at its point on the screen of the camera
+        /// whose ray from that point meets the object's collider (else the main camera).</summary>
+        public static bool Click(string name)
+        {
+            GameObject go = Find(name);
+            if (go == null) { Debug.Log("Device: nothing named " + name + " to click"); return false; }
+            Vector3 pos = go.transform.position;
+            Camera cam = Player.Live<Camera>().Where(c => c.isActiveAndEnabled).FirstOrDefault(c =>
+                Physics.Raycast(c.ScreenPointToRay(c.WorldToScreenPoint(pos)), out RaycastHit hit, Mathf.Infinity)
+                && hit.transform.IsChildOf(go.transform)) ?? Camera.main;
+            Debug.Log("Device: click " + name);
+            Input.Click(cam != null ? cam.WorldToScreenPoint(pos) : Vector3.zero);
             return true;
         }
 
