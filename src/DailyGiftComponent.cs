@@ -55,9 +55,9 @@ public class DailyGiftComponent : GameBaseComponent {
 	}
 
 	public void UpdateGiftButton(GetGiftEnum tmpEnum){
-		// unAvai disables the button and shows its back group; getGift enables it with the front
-		// group; any other state shows the check mark with the button disabled.
-		if(tmpEnum == GetGiftEnum.unAvai)
+		// unAvai or none (a day not reached yet) disables the button and shows its back group;
+		// getGift enables it with the front group; hasGift shows the check mark, button disabled.
+		if(tmpEnum == GetGiftEnum.unAvai || tmpEnum == GetGiftEnum.none)
 		{
 			_receiveButton.EnableButton = false;
 			_receiveButton.SelectButton = false;

@@ -1,12 +1,12 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// How a store purchase ended; only PURCHASED grants the pack.
+/// </summary>
 public enum PurchaseResultEnum
 {
-    CANCELLED,
-    DEFERRED,
-    FAILED,
-    PURCHASED,
+	PURCHASED,
+	FAILED,
+	DEFERRED,
+	CANCELLED,
 }

@@ -1,10 +1,32 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
-public class StoreManager
+/// <summary>
+/// Buys coin packs through the store that the game config names (GameConfigData.store, created
+/// from its StoreEnum when the config is read).
+/// </summary>
+public class StoreManager : ManagerBase
 {
-    public static StoreManager GetInstance() => throw new System.NotImplementedException();
-    public void PurchaseItem(ProductEnum product, Action<PurchaseResultData> callback) => throw new System.NotImplementedException();
+    private StoreBase store;
+
+    private static StoreManager _instance;
+    public static StoreManager GetInstance()
+    {
+        if (_instance == null)
+        {
+            _instance = new StoreManager();
+        }
+
+        return _instance;
+    }
+
+    public StoreManager() : base()
+    {
+        store = GetGameConfigManager().configData.store;
+    }
+
+    public void PurchaseItem(ProductEnum product, Action<PurchaseResultData> purchaseCallback)
+    {
+        store.PurchaseItem(product, purchaseCallback);
+    }
 }

@@ -300,22 +300,21 @@ public class SureBuyPanel : GameBasePanel
                     switch (result.result)
                     {
                         case PurchaseResultEnum.PURCHASED:
+                            // The store has granted the coins; the window closes only once paid.
+                            NotifyUtil.SendNotifyToUI(UIMessageEnum.OnUpdateCoinLabel, null);
+                            PanelController.HidePanel(UIPanelEnum.SureBuyPanel);
+                            if (_discernPanel == UIPanelEnum.MenuPanel)
+                            {
+                                PanelController.HidePanel(UIPanelEnum.ShopPanel);
+                            }
                             break;
                         case PurchaseResultEnum.FAILED:
-
+                            OnBuyCoinFailed();
                             break;
                         default:
                             break;
                     }
                 });
-            // These steps run straight after the request is started, without waiting for the
-            // purchase result.
-            NotifyUtil.SendNotifyToUI(UIMessageEnum.OnUpdateCoinLabel, null);
-            PanelController.HidePanel(UIPanelEnum.SureBuyPanel);
-            if (_discernPanel == UIPanelEnum.MenuPanel)
-            {
-                PanelController.HidePanel(UIPanelEnum.ShopPanel);
-            }
         }
     }
 

@@ -243,7 +243,7 @@ public class TileBaseState
         }
         else
         {
-            Debug.LogError("ray caster not inited." + System.Environment.StackTrace);
+            Debug.LogError("ray caster not inited.");
         }
 
 

@@ -6,8 +6,8 @@ using UnityEngine;
 public class TileStateMachine : MonoBehaviour
 {
     /// <summary>
-    /// The first state added becomes the current state; Start adds _emptyState, so it must be
-    /// assigned before Start runs.
+    /// The first state added becomes the current state; Awake adds _emptyState, before any tile
+    /// adds its states (pooled tiles are set up before they ever start).
     /// </summary>
     private List<TileBaseState> _states;
     private TileBaseState _defaultState;
@@ -76,12 +76,12 @@ public class TileStateMachine : MonoBehaviour
         _stateSequenceCollection = new Queue<PetStateCollection>();
         _stateSequence = new Queue<TileBaseState>();
         _tile = GetComponent<Tile>();
+        AddState(_emptyState);
     }
 
     // Use this for initialization
     void Start()
     {
-        AddState(_emptyState);
     }
 
     // Update is called once per frame

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Shown when the player lacks coins. Yes opens the shop. No and close return to the map only when
-/// the prompt came from BuyAreaPanel.
+/// the prompt came from BuyAreaPanel or from a SureBuyPanel that hid its map-side parent.
 /// </summary>
 public class TipsforBuyCoinPanel : GameBasePanel 
 {    
@@ -57,7 +57,7 @@ public class TipsforBuyCoinPanel : GameBasePanel
         PanelController.HidePanel(UIPanelEnum.TipsforBuyCoinPanel);
 
         // Any other parent just closes the prompt and leaves the current screen as it is.
-        if (_windowInfo.parentPanel == UIPanelEnum.BuyAreaPanel)
+        if (_windowInfo.parentPanel == UIPanelEnum.BuyAreaPanel || _windowInfo.parentPanel == UIPanelEnum.SureBuyPanel)
         {
             WindowInfo info      = new WindowInfo();
                        // Naming this panel as parent tells the map which panel reopened it.
@@ -77,7 +77,7 @@ public class TipsforBuyCoinPanel : GameBasePanel
 
         PanelController.HidePanel(UIPanelEnum.TipsforBuyCoinPanel);
 
-        if (_windowInfo.parentPanel == UIPanelEnum.BuyAreaPanel)
+        if (_windowInfo.parentPanel == UIPanelEnum.BuyAreaPanel || _windowInfo.parentPanel == UIPanelEnum.SureBuyPanel)
         {
             WindowInfo info      = new WindowInfo();
                        info.parentPanel = UIPanelEnum.TipsforBuyCoinPanel;

@@ -1,100 +1,215 @@
+using System.Collections.Generic;
 using System.Linq;
-using System.Text;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
+/// <summary>Level play on a 5 x 5 board built by the start's level builder; the tests lay out the colours.</summary>
 public class BoardTests
 {
-    readonly ITestOutputHelper _out;
-    public BoardTests(ITestOutputHelper o) { _out = o; }
+    const int Size = 5;
 
     static TileGameManager Manager { get { return Object.FindObjectOfType<TileGameManager>(); } }
+    static TileContainerBase Cell(int col, int row) { return GameObject.Find("Container_" + col + "_" + row).GetComponent<TileContainerBase>(); }
+    static Tile At(int col, int row) { return Cell(col, row).GetCurrentTileBesideSpawner(); }
 
-    /// <summary>Logs in as a guest, opens level 001 through the loader and runs until the board takes swaps.</summary>
-    static void EnterLevel()
+    /// <summary>Logs in as a guest, opens level 001 (built 5 x 5) through the loader and runs until the board
+    /// takes swaps. Returns the scores the HUD was sent.</summary>
+    static List<int> EnterLevel()
     {
+        Player.RegisterScene("Lv_001", () => Scenes.Level(Size, Size));
         LoginTests.Login();
-        Object.FindObjectOfType<BackGroundControl>().OutEasyTouch(); // TEMP: map leaves its handlers on unload
+        Object.FindObjectOfType<BackGroundControl>().OutEasyTouch(); // TEMP: the map leaves its handlers on unload
         Loader.LoadScene("Lv_001");
         Assert.True(Player.RunUntil(() => Application.loadedLevelName == "Lv_001" && !Loader.loading
             && Manager.gameStateEnum == GameStateEnum.None && !Manager.moveLock, 15f), "the level did not become playable");
+        Player.Run(1f); // the level's check for empty cells runs 0.5 s after play begins
+        var scores = new List<int>();
+        Manager.OnConditionChangeEvent += c => { if (scores.Count == 0 || scores[scores.Count - 1] != c.scores) scores.Add(c.scores); };
+        return scores;
     }
 
-    static Tile At(int col, int row)
+    /// <summary>Colours the board, top row first (digits are TileElementEnum values).</summary>
+    static void Lay(params string[] rows)
     {
-        return GameObject.Find("Container_" + col + "_" + row).GetComponent<TileContainerBase>().GetCurrentTileBesideSpawner();
+        for (int r = 0; r < Size; r++)
+            for (int c = 0; c < Size; c++)
+                At(c, r).tileElementType = (TileElementEnum)(rows[r][c] - '0');
     }
 
-    static string Dump()
+    static int[,] Colours()
     {
-        var sb = new StringBuilder();
-        for (int r = 0; r < Scenes.Rows; r++)
-        {
-            for (int c = 0; c < Scenes.Columns; c++)
-            {
-                Tile t = At(c, r);
-                sb.Append(t == null ? "." : t.tileType == TileTypeEnum.Normal ? ((int)t.tileElementType).ToString() : t.tileType.ToString().Substring(0, 1));
-            }
-            sb.AppendLine();
-        }
-        return sb.ToString();
+        var b = new int[Size, Size];
+        for (int r = 0; r < Size; r++) for (int c = 0; c < Size; c++) b[c, r] = (int)At(c, r).tileElementType;
+        return b;
     }
 
-    static int Colour(int[,] b, int c, int r) { return c < 0 || r < 0 || c >= Scenes.Columns || r >= Scenes.Rows ? -1 : b[c, r]; }
-
-    static bool Makes3(int[,] b, int c, int r)
+    static bool Run3(int[,] b, int c, int r, int dc, int dr)
     {
-        int k = b[c, r];
-        int h = 1, v = 1;
-        for (int i = c - 1; Colour(b, i, r) == k; i--) h++;
-        for (int i = c + 1; Colour(b, i, r) == k; i++) h++;
-        for (int i = r - 1; Colour(b, c, i) == k; i--) v++;
-        for (int i = r + 1; Colour(b, c, i) == k; i++) v++;
-        return h >= 3 || v >= 3;
+        int c2 = c + 2 * dc, r2 = r + 2 * dr;
+        return c2 < Size && r2 < Size && b[c, r] == b[c + dc, r + dr] && b[c, r] == b[c2, r2];
     }
 
-    /// <summary>A swap to the right or down that makes a line of three: "col row dir".</summary>
-    static string FindSwap(bool matching)
+    static bool ReadyMatch(int[,] b)
     {
-        var b = new int[Scenes.Columns, Scenes.Rows];
-        for (int c = 0; c < Scenes.Columns; c++) for (int r = 0; r < Scenes.Rows; r++) b[c, r] = (int)At(c, r).tileElementType;
-        for (int r = 0; r < Scenes.Rows; r++)
-            for (int c = 0; c < Scenes.Columns; c++)
-                foreach (var d in new[] { (1, 0, "right"), (0, 1, "down") })
+        for (int r = 0; r < Size; r++) for (int c = 0; c < Size; c++) if (Run3(b, c, r, 1, 0) || Run3(b, c, r, 0, 1)) return true;
+        return false;
+    }
+
+    static bool LegalMove(int[,] b)
+    {
+        for (int r = 0; r < Size; r++)
+            for (int c = 0; c < Size; c++)
+                foreach (var d in new[] { (1, 0), (0, 1) })
                 {
                     int c2 = c + d.Item1, r2 = r + d.Item2;
-                    if (c2 >= Scenes.Columns || r2 >= Scenes.Rows || b[c, r] == b[c2, r2]) continue;
+                    if (c2 >= Size || r2 >= Size) continue;
                     int t = b[c, r]; b[c, r] = b[c2, r2]; b[c2, r2] = t;
-                    bool m = Makes3(b, c, r) || Makes3(b, c2, r2);
+                    bool m = ReadyMatch(b);
                     t = b[c, r]; b[c, r] = b[c2, r2]; b[c2, r2] = t;
-                    if (m == matching) return c + " " + r + " " + d.Item3;
+                    if (m) return true;
                 }
-        return null;
+        return false;
+    }
+
+    static string MovesLeft() { return GameHost.Panel<MenuPanel>()._typeCountLabel.text; }
+
+    /// <summary>Drags the tile on the cell and runs until the swap has begun.</summary>
+    static void Swap(int col, int row, string direction)
+    {
+        Assert.True(Device.Drag("Container_" + col + "_" + row, direction));
+        Assert.True(Player.RunUntil(() => Manager.inMoveState, 1f), "the swap did not start");
+    }
+
+    /// <summary>Every cell holds a still tile and no swap or cascade check is running.</summary>
+    static bool Settled()
+    {
+        for (int r = 0; r < Size; r++) for (int c = 0; c < Size; c++) if (At(c, r) == null) return false;
+        return !Manager.moveLock && !Manager.isInMergePostCheckRoutine && !Manager.inMoveState && Manager.CheckIfTilesStill();
     }
 
     [Fact]
-    public void LevelLoads()
+    public void SwapIntoThreeClearsItScoresItAndCountsTheMove()
     {
-        using (var host = new GameHost())
+        using (new GameHost())
         {
-            UnityEngine.Random.seed = 7;
+            Random.seed = 1;
+            List<int> scores = EnterLevel();
+            Lay("12345", "23451", "34512", "45123", "66161");
+            Tile moved = At(2, 4);
+            Tile[] three = { At(0, 4), At(1, 4), At(3, 4) };
+
+            Swap(2, 4, "right");
+            Assert.True(Player.RunUntil(() => scores.Count > 1, 2f));
+            Assert.Equal(new[] { 0, 60 }, scores);
+            Assert.Equal("19", MovesLeft());
+            Assert.Same(moved, At(3, 4));
+            Assert.Empty(three.Intersect(Manager.activeTiles));
+            Assert.True(Player.RunUntil(Settled, 10f));
+            Assert.DoesNotContain(At(0, 4), three);
+        }
+    }
+
+    [Fact]
+    public void TheCascadeAfterASwapScoresWithTheComboFactor()
+    {
+        using (new GameHost())
+        {
+            Random.seed = 1;
+            List<int> scores = EnterLevel();
+            Lay("12345", "23451", "34512", "45123", "66161");
+
+            Swap(2, 4, "right");
+            Assert.True(Player.RunUntil(() => scores.Count > 2, 5f));
+            // The swap's three scores 60 with combo 0; the three it drops into place scores 60 * (1 + 1).
+            Assert.Equal(new[] { 0, 60, 180 }, scores.Take(3));
+        }
+    }
+
+    [Fact]
+    public void ASwapThatMatchesNothingGoesBackAndIsNotCounted()
+    {
+        using (new GameHost())
+        {
+            Random.seed = 1;
+            List<int> scores = EnterLevel();
+            Lay("12345", "23451", "34512", "45123", "66161");
+            Tile left = At(0, 0), right = At(1, 0);
+
+            Swap(0, 0, "right");
+            Assert.True(Player.RunUntil(Settled, 3f));
+            Assert.Same(left, At(0, 0));
+            Assert.Same(right, At(1, 0));
+            Assert.Equal("20", MovesLeft());
+            Assert.Empty(scores);
+        }
+    }
+
+    [Fact]
+    public void TheTilesAboveACleared3DropAndTheSpawnerFillsTheColumn()
+    {
+        using (new GameHost())
+        {
+            Random.seed = 1;
             EnterLevel();
-            Player.Run(1f);
-            _out.WriteLine(Dump());
-            { var m = Manager; var bf = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
-              _out.WriteLine("inPost " + m.isInMergePostCheckRoutine + " L1 " + typeof(TileGameManager).GetField("_layerOne", bf).GetValue(m) + " L2 " + typeof(TileGameManager).GetField("_layerTwo", bf).GetValue(m) + " L3 " + typeof(TileGameManager).GetField("_layerThree", bf).GetValue(m) + " L4 " + typeof(TileGameManager).GetField("_layerFour", bf).GetValue(m) + " destroying " + m.destroying + " rows " + m.containerRowList.Count);
-              for (int i = 0; i < 10; i++) { Player.Step(); var task = (Task)typeof(TileGameManager).GetField("mergePostCheckRoutine", bf).GetValue(m); _out.WriteLine(Time.frameCount + " inPost " + m.isInMergePostCheckRoutine + " running " + task?.Running + " L1 " + typeof(TileGameManager).GetField("_layerOne", bf).GetValue(m) + " L2 " + typeof(TileGameManager).GetField("_layerTwo", bf).GetValue(m) + " L3 " + typeof(TileGameManager).GetField("_layerThree", bf).GetValue(m) + " lock " + m.moveLock + " invoking " + m.IsInvoking("ReleaseMoveLock")); }
-              foreach (var row in m.containerRowList) { row.UpdateRowState(); _out.WriteLine("row " + row.rowId + " still " + row.isRowStill + " checked " + row.isChecked + " " + string.Join(",", row.rowContainers.Select(c => c.name + (c.registeredTile != null ? "R" : "") + (c.isBooked ? "B" : "") + (c.slidingIn ? "S" : "") + c.containerState.ToString()[0]))); } }
-            string[] swap = FindSwap(true).Split(' ');
-            _out.WriteLine(string.Join(" ", swap));
-            var go = GameObject.Find("Container_" + swap[0] + "_" + swap[1]);
-            var p = go.transform.position;
-            _out.WriteLine("pos " + p + " hits " + string.Join(",", Physics2D.OverlapPointAll(new Vector2(p.x, p.y)).Select(h => h.name + ":" + h.gameObject.layer + ":" + h.transform.position)) + " mask " + EasyTouch.instance.pickableLayers2D.value + " et " + EasyTouch.instance.name);
-            EasyTouch.On_DragStart += g => { Tile tt = g.pickObject.GetComponent<Tile>(); var m = Manager; _out.WriteLine("dragstart " + g.pickObject.name + " " + g.swipe + " lock " + m.moveLock + " qs " + m.quickSandInfecting + " stat " + tt.currentTile.TestStationaryState() + " cur " + tt.currentTile.stateMachine.currentState + " blocked " + tt.isBlocked + " sliding " + m.CheckTilesSliding() + " still " + m.CheckIfTilesStill() + " drop " + m.CheckTilsDropping() + " inmove " + m.inMoveState + " state " + m.gameStateEnum + " " + string.Join(",", m.activeTiles.Where(x => !x.currentTile.TestStationaryState()).Select(x => x.name + ":" + x.currentTile.stateMachine.currentState))); };
-            Device.Drag("Container_" + swap[0] + "_" + swap[1], swap[2]);
-            for (int i = 0; i < 12; i++) { Player.Run(0.25f); _out.WriteLine(Time.time + " moves " + Manager.levelInfoData + " inMove " + Manager.inMoveState + " lock " + Manager.moveLock); _out.WriteLine(Dump()); }
-            _out.WriteLine(Device.PrintScreen());
+            Lay("12345", "23451", "64512", "65123", "16234");
+            Tile top = At(0, 0), second = At(0, 1);
+            List<Tile> before = Manager.activeTiles.ToList();
+
+            Swap(0, 4, "right");
+            Assert.True(Player.RunUntil(Settled, 5f));
+            Assert.Same(top, At(0, 3));
+            Assert.Same(second, At(0, 4));
+            for (int r = 0; r < 3; r++)
+            {
+                Tile spawned = At(0, r);
+                Assert.DoesNotContain(spawned, before);
+                Assert.True(spawned.currentTile.TestStationaryState());
+                Assert.Equal(TileContainerStateEnum.Filled, Cell(0, r).containerState);
+            }
+            Assert.Equal(Size * Size, Manager.activeTiles.Count);
+        }
+    }
+
+    [Fact]
+    public void MatchMoveRanksFiveOverLOverTOverFourOverThreeAndConvertsTheMovedTile()
+    {
+        using (new GameHost())
+        {
+            EnterLevel();
+            TileMatch match = Manager.tileMatch;
+            var cases = new[]
+            {
+                (TileMatchType.MatchThree, new[] { "12345", "23451", "34512", "45123", "66612" }),
+                (TileMatchType.MatchFour, new[] { "12345", "23451", "34512", "45123", "66662" }),
+                (TileMatchType.MatchT, new[] { "12345", "23451", "36512", "46123", "66662" }),
+                (TileMatchType.MatchL, new[] { "12345", "23451", "66512", "66123", "66662" }),
+                (TileMatchType.MatchFive, new[] { "12345", "23451", "66512", "66123", "66666" }),
+            };
+            foreach (var c in cases)
+            {
+                Lay(c.Item2);
+                TileMatchResult result = match.MatchMove(Cell(0, 4));
+                Assert.Equal(c.Item1, result.matchType);
+                Assert.Same(At(0, 4), result.matchedTiles[result.convertTileIndex]);
+            }
+        }
+    }
+
+    [Fact]
+    public void RefreshAllTilesLeavesALegalMoveAndNoReadyMatch()
+    {
+        using (new GameHost())
+        {
+            EnterLevel();
+            for (int seed = 1; seed <= 5; seed++)
+            {
+                Random.seed = seed;
+                Lay("11111", "11111", "11111", "11111", "11111");
+                typeof(TileGameManager).GetMethod("RefreshAllTiles", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(Manager, null);
+                int[,] b = Colours();
+                Assert.False(ReadyMatch(b));
+                Assert.True(LegalMove(b));
+            }
         }
     }
 }

@@ -45,11 +45,6 @@ public class ServerTests
 
     static UserStore Users { get { return GameServer.Users; } }
 
-    static ConnectionManager Connection
-    {
-        get { return (ConnectionManager)typeof(ConnectionManager).GetProperty("Instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
-    }
-
     /// <summary>Taps the start button of the booted game, waits for the map and the requests it made; gives the device id.</summary>
     static string LogIn()
     {
@@ -80,12 +75,12 @@ public class ServerTests
             Assert.Equal("1.0", EasySaveManager.LoadCommonString("CommonInfo", "Version"));
 
             LogIn();
-            Assert.True(Connection.connectServerSuc);
+            Assert.True(ConnectionManager.Instance.connectServerSuc);
             Assert.Equal(88, Users.Get(uuid).money);
             Assert.Equal(88, Coin(uuid));
-            Assert.Equal(1, Connection.Today_n);
-            Assert.Equal(7, Connection.GiftInfoList.Count);
-            Assert.Equal(50, Connection.GiftInfoList.Find(g => g.day == 1).giftData[0].giftCount);
+            Assert.Equal(1, ConnectionManager.Instance.Today_n);
+            Assert.Equal(7, ConnectionManager.Instance.GiftInfoList.Count);
+            Assert.Equal(50, ConnectionManager.Instance.GiftInfoList.Find(g => g.day == 1).giftData[0].giftCount);
         }
     }
 
@@ -109,14 +104,14 @@ public class ServerTests
             using (var again = new GameHost(dataDir: first.DataDir, serverUrl: server.Url))
             {
                 again.Boot();
-                Assert.True(Player.RunUntil(() => Connection.connectServerSuc, 5), "no silent login");
+                Assert.True(Player.RunUntil(() => ConnectionManager.Instance.connectServerSuc, 5), "no silent login");
                 Assert.Equal(2, GameServer.Answered["login"]);
                 LogIn();
                 Assert.Equal(50, Coin(uuid));
                 Assert.Equal(5000, HighScore(uuid, "001"));
                 Assert.Equal(1, EasySaveManager.LoadInt(uuid, "PlayerInfo", "AreaTwo"));
                 Assert.True(Player.RunUntil(() => record.levels.Exists(l => l.level == 3 && l.score == 2000), 5), "the local-only level was not uploaded");
-                Assert.Equal("2.0", Connection.currentVersion);
+                Assert.Equal("2.0", ConnectionManager.Instance.currentVersion);
                 Assert.Equal("1.0", EasySaveManager.LoadCommonString("CommonInfo", "Version"));
             }
         }
@@ -134,7 +129,7 @@ public class ServerTests
             PlayerLevelData played = ConfigContext.Instance.GetPlayerInfoByID("001");
             played.highScore = 5000;
             ConfigContext.Instance.SavePlayerInfo(played);
-            EasySaveManager.SaveInt(1, uuid, "PlayerInfo", "AreaTwo");
+            ConfigContext.Instance.OpenAreaByArea("02");
             UserRecord record = Users.Get(uuid);
             record.money = 500;
             record.levels.Add(new LevelRecord { level = 1, score = 100 });
@@ -160,9 +155,9 @@ public class ServerTests
             first.Boot();
             string uuid = LogIn();
             GameServer.Stop();
-            Connection.SentRechargeRequest(new Dictionary<string, string> { { "shop_id", "1" } });
-            Connection.SentAreaLockRequest(new Dictionary<string, string> { { "area_lock", "1_1,2_1,3_0,4_0,5_0" } });
-            Assert.True(Player.RunUntil(() => !Connection.connectServerSuc, 5));
+            ConnectionManager.Instance.SentRechargeRequest(new Dictionary<string, string> { { "shop_id", "1" } });
+            ConnectionManager.Instance.SentAreaLockRequest(new Dictionary<string, string> { { "area_lock", "1_1,2_1,3_0,4_0,5_0" } });
+            Assert.True(Player.RunUntil(() => !ConnectionManager.Instance.connectServerSuc, 5));
             Player.Run(1);
             Assert.Single(EasySaveManager.LoadCommonStringList("ReChargeRequest", "ReChargeRequest"));
             server.Start();
@@ -188,10 +183,10 @@ public class ServerTests
         using (var host = new GameHost(serverUrl: server.Url))
         {
             host.Boot();
-            typeof(ConnectionManager).GetField("md5_key", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Connection, "not the key");
+            typeof(ConnectionManager).GetField("md5_key", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ConnectionManager.Instance, "not the key");
             string uuid = LogIn();
             Assert.False(GameServer.Answered.ContainsKey("login"));
-            Assert.False(Connection.gettedGiftConfig);
+            Assert.False(ConnectionManager.Instance.gettedGiftConfig);
             Assert.Null(Users.Get(uuid));
             Assert.Equal("001", EasySaveManager.LoadString(uuid, "PlayerInfo", "CurPlayID"));
         }
