@@ -37,7 +37,7 @@ public static partial class Scenes
         Child("RayCaster", manager).AddComponent<RayCaster>();
 
         // The services that every later scene uses sit under the kept manager object.
-        Child("ConnectionManager", manager).AddComponent<ConnectionManager>();
+        Child("ConnectionManager", manager).AddComponent<ConnectionManager>().ratePopUpIteration = 5;
         GameConfigManager config = new GameObject("GameConfigManager").AddComponent<GameConfigManager>();
         config.currentConfigName = GameConfigEnum.AndroidGooglePlay1;
         config.onlineMode = Online;
@@ -45,6 +45,7 @@ public static partial class Scenes
         CurveLibrary curves = Child("CurveLibrary", manager).AddComponent<CurveLibrary>();
         curves.exceptionTran = Child("ExceptionTran", curves.gameObject).AddComponent<ExceptionTran>();
 
+        new GameObject("AdvTester").AddComponent<AdvTester>();
         UIRoot(UIPanelEnum.LoginPanel);
     }
 

@@ -48,6 +48,8 @@ namespace UnityEngine
         /// can (for tests).</summary>
         public static bool RealTime;
         static readonly System.Diagnostics.Stopwatch Clock = System.Diagnostics.Stopwatch.StartNew();
+        static bool _pacing;
+        static double _paceOffset;
 
         static readonly List<GameObject> Objects = new List<GameObject>();
         static readonly List<Coroutine> Coroutines = new List<Coroutine>();
@@ -93,9 +95,11 @@ namespace UnityEngine
         {
             if (RealTime)
             {
-                double ahead = Time.realtimeSinceStartup + FrameTime - Clock.Elapsed.TotalSeconds;
+                if (!_pacing) { _pacing = true; _paceOffset = Clock.Elapsed.TotalSeconds - Time.realtimeSinceStartup; }
+                double ahead = Time.realtimeSinceStartup + FrameTime + _paceOffset - Clock.Elapsed.TotalSeconds;
                 if (ahead > 0) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(ahead));
             }
+            else _pacing = false;
             Time.Advance(FrameTime);
             Input.BeginFrame();
             Device.BeginFrame();
@@ -148,7 +152,6 @@ namespace UnityEngine
             Objects.Clear(); Coroutines.Clear(); Invokes.Clear(); Doomed.Clear(); PendingLoads.Clear();
             SceneBuilders.Clear(); PrefabBuilders.Clear(); Templates.Clear();
             Time.Reset();
-            Clock.Restart();
             Application.loadedLevelName = "";
             Device.Reset();
         }

@@ -23,6 +23,7 @@ public class BoardTests
         Assert.True(Player.RunUntil(() => Application.loadedLevelName == "Lv_001" && !Loader.loading
             && Manager.gameStateEnum == GameStateEnum.None && !Manager.moveLock, 15f), "the level did not become playable");
         Player.Run(1f); // the level's check for empty cells runs 0.5 s after play begins
+        Assert.True(Player.RunUntil(Settled, 5f));
         var scores = new List<int>();
         Manager.OnConditionChangeEvent += c => { if (scores.Count == 0 || scores[scores.Count - 1] != c.scores) scores.Add(c.scores); };
         return scores;

@@ -43,13 +43,13 @@ public class BootTests
             GameConfigManager config = GameConfigManager.Instance;
             var arrived = typeof(GameConfigManager).GetMethod("OnGameConfigRemoteInfoArrived", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 
-            arrived.Invoke(config, new object[] { "{\"device\":0,\"store\":1,\"interstitial\":0,\"banner\":0,\"offerwall\":0,\"rate\":0,\"notify\":0,\"toggleInterstitial\":\"true\",\"toggleBanner\":\"false\",\"toggleOfferWall\":\"false\",\"toggleRateMe\":\"false\",\"toggleNotify\":\"false\",\"interstitialKey\":\"\",\"interstitialSecret\":\"\",\"bannerKey\":\"\",\"bannerSecret\":\"\",\"offerWallKey\":\"\",\"offerWallSecret\":\"\"}" });
+            arrived.Invoke(config, new object[] { "{\"device\":0,\"store\":1,\"interstitial\":0,\"banner\":0,\"offerwall\":0,\"rate\":0,\"notify\":0,\"toggleInterstitial\":\"false\",\"toggleBanner\":\"false\",\"toggleOfferWall\":\"false\",\"toggleRateMe\":\"false\",\"toggleNotify\":\"false\",\"interstitialKey\":\"\",\"interstitialSecret\":\"\",\"bannerKey\":\"\",\"bannerSecret\":\"\",\"offerWallKey\":\"\",\"offerWallSecret\":\"\"}" });
             Assert.Equal(StoreEnum.AppStore, config.currentStore);
-            Assert.True(config.toggleInterstitial);
+            Assert.False(config.toggleInterstitial);
 
             arrived.Invoke(config, new object[] { "" });
             Assert.Equal(StoreEnum.UnibillStore, config.currentStore);
-            Assert.False(config.toggleInterstitial);
+            Assert.True(config.toggleInterstitial);
         }
     }
 }

@@ -48,8 +48,14 @@ public sealed class GameHost : IDisposable
     public void Boot()
     {
         Player.LoadScene("StartGame");
-        Assert.True(Player.RunUntil(() => GameConfigManager.Instance != null && SocialPlatformManager.GetInstance().initialized
-            && Panel<LoginPanel>() != null, 10f), "the game did not boot");
+        // The online check is a real request: wait for it on the wall clock.
+        Player.RealTime = true;
+        try
+        {
+            Assert.True(Player.RunUntil(() => GameConfigManager.Instance != null && SocialPlatformManager.GetInstance().initialized
+                && Panel<LoginPanel>() != null, 10f), "the game did not boot");
+        }
+        finally { Player.RealTime = false; }
     }
 
     /// <summary>The open panel of that class, or null.</summary>
