@@ -241,6 +241,8 @@ public class LevelInfoPanel : GameBasePanel
     }
     void CreateLevelItem(ItemProperty[] data)
     {
+        // Each level shows only its own boosters, so the previous level's are removed first.
+        ClearLevelItems(_levelItemList);
         if (data == null || data.Length <= 0)
         {
             return;
@@ -252,18 +254,6 @@ public class LevelInfoPanel : GameBasePanel
             _boosterTitle.gameObject.SetActive(false);
             return;
         }
-        // When there are enough components they are reused and updated in order; data must have at
-        // least _levelItemList.Count entries.
-        if (_levelItemList.Count >= data.Length)
-        {
-            for (int i = 0; i < _levelItemList.Count; i++)
-            {
-                _levelItemList[i].UpdateComponent(data[i]);
-            }
-            _itemParentGrid.Reposition();
-            return;
-        }
-
         Transform itemPrefab = GameObjectUtil.LoadGameObject("Component/LevelItemComponent");
 
         for (int i = 0; i < data.Length; i++)

@@ -95,16 +95,14 @@ public class TileGameCenter : MonoBehaviour {
     private int GetCurrentColumnCount()
     {
         Vector2 grid = TileGameManager.Instance.gridCoordinate;
-        int count = System.Convert.ToInt32(grid.y.ToString());
-        // Columns are 2*y+1, e.g. y=5 gives 11.
-        count = (count * 2) + 1;//+注释: (5 * 2) + 1 = 11; (1 * 2) + 1 = 3
+        int count = System.Convert.ToInt32(grid.x.ToString());
         return count;
     }
 
     private int GetCurrentRowCount()
     {
         Vector2 grid = TileGameManager.Instance.gridCoordinate;
-        int count = System.Convert.ToInt32(grid.x.ToString());
+        int count = System.Convert.ToInt32(grid.y.ToString());
         return count;
     }
 

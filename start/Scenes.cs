@@ -16,7 +16,20 @@ public static partial class Scenes
         RegisterMap();
         RegisterLevel();
         RegisterOthers();
+        RegisterSpecials();
+        RegisterBlockers();
+        RegisterItems();
+        RegisterEnding();
+        RegisterActors();
     }
+
+    /// <summary>Prefabs and scenes of each board area, in their own files (SpecialsPrefabs.cs, BlockersPrefabs.cs,
+    /// ItemsPrefabs.cs, EndingPrefabs.cs, ActorsPrefabs.cs).</summary>
+    static partial void RegisterSpecials();
+    static partial void RegisterBlockers();
+    static partial void RegisterItems();
+    static partial void RegisterEnding();
+    static partial void RegisterActors();
 
     /// <summary>The map scene UITest and its prefabs (MapScene.cs).</summary>
     static partial void RegisterMap();

@@ -12,14 +12,15 @@ public class BoardTests
     static TileContainerBase Cell(int col, int row) { return GameObject.Find("Container_" + col + "_" + row).GetComponent<TileContainerBase>(); }
     static Tile At(int col, int row) { return Cell(col, row).GetCurrentTileBesideSpawner(); }
 
-    /// <summary>Logs in as a guest, opens level 001 (built 5 x 5) through the loader and runs until the board
+    /// <summary>Logs in as a guest, starts level 001 (built 5 x 5) from the map's level info and runs until the board
     /// takes swaps. Returns the scores the HUD was sent.</summary>
     static List<int> EnterLevel()
     {
         Player.RegisterScene("Lv_001", () => Scenes.Level(Size, Size));
         LoginTests.Login();
-        Object.FindObjectOfType<BackGroundControl>().OutEasyTouch(); // TEMP: the map leaves its handlers on unload
-        Loader.LoadScene("Lv_001");
+        Assert.True(Device.Tap("TkChooseLevel-0"));
+        Assert.True(Player.RunUntil(() => GameHost.Panel<LevelInfoPanel>() != null, 2f));
+        Assert.True(Device.Tap("_startButton"));
         Assert.True(Player.RunUntil(() => Application.loadedLevelName == "Lv_001" && !Loader.loading
             && Manager.gameStateEnum == GameStateEnum.None && !Manager.moveLock, 15f), "the level did not become playable");
         Player.Run(1f); // the level's check for empty cells runs 0.5 s after play begins
@@ -193,6 +194,24 @@ public class BoardTests
                 Assert.Equal(c.Item1, result.matchType);
                 Assert.Same(At(0, 4), result.matchedTiles[result.convertTileIndex]);
             }
+        }
+    }
+
+    [Fact]
+    public void WhenAMoveLeavesNoLegalMoveTheBoardIsReshuffled()
+    {
+        using (new GameHost())
+        {
+            Random.seed = 1;
+            EnterLevel();
+            Lay("12345", "23451", "34512", "45123", "51234");
+            Assert.False(LegalMove(Colours()));
+
+            // The check that ends every move of a started game: nothing is left to match, so the move is reported.
+            Manager.gameJustStarted = false;
+            Manager.MergePostCheck();
+            Assert.True(Player.RunUntil(() => LegalMove(Colours()), 3f));
+            Assert.False(ReadyMatch(Colours()));
         }
     }
 

@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>A level played on a small board built by the start's level builder, for the board tests: enter it from the
+/// map, lay out its colours, swap by touch and wait until it is still.</summary>
+public static class Board
+{
+    public static int Size = 5;
+
+    public static TileGameManager Manager { get { return Object.FindObjectOfType<TileGameManager>(); } }
+    public static TileContainerBase Cell(int col, int row) { return GameObject.Find("Container_" + col + "_" + row).GetComponent<TileContainerBase>(); }
+    public static Tile At(int col, int row) { return Cell(col, row).GetCurrentTileBesideSpawner(); }
+
+    /// <summary>Logs in as a guest, starts the level (built size x size) from the map's level info and runs until the
+    /// board takes swaps. Returns the scores the HUD was sent.</summary>
+    public static List<int> EnterLevel(string id = "001", int size = 5)
+    {
+        Size = size;
+        Player.RegisterScene("Lv_" + id, () => Scenes.Level(size, size));
+        LoginTests.Login();
+        LevelInfoData info = ConfigContext.Instance.GetLevelInfoByID(id);
+        var window = new WindowInfo { levelInfoData = info, id = id };
+        PanelController.DisplayPanel(UIPanelEnum.LevelInfoPanel, window);
+        Assert.True(Player.RunUntil(() => GameHost.Panel<LevelInfoPanel>() != null, 2f));
+        Assert.True(Device.Tap("_startButton"));
+        Assert.True(Player.RunUntil(() => Application.loadedLevelName == "Lv_" + id && !Loader.loading
+            && Manager.gameStateEnum == GameStateEnum.None && !Manager.moveLock, 15f), "the level did not become playable");
+        Player.Run(1f); // the level's check for empty cells runs 0.5 s after play begins
+        Assert.True(Player.RunUntil(Settled, 5f));
+        var scores = new List<int>();
+        Manager.OnConditionChangeEvent += c => { if (scores.Count == 0 || scores[scores.Count - 1] != c.scores) scores.Add(c.scores); };
+        return scores;
+    }
+
+    /// <summary>Colours the board, top row first (digits are TileElementEnum values).</summary>
+    public static void Lay(params string[] rows)
+    {
+        for (int r = 0; r < Size; r++)
+            for (int c = 0; c < Size; c++)
+                At(c, r).tileElementType = (TileElementEnum)(rows[r][c] - '0');
+    }
+
+    /// <summary>Drags the tile on the cell and runs until the swap has begun.</summary>
+    public static void Swap(int col, int row, string direction)
+    {
+        Assert.True(Device.Drag("Container_" + col + "_" + row, direction));
+        Assert.True(Player.RunUntil(() => Manager.inMoveState, 1f), "the swap did not start");
+    }
+
+    /// <summary>Every cell holds a still tile and no swap or cascade check is running.</summary>
+    public static bool Settled()
+    {
+        for (int r = 0; r < Size; r++) for (int c = 0; c < Size; c++) if (At(c, r) == null) return false;
+        return !Manager.moveLock && !Manager.isInMergePostCheckRoutine && !Manager.inMoveState && Manager.CheckIfTilesStill();
+    }
+}
