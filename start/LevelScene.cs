@@ -30,10 +30,6 @@ public static partial class Scenes
     /// <summary>A level scene with a board of the given size.</summary>
     public static void Level(int columns, int rows)
     {
-        // The GameManager's inspector value (StartGame scene): levels read their settings from Level_Config.
-        TileGameManager manager = UnityEngine.Object.FindObjectOfType<TileGameManager>();
-        if (manager != null) manager.loadFromConfig = true;
-
         var camera = new GameObject("tk2dCamera") { tag = "MainCamera" };
         camera.AddComponent<Camera>();
         camera.AddComponent<tk2dCamera>();

@@ -14,7 +14,8 @@ public static class Program
         {
             if (args[i] == "--seconds" && i + 1 < args.Length) seconds = float.Parse(args[++i], CultureInfo.InvariantCulture);
             else if (args[i] == "--input" && i + 1 < args.Length) input = args[++i];
-            else { Console.Error.WriteLine("usage: Start [--seconds N] [--input FILE]"); return 2; }
+            else if (args[i] == "--seed" && i + 1 < args.Length) UnityEngine.Random.seed = int.Parse(args[++i]);
+            else { Console.Error.WriteLine("usage: Start [--seconds N] [--input FILE] [--seed N]"); return 2; }
         }
         Player.RealTime = true;
         Scenes.Register();

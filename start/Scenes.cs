@@ -46,7 +46,9 @@ public static partial class Scenes
         var manager = new GameObject("GameManager") { tag = "GameManager" };
         manager.AddComponent<GameManager>();
         manager.AddComponent<TileConfigData>();
-        manager.AddComponent<TileGameManager>().isConnectServer = Online;
+        TileGameManager game = manager.AddComponent<TileGameManager>();
+        game.isConnectServer = Online;
+        game.loadFromConfig = true; // levels read their settings from Level_Config
         Child("RayCaster", manager).AddComponent<RayCaster>();
 
         // The services that every later scene uses sit under the kept manager object.

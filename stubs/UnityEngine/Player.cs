@@ -483,10 +483,11 @@ namespace UnityEngine
             if (ft.IsArray && ft.GetArrayRank() == 1) return Array.CreateInstance(ft.GetElementType(), 0);
             if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(ft);
             if (ft == typeof(AnimationCurve)) return AnimationCurve.Linear(0f, 0f, 1f, 1f);
-            if (ft == typeof(GameObject)) return Placeholder(name, owner);
+            // References inside an object that the loader made itself (not read from the scene) stay empty.
+            if (ft == typeof(GameObject)) return depth > 0 ? null : Placeholder(name, owner);
             if (typeof(Component).IsAssignableFrom(ft))
             {
-                if (ft.IsAbstract) return null;
+                if (ft.IsAbstract || depth > 0) return null;
                 GameObject child = Placeholder(name, owner);
                 return ft == typeof(Transform) ? child.transform : child.GetComponent(ft);
             }

@@ -19,10 +19,12 @@ public static class Board
         Size = size;
         Player.RegisterScene("Lv_" + id, () => Scenes.Level(size, size));
         LoginTests.Login();
-        LevelInfoData info = ConfigContext.Instance.GetLevelInfoByID(id);
-        var window = new WindowInfo { levelInfoData = info, id = id };
-        PanelController.DisplayPanel(UIPanelEnum.LevelInfoPanel, window);
-        Assert.True(Player.RunUntil(() => GameHost.Panel<LevelInfoPanel>() != null, 2f));
+        // The level's marker on the map opens its level info; a level still locked there gets it opened directly.
+        if (!(Device.Tap("TkChooseLevel-" + (int.Parse(id) - 1)) && Player.RunUntil(() => GameHost.Panel<LevelInfoPanel>() != null, 2f)))
+        {
+            PanelController.DisplayPanel(UIPanelEnum.LevelInfoPanel, new WindowInfo { levelInfoData = ConfigContext.Instance.GetLevelInfoByID(id), id = id });
+            Assert.True(Player.RunUntil(() => GameHost.Panel<LevelInfoPanel>() != null, 2f));
+        }
         Assert.True(Device.Tap("_startButton"));
         Assert.True(Player.RunUntil(() => Application.loadedLevelName == "Lv_" + id && !Loader.loading
             && Manager.gameStateEnum == GameStateEnum.None && !Manager.moveLock, 15f), "the level did not become playable");

@@ -2,42 +2,11 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Board;
 
 /// <summary>Level play on a 5 x 5 board built by the start's level builder; the tests lay out the colours.</summary>
 public class BoardTests
 {
-    const int Size = 5;
-
-    static TileGameManager Manager { get { return Object.FindObjectOfType<TileGameManager>(); } }
-    static TileContainerBase Cell(int col, int row) { return GameObject.Find("Container_" + col + "_" + row).GetComponent<TileContainerBase>(); }
-    static Tile At(int col, int row) { return Cell(col, row).GetCurrentTileBesideSpawner(); }
-
-    /// <summary>Logs in as a guest, starts level 001 (built 5 x 5) from the map's level info and runs until the board
-    /// takes swaps. Returns the scores the HUD was sent.</summary>
-    static List<int> EnterLevel()
-    {
-        Player.RegisterScene("Lv_001", () => Scenes.Level(Size, Size));
-        LoginTests.Login();
-        Assert.True(Device.Tap("TkChooseLevel-0"));
-        Assert.True(Player.RunUntil(() => GameHost.Panel<LevelInfoPanel>() != null, 2f));
-        Assert.True(Device.Tap("_startButton"));
-        Assert.True(Player.RunUntil(() => Application.loadedLevelName == "Lv_001" && !Loader.loading
-            && Manager.gameStateEnum == GameStateEnum.None && !Manager.moveLock, 15f), "the level did not become playable");
-        Player.Run(1f); // the level's check for empty cells runs 0.5 s after play begins
-        Assert.True(Player.RunUntil(Settled, 5f));
-        var scores = new List<int>();
-        Manager.OnConditionChangeEvent += c => { if (scores.Count == 0 || scores[scores.Count - 1] != c.scores) scores.Add(c.scores); };
-        return scores;
-    }
-
-    /// <summary>Colours the board, top row first (digits are TileElementEnum values).</summary>
-    static void Lay(params string[] rows)
-    {
-        for (int r = 0; r < Size; r++)
-            for (int c = 0; c < Size; c++)
-                At(c, r).tileElementType = (TileElementEnum)(rows[r][c] - '0');
-    }
-
     static int[,] Colours()
     {
         var b = new int[Size, Size];
@@ -74,20 +43,6 @@ public class BoardTests
     }
 
     static string MovesLeft() { return GameHost.Panel<MenuPanel>()._typeCountLabel.text; }
-
-    /// <summary>Drags the tile on the cell and runs until the swap has begun.</summary>
-    static void Swap(int col, int row, string direction)
-    {
-        Assert.True(Device.Drag("Container_" + col + "_" + row, direction));
-        Assert.True(Player.RunUntil(() => Manager.inMoveState, 1f), "the swap did not start");
-    }
-
-    /// <summary>Every cell holds a still tile and no swap or cascade check is running.</summary>
-    static bool Settled()
-    {
-        for (int r = 0; r < Size; r++) for (int c = 0; c < Size; c++) if (At(c, r) == null) return false;
-        return !Manager.moveLock && !Manager.isInMergePostCheckRoutine && !Manager.inMoveState && Manager.CheckIfTilesStill();
-    }
 
     [Fact]
     public void SwapIntoThreeClearsItScoresItAndCountsTheMove()

@@ -48,8 +48,8 @@ public class ServerTests
     /// <summary>Taps the start button of the booted game, waits for the map and the requests it made; gives the device id.</summary>
     static string LogIn()
     {
-        Player.Run(1);
-        Device.Tap("_startTouristButton");
+        // The start button takes taps once the silent login has answered.
+        Assert.True(Player.RunUntil(() => Device.Tap("_startTouristButton"), 10), "the start button took no tap");
         Assert.True(Player.RunUntil(() => Application.loadedLevelName == "UITest" && !Loader.loading, 10), "the map did not open");
         Player.Run(1);
         return SystemInfo.deviceUniqueIdentifier;
