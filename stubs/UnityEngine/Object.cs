@@ -96,7 +96,15 @@ namespace UnityEngine
         public Transform transform { get { return _transform; } }
         public GameObject gameObject { get { return this; } }
         public int layer { get; set; }
-        public string tag { get; set; } = "Untagged";
+
+        /// <summary>The project's tag table: Unity's built-in tags and the ones the game names.</summary>
+        static readonly HashSet<string> Tags = new HashSet<string> { "Untagged", "MainCamera", "UICamera", "ButtomCamera", "GameManager", "TileGameRoot" };
+        string _tag = "Untagged";
+        public string tag
+        {
+            get { return _tag; }
+            set { if (!Tags.Contains(value)) throw new InvalidOperationException("Tag: " + value + " is not defined."); _tag = value; }
+        }
         public bool activeSelf { get { return _activeSelf; } }
         public bool activeInHierarchy
         {
