@@ -58,10 +58,16 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The newest active object of that name, or null.</summary>
+        /// <summary>The newest active object of that name, or of that path's end ("Parent/Child"), or null.</summary>
         public static GameObject Find(string name)
         {
-            return Player.SceneObjects().LastOrDefault(g => g.name == name && g.activeInHierarchy);
+            string[] path = name.Split('/');
+            return Player.SceneObjects().LastOrDefault(g => g.activeInHierarchy && EndsWith(g.transform, path, path.Length - 1));
+        }
+
+        static bool EndsWith(Transform t, string[] path, int i)
+        {
+            return t != null && t.name == path[i] && (i == 0 || EndsWith(t.parent, path, i - 1));
         }
 
         /// <summary>Taps the object: it is not reached when its collider is switched off.</summary>

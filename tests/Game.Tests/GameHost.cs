@@ -49,13 +49,14 @@ public sealed class GameHost : IDisposable
     {
         Player.LoadScene("StartGame");
         // The online check is a real request: wait for it on the wall clock.
+        bool realTime = Player.RealTime;
         Player.RealTime = true;
         try
         {
             Assert.True(Player.RunUntil(() => GameConfigManager.Instance != null && SocialPlatformManager.GetInstance().initialized
                 && Panel<LoginPanel>() != null, 10f), "the game did not boot");
         }
-        finally { Player.RealTime = false; }
+        finally { Player.RealTime = realTime; }
     }
 
     /// <summary>The open panel of that class, or null.</summary>
