@@ -61,6 +61,9 @@ public class AssetLibrary {
 		_evilness = GameObjectUtil.LoadGameObject("Actors/Evilness");
 		ObjectPoolManager.New(_evilness, 1);
 
+		_dog = GameObjectUtil.LoadGameObject("Actors/Dog");
+		ObjectPoolManager.New(_dog, 1);
+
 
 		_choseParticle = GameObjectUtil.LoadGameObject("Effect/Prefab/bianse");
 		ObjectPoolManager.New(_choseParticle, 2);

@@ -138,7 +138,7 @@ public class BackGroundControl : MonoBehaviour
             _playerSelf.SetPictureShow = true;
         }
         
-        if (info.parentPanel == UIPanelEnum.SureBuyPanel)
+        if (info.parentPanel == UIPanelEnum.SureBuyPanel || info.parentPanel == UIPanelEnum.None)
         {
             WaitToUpdatePos(info);
         }

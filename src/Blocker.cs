@@ -291,8 +291,8 @@ public class Blocker : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// ColorStar, and any type not listed, leaves _currentBlocker as it was, which may be null.
-	/// Destruct then throws on it.
+	/// ColorStar, and any type not listed, leaves _currentBlocker as it was, which may be null;
+	/// Destruct then just removes the blocker.
 	/// </summary>
 	private void InitBlocker( BlockerTypeEnum blockerType )
 	{
@@ -517,6 +517,8 @@ public class Blocker : MonoBehaviour {
 		}else 
 		if (tmpContainer.isCaged) {
 			tmpContainer.OnBlockerDestroied( this );
+		}else if (_currentBlocker == null) {
+			ObjectPoolManager.Unspawn( gameObject );
 		}else{
 			
 			_currentBlocker.Destroy();

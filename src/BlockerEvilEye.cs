@@ -95,8 +95,7 @@ public class BlockerEvilEye : BlockerBase
         if (down.collider)
         {
             _neighborDown = down.transform.GetComponent<TileContainerBase>();
-            // Booking is first come, first served, and nothing shown clears the flag, so a cell
-            // stays claimed by the first eye that found it.
+            // Booking is first come, first served; the flag is cleared when the eye is destroyed.
             if (!_neighborDown.isBookedByEye)
             {
                 _neighborDown.isBookedByEye = true;
@@ -375,11 +374,21 @@ public class BlockerEvilEye : BlockerBase
 
     /// <summary>
     /// Frees the cell for the column counters at once, but leaves the container state Filled until
-    /// the pause in DestroyRoutine has passed.
+    /// the pause in DestroyRoutine has passed. The eye stops watching at once: neighbours frozen by
+    /// the last (odd) move are unfrozen and all it booked are released.
     /// </summary>
     public override void Destroy()
     {
         _destroyPause = TileGameManager.Instance.configData.destroyPause;
+        TileGameManager.Instance.OnMoveFinishedEvent -= OnMoveFinishedEvent;
+        if (lastMoveCount % 2 == 1)
+        {
+            UnfreezeNeighbour();
+        }
+        foreach (TileContainerBase container in _neighbourList)
+        {
+            container.isBookedByEye = false;
+        }
 
 
 
@@ -400,10 +409,6 @@ public class BlockerEvilEye : BlockerBase
     private IEnumerator DestroyRoutine()
     {
         yield return new WaitForSeconds(_destroyPause);
-        // Unsubscribes only after the pause, so a move that finishes during the pause still runs
-        // freeze or unfreeze.
-        TileGameManager.Instance.OnMoveFinishedEvent -= OnMoveFinishedEvent;
-
 
         ownerBlocker.currentContainer.containerState = TileContainerStateEnum.Unfilled;
         TileGameManager.totalTileDestroyCount++;

@@ -76,7 +76,7 @@ public class ClearScreenMatch : DoubleSpecialMatchBase {
 						&& spawnedTile.tileType != TileTypeEnum.QuickSand
 						&& spawnedTile.tileType != TileTypeEnum.ColorStar
 						&& !spawnedTile.currentTile.TestDestroyState()) {
-						if(!currentContainer.isCaged && !tile.newlySpawned) {
+						if(!currentContainer.isCaged && !spawnedTile.newlySpawned) {
 							spawnedTile.speciallyDestroied = true;
 						}
 						spawnedTile.Destruct(_unspawnData);

@@ -128,9 +128,7 @@ public class CombinationCrossMatch : DoubleSpecialMatchBase {
 		}
 
 		_upLeftContainers.Clear ();
-		RaycastHit2D[] upLeftContainerArray = _raycaster.CastRayLeftUpAll (_leftUpRayCastPoint, 30, _cLayerMask);
-		foreach (RaycastHit2D hit in upLeftContainerArray) {
-			TileContainerBase container = hit.collider.GetComponent<TileContainerBase>();
+		foreach (TileContainerBase container in _currentContainer.leftUpContainers) {
 			if(container.containerType == TileContainerTypeEnum.Normal) {
 				AddContainterToProcessList(container);
 				container.groundContainer.column.changed = true;
@@ -139,9 +137,7 @@ public class CombinationCrossMatch : DoubleSpecialMatchBase {
 		}
 		
 		_upRightContainers.Clear ();
-		RaycastHit2D[] upRightContainerArray = _raycaster.CastRayRightUpAll (_rightUpRayCastPoint, 30, _cLayerMask);
-		foreach (RaycastHit2D hit in upRightContainerArray) {
-			TileContainerBase container = hit.collider.GetComponent<TileContainerBase>();
+		foreach (TileContainerBase container in _currentContainer.rightUpContainers) {
 			if(container.containerType == TileContainerTypeEnum.Normal) {
 				AddContainterToProcessList(container);
 				container.groundContainer.column.changed = true;
@@ -150,9 +146,7 @@ public class CombinationCrossMatch : DoubleSpecialMatchBase {
 		}
 
 		_downLeftContainers.Clear ();
-		RaycastHit2D[] downLeftContainerArray = _raycaster.CastRayLeftDownAll (_leftDownRayCastPoint, 30, _cLayerMask);
-		foreach (RaycastHit2D hit in downLeftContainerArray) {
-			TileContainerBase container = hit.collider.GetComponent<TileContainerBase>();
+		foreach (TileContainerBase container in _currentContainer.leftDownContainers) {
 			if(container.containerType == TileContainerTypeEnum.Normal) {
 				AddContainterToProcessList(container);
 				container.groundContainer.column.changed = true;
@@ -161,9 +155,7 @@ public class CombinationCrossMatch : DoubleSpecialMatchBase {
 		}
 		
 		_downRightContainers.Clear ();
-		RaycastHit2D[] downRightContainerArray = _raycaster.CastRayRightDownAll (_rightDownRayCastPoint, 30, _cLayerMask);
-		foreach (RaycastHit2D hit in downRightContainerArray) {
-			TileContainerBase container = hit.collider.GetComponent<TileContainerBase>();
+		foreach (TileContainerBase container in _currentContainer.rightDownContainers) {
 			if(container.containerType == TileContainerTypeEnum.Normal) {
 				AddContainterToProcessList(container);
 				container.groundContainer.column.changed = true;

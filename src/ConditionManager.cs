@@ -231,7 +231,13 @@ public class ConditionManager : MonoBehaviour
 				_typeCount = _winConditions[i].timeRemain;
 			}
 			else if(_winConditions[i].conditionType == ConditionEnum.Collect) {
-				_winData.itemList = _winConditions[i].itemList;
+				_winData.itemList = new List<ItemCollectModel>(_winConditions[i].itemList);
+			}
+			else if(_winConditions[i].conditionType == ConditionEnum.Score) {
+				_winData.scores = _winConditions[i].scores;
+			}
+			else if(_winConditions[i].conditionType == ConditionEnum.DestroyIce) {
+				_winData.iceDestroiedCount = _winConditions[i].iceDestroiedCount;
 			}
 		}
 		return _winData;

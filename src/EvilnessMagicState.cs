@@ -39,8 +39,7 @@ public class EvilnessMagicState : EvilnessBaseState
         time = waitTime != null ? waitTime.Pet_beHit : 0;
         ScheduledTaskManager.main.WaitFor(time).Then(() =>
         {
-            // Needs the member OnEnemyAttack in UIMessageEnum (not there yet):
-            // NotifyUtil.SendNotifyToUI(UIMessageEnum.OnEnemyAttack);
+            NotifyUtil.SendNotifyToUI(UIMessageEnum.OnEnemyAttack);
         });
     }
 

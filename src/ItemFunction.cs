@@ -84,10 +84,8 @@ public class ItemFunction
 				Tile current = target.tileContainerBase.GetCurrentTile();
 				if(current != null)
 				{
-					if(ConditionConfig.Instance.hasColliderMask)
-					{
-						GuideManager.Instance().WaitForMatchAndGoToNextStep();
-					}
+					// The tapped tile (Tile.UseItemFunction) moves the guide on; a second call here
+					// skipped the next step.
 					// A caged tile is handed to its container so the cage, not the tile, takes the
 					// hit.
 					if(target.tileContainerBase.isCaged)

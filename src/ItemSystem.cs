@@ -81,8 +81,8 @@ public class ItemSystem
     public void UseItem(ItemType type, ItemStateDate target)
     {
         // While a guide mask is active, a use that hits the mask is sent to the UI as a guide step
-        // and returns before any item is removed.
-        if (ConditionConfig.Instance != null && ConditionConfig.Instance.hasColliderMask)
+        // and returns before any item is removed. A use started from the UI has no cell to test.
+        if (ConditionConfig.Instance != null && ConditionConfig.Instance.hasColliderMask && target.tileContainerBase != null)
         {
             RaycastHit2D tmp = target.tileContainerBase.rayCaster.CastRayForward(GuideManager.Instance().guideMask);
             if (tmp.collider != null)

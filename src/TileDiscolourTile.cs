@@ -4,6 +4,8 @@ public class TileDiscolourTile : TileNormal
 {
 	private TileElementEnum nextTileElmentType;
 
+	private int lastMove;
+
 	public TileDiscolourTile(Tile tile)
 		: base(tile)
 	{
@@ -29,10 +31,22 @@ public class TileDiscolourTile : TileNormal
 
 	/// <summary>
 	/// Swaps the current and next elements, so the tile alternates between two colours after each
-	/// finished move. It then checks whether the new colour forms a match.
+	/// finished move. It then checks whether the new colour forms a match. It runs once a move; a
+	/// handler left behind by a tile that is no longer this one (pooled, set up again, or unloaded)
+	/// drops itself.
 	/// </summary>
 	private void OnMoveFinished(int curMoves)
 	{
+		if (_tile == null || _tile.currentTile != this || !_tile.gameObject.activeInHierarchy)
+		{
+			TileGameManager.Instance.OnMoveFinishedEvent -= OnMoveFinished;
+			return;
+		}
+		if (curMoves == lastMove)
+		{
+			return;
+		}
+		lastMove = curMoves;
 		TileElementEnum tileElementEnum = _tile.tileElementType;
 		_tile.tileElementType = nextTileElmentType;
 		_tile.SetEditorNormalTileItemType(_tile.tileElementType);
@@ -44,6 +58,7 @@ public class TileDiscolourTile : TileNormal
 	{
 		nextTileElmentType = RandomNextElementType();
 		// The move handler is detached in GoDestroyState.
+		TileGameManager.Instance.OnMoveFinishedEvent -= OnMoveFinished;
 		TileGameManager.Instance.OnMoveFinishedEvent += OnMoveFinished;
 	}
 

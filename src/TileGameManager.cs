@@ -968,6 +968,9 @@ public class TileGameManager : MonoBehaviour {
 			else if (data.enemyType == EnemyEnum.Dog)
 			{
 				_enemy.name = "Dog";
+				Evilness dog = _enemy.GetComponent<Evilness>();
+				dog.OnSpwnFinished();
+				dog.Init();
 			}
 		});
 	}
@@ -2736,6 +2739,8 @@ public class TileGameManager : MonoBehaviour {
 		_startUseItem = false;
 		
 		enemyWillDie = false;
+		enemyDying = false;
+		hamsterDying = false;
 		_con.ResetMe();
 		
 		// Level data is replaced with an empty object; the battle and timer setup reads it only

@@ -630,7 +630,8 @@ public class TileMerge
 			if(t.tileType == TileTypeEnum.MatchFive 
 			   || t.tileType == TileTypeEnum.MatchT 
 			   || t.tileType == TileTypeEnum.SpecialHorizon 
-			   || t.tileType == TileTypeEnum.SpecialVertical){
+			   || t.tileType == TileTypeEnum.SpecialVertical
+			   || t.tileType == TileTypeEnum.Super){
 				if(!tilesToBeDestroied.Contains(t)){
 					tilesToBeDestroied.Add(t);
 				}
@@ -680,7 +681,7 @@ public class TileMerge
 				if(tb != null){
 					if (tb.currentTile != null) {
 						if (!tb.currentTile.TestDestroyState()){
-							if(tb.tileType == TileTypeEnum.MatchFive){
+							if(tb.tileType == TileTypeEnum.MatchFive || tb.tileType == TileTypeEnum.Super){
 								int randomTargetSign = 0;
 								Tile targetTile = null;
 								// A leftover five needs a colour target; tiles with the

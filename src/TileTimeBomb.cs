@@ -3,6 +3,7 @@ using UnityEngine;
 public class TileTimeBomb : TileNormal
 {
 	int count;
+	int lastMove;
 	tk2dTextMesh countLabel;
 
 	public TileTimeBomb(Tile tile) : base(tile)
@@ -10,10 +11,21 @@ public class TileTimeBomb : TileNormal
 	}
 
 	/// <summary>
-	/// Runs after every move; at zero or below the game ends as a loss.
+	/// Runs once after every move; at zero or below the game ends as a loss. A handler left behind
+	/// by a tile that is no longer this bomb (pooled, set up again, or unloaded) drops itself.
 	/// </summary>
 	private void OnMoveFinished(int curMoves)
 	{
+		if (_tile == null || _tile.currentTile != this || !_tile.gameObject.activeInHierarchy)
+		{
+			TileGameManager.Instance.OnMoveFinishedEvent -= OnMoveFinished;
+			return;
+		}
+		if (curMoves == lastMove)
+		{
+			return;
+		}
+		lastMove = curMoves;
 		count--;
 		countLabel.text = count.ToString();
 		if (count <= 0)
@@ -30,6 +42,7 @@ public class TileTimeBomb : TileNormal
 		countLabel = _tile.GetComponentInChildren<tk2dTextMesh>();
 		countLabel.text = count.ToString();
 
+		TileGameManager.Instance.OnMoveFinishedEvent -= OnMoveFinished;
 		TileGameManager.Instance.OnMoveFinishedEvent += OnMoveFinished;
 	}
 

@@ -23,4 +23,5 @@ public enum UIMessageEnum
 	OnUsedGameItemGuide,
 	OnItemUsed,
 	OnGameOver,
+	OnEnemyAttack,
 }

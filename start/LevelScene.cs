@@ -43,9 +43,9 @@ public static partial class Scenes
         GameObject picture = Child("BackGround", camera);
         picture.AddComponent<MeshRenderer>();
         picture.AddComponent<ChangeBackGround>();
-        Child("PetSpawnPoint", camera).AddComponent<PetSpawnPoint>();
-        Child("EnemySpawnPoint", camera).AddComponent<EnemySpawnPoint>();
-        Child("MiddleSpawnPoint", camera).AddComponent<MiddleSpawnPoint>();
+        Stand(Child("PetSpawnPoint", camera), "PetCollider", -2f).AddComponent<PetSpawnPoint>();
+        Stand(Child("EnemySpawnPoint", camera), "EnemyCollider", 2f).AddComponent<EnemySpawnPoint>();
+        Stand(Child("MiddleSpawnPoint", camera), "MiddleCollider", 0f).AddComponent<MiddleSpawnPoint>();
 
         GameObject root = Child("TileGameRoot", camera);
         root.tag = "TileGameRoot";

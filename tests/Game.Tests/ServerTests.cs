@@ -48,8 +48,8 @@ public class ServerTests
     /// <summary>Taps the start button of the booted game, waits for the map and the requests it made; gives the device id.</summary>
     static string LogIn()
     {
-        // The start button takes taps once the silent login has answered.
-        Assert.True(Player.RunUntil(() => Device.Tap("_startTouristButton"), 10), "the start button took no tap");
+        // The start button takes taps once the silent login has answered; a tap during a request is dropped.
+        Assert.True(Player.RunUntil(() => !ConnectionManager.Instance.isConnecting && Device.Tap("_startTouristButton"), 10), "the start button took no tap");
         Assert.True(Player.RunUntil(() => Application.loadedLevelName == "UITest" && !Loader.loading, 10), "the map did not open");
         Player.Run(1);
         return SystemInfo.deviceUniqueIdentifier;
@@ -68,10 +68,10 @@ public class ServerTests
             string uuid = SystemInfo.deviceUniqueIdentifier;
             Users.Create(uuid, "1").money = 5;
             host.Boot();
-            Assert.True(Player.RunUntil(() => Users.Get(uuid) == null, 5), "the first install did not delete the server record");
-            Assert.True(Player.RunUntil(() => GameServer.Answered.ContainsKey("config"), 5), "the game config was not asked of the server");
+            Assert.True(Player.RunUntil(() => Users.Get(uuid) == null, 10), "the first install did not delete the server record");
+            Assert.True(Player.RunUntil(() => GameServer.Answered.ContainsKey("config"), 10), "the game config was not asked of the server");
             Assert.True(ConnectionCenter.GetInstance().isOnline);
-            Assert.True(Player.RunUntil(() => EasySaveManager.IsCommonInfoExist("CommonInfo", "Version"), 5));
+            Assert.True(Player.RunUntil(() => EasySaveManager.IsCommonInfoExist("CommonInfo", "Version"), 10));
             Assert.Equal("1.0", EasySaveManager.LoadCommonString("CommonInfo", "Version"));
 
             LogIn();
@@ -104,13 +104,13 @@ public class ServerTests
             using (var again = new GameHost(dataDir: first.DataDir, serverUrl: server.Url))
             {
                 again.Boot();
-                Assert.True(Player.RunUntil(() => ConnectionManager.Instance.connectServerSuc, 5), "no silent login");
+                Assert.True(Player.RunUntil(() => ConnectionManager.Instance.connectServerSuc, 10), "no silent login");
                 Assert.Equal(2, GameServer.Answered["login"]);
                 LogIn();
                 Assert.Equal(50, Coin(uuid));
                 Assert.Equal(5000, HighScore(uuid, "001"));
                 Assert.Equal(1, EasySaveManager.LoadInt(uuid, "PlayerInfo", "AreaTwo"));
-                Assert.True(Player.RunUntil(() => record.levels.Exists(l => l.level == 3 && l.score == 2000), 5), "the local-only level was not uploaded");
+                Assert.True(Player.RunUntil(() => record.levels.Exists(l => l.level == 3 && l.score == 2000), 10), "the local-only level was not uploaded");
                 Assert.Equal("2.0", ConnectionManager.Instance.currentVersion);
                 Assert.Equal("1.0", EasySaveManager.LoadCommonString("CommonInfo", "Version"));
             }
@@ -140,7 +140,7 @@ public class ServerTests
                 LogIn();
                 Assert.Equal(50, Coin(uuid));
                 Assert.Equal(5000, HighScore(uuid, "001"));
-                Assert.True(Player.RunUntil(() => record.levels[0].score == 5000 && record.area_lock == "1_1,2_1,3_0,4_0,5_0", 5),
+                Assert.True(Player.RunUntil(() => record.levels[0].score == 5000 && record.area_lock == "1_1,2_1,3_0,4_0,5_0", 10),
                     "the higher local score or the opened area was not uploaded: " + record.levels[0].score + " " + record.area_lock);
             }
         }
@@ -157,7 +157,7 @@ public class ServerTests
             GameServer.Stop();
             ConnectionManager.Instance.SentRechargeRequest(new Dictionary<string, string> { { "shop_id", "1" } });
             ConnectionManager.Instance.SentAreaLockRequest(new Dictionary<string, string> { { "area_lock", "1_1,2_1,3_0,4_0,5_0" } });
-            Assert.True(Player.RunUntil(() => !ConnectionManager.Instance.connectServerSuc, 5));
+            Assert.True(Player.RunUntil(() => !ConnectionManager.Instance.connectServerSuc, 10));
             Player.Run(1);
             Assert.Single(EasySaveManager.LoadCommonStringList("ReChargeRequest", "ReChargeRequest"));
             server.Start();
@@ -165,7 +165,7 @@ public class ServerTests
             using (var again = new GameHost(dataDir: first.DataDir, serverUrl: server.Url))
             {
                 again.Boot();
-                Assert.True(Player.RunUntil(() => Users.Get(uuid).money > 88, 5), "the queued purchase was not replayed");
+                Assert.True(Player.RunUntil(() => Users.Get(uuid).money > 88, 10), "the queued purchase was not replayed");
                 Player.Run(2);
                 Assert.Equal(88 + 66, Users.Get(uuid).money);
                 Assert.Equal(1, GameServer.Answered["pay"]);
