@@ -110,10 +110,11 @@ public static partial class Scenes
         return panels;
     }
 
+    /// <summary>A new child placed at its parent (local position zero).</summary>
     public static GameObject Child(string name, GameObject parent)
     {
         var go = new GameObject(name) { layer = parent.layer };
-        go.transform.parent = parent.transform;
+        go.transform.SetParent(parent.transform, false);
         return go;
     }
 }
