@@ -209,7 +209,7 @@ public class ConditionManager : MonoBehaviour
 
 	WinConditionData GetWinCondition() {
 		WinConditionData _winData = new WinConditionData ();
-		// The pass score is the first star threshold. That index is only guaranteed by
+		// The pass score is the first star threshold, unless the level names a score goal. That index is only guaranteed by
 		// GetStarModel's three-entry list.
 		_winData.scores = _playerLevelData.starStage[0].starScore;
 		if (ConditionConfig.Instance.collectIce) {

@@ -67,6 +67,7 @@ public class TileItemDestroyState : TileBaseState
 				if(manager.activeTiles.Contains(tile))
 					manager.activeTiles.Remove(tile);
 				tile.inItemReciever = false;
+				manager.SentItemToAnimation(tile.itemType);
 				manager.IncreaseItemCount(tile.itemType);
 
 				UnspawnMe();

@@ -58,11 +58,13 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The newest active object of that name, or of that path's end ("Parent/Child"), or null.</summary>
+        /// <summary>The newest active object of that name, or of that path's end ("Parent/Child"), that takes touches
+        /// (its collider, if it has one, is on); else the newest of them; or null.</summary>
         public static GameObject Find(string name)
         {
             string[] path = name.Split('/');
-            return Player.SceneObjects().LastOrDefault(g => g.activeInHierarchy && EndsWith(g.transform, path, path.Length - 1));
+            var found = Player.SceneObjects().Where(g => g.activeInHierarchy && EndsWith(g.transform, path, path.Length - 1)).ToList();
+            return found.LastOrDefault(g => g.components.OfType<Collider>().All(c => c.enabled)) ?? found.LastOrDefault();
         }
 
         static bool EndsWith(Transform t, string[] path, int i)

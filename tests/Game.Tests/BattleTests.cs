@@ -22,6 +22,13 @@ public class BattleTests
         Assert.True(Player.RunUntil(() => Enemy != null && Pet != null && Idle(), 2f), "the actors did not spawn");
     }
 
+    /// <summary>The fill of a HUD health bar (MenuPanel's LabelUpTool for the enemy or the hamster).</summary>
+    static float Bar(bool enemy)
+    {
+        MenuPanel hud = GameHost.Panel<MenuPanel>();
+        return (enemy ? hud._enemyTool : hud._hamsterTool).GetComponentInChildren<BloodSprite>().GetComponent<UISprite>().fillAmount;
+    }
+
     static bool Idle() { return PetState == StateEnum.EmptyState && EnemyState == EvilnessStateEnum.EmptyState && !Enemy.attack; }
 
     /// <summary>A swap that clears three.</summary>
@@ -62,6 +69,7 @@ public class BattleTests
             Manager.SentItemToAnimation(ItemTypeEnum.Carrot);
             Player.Run(2f);
             Assert.Equal(5, Manager.enemyBlood);
+            Assert.Equal(0.05f, Bar(true), 3);
             Assert.Equal(100, Manager.hamsterBlood);
         }
     }
@@ -80,6 +88,7 @@ public class BattleTests
             }
             // Rounds of 3, 4 and 3 moves, then 3 again: attacks after moves 3, 7, 10 and 13.
             Assert.Equal(new float[] { 100, 100, 90, 90, 90, 90, 80, 80, 80, 70, 70, 70, 60 }, health);
+            Assert.Equal(0.6f, Bar(false), 3);
             Assert.Equal(100, Manager.enemyBlood);
         }
     }
