@@ -4,59 +4,14 @@ using UnityEngine;
 /// Idle gesture 1. Plays the clip once, then the sequence moves on.
 /// </summary>
 [System.Serializable]
-public class EvilnessPerf1State : EvilnessBaseState
+public class EvilnessPerf1State : EvilnessClipState
 {
-    private int _hash;
-    private int _framesToWait;
-
     public EvilnessPerf1State()
-        : base()
+        : base(EvilnessStateEnum.Perf1State)
     {
-        this.stateName = EvilnessStateEnum.Perf1State;
     }
 
-    /// <summary>
-    /// CrossFade when coming from another clip; Play restarts a clip that is already current.
-    /// </summary>
-    public override void OnEnter(object data)
-    {
-        finished = false;
-        _hash = _action.perf1Hash;
-        if (_animator.GetCurrentAnimatorStateInfo(0).nameHash != _hash)
-        {
-            _action.Perf1CrossFade();
-        }
-        else
-        {
-            _action.Perf1();
-        }
-        _framesToWait = 2;
-    }
-
-    /// <summary>
-    /// After two frames, waits until the clip is current and normalizedTime has passed 1.
-    /// </summary>
-    public override void OnUpdate()
-    {
-        if (finished)
-        {
-            return;
-        }
-        if (_framesToWait > 0)
-        {
-            _framesToWait--;
-            return;
-        }
-        AnimatorStateInfo info = _animator.GetCurrentAnimatorStateInfo(0);
-        if (info.nameHash == _hash && info.normalizedTime > 1)
-        {
-            finished = true;
-            ownerStateMachine.GoToNextStateInSequecne();
-        }
-    }
-
-    public override void OnExit()
-    {
-        ResetState();
-    }
+    protected override int Hash { get { return _action.perf1Hash; } }
+    protected override void Play() { _action.Perf1(); }
+    protected override void CrossFade() { _action.Perf1CrossFade(); }
 }
