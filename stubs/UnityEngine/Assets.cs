@@ -124,7 +124,6 @@ namespace UnityEngine
         public int renderQueue { get; set; } = 3000;
         public Color color { get; set; } = Color.white;
         public void SetFloat(string propertyName, float value) { _floats[propertyName] = value; }
-        public float GetFloat(string propertyName) { return _floats.TryGetValue(propertyName, out float v) ? v : 0f; }
     }
 
     public class Renderer : Component
@@ -191,7 +190,6 @@ namespace UnityEngine
         public int nameHash { get; internal set; }
         public float normalizedTime { get; internal set; }
         public float length { get; internal set; }
-        public bool IsName(string name) { return nameHash == Animator.StringToHash(name); }
     }
 
     /// <summary>States by name with a length (1 s unless a builder gives another), their normalized time advancing
@@ -261,10 +259,6 @@ namespace UnityEngine
 
         public void SetLayerWeight(int layerIndex, float weight) { SetLayerCount(layerIndex + 1); _layers[layerIndex].weight = weight; }
         public void SetBool(string name, bool value) { _params[name] = value; }
-        public bool GetBool(string name) { return _params.TryGetValue(name, out object v) && v is bool b && b; }
-        public void SetInteger(string name, int value) { _params[name] = value; }
-        public void SetFloat(string name, float value) { _params[name] = value; }
-        public void SetTrigger(string name) { _params[name] = true; }
 
         internal void Tick(float dt)
         {
@@ -288,10 +282,8 @@ namespace UnityEngine
 
     public sealed class Camera : Behaviour
     {
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
         public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
 
         /// <summary>The first enabled camera tagged MainCamera.</summary>
         public static Camera main

@@ -125,11 +125,6 @@ namespace UnityEngine
             else foreach (Component c in before) Player.Deactivated(c);
         }
 
-        public void SetActiveRecursively(bool state)
-        {
-            foreach (Transform t in _transform.SelfAndDescendants().ToList()) t.gameObject.SetActive(state);
-        }
-
         public bool CompareTag(string tag) { return this.tag == tag; }
 
         internal void SetActiveQuietly(bool value) { _activeSelf = value; }
@@ -220,7 +215,6 @@ namespace UnityEngine
             return Player.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
         public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             return Player.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
@@ -239,9 +233,7 @@ namespace UnityEngine
 
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
-        public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
-        public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
         public T GetComponent<T>() where T : Component { return _gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
@@ -305,12 +297,6 @@ namespace UnityEngine
         public void StopAllCoroutines() { Player.StopCoroutines(this, c => true); }
 
         public void Invoke(string methodName, float time) { Player.Invoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Player.Invoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Player.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { Player.CancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) { return Player.IsInvoking(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     /// <summary>Calls methods by name, as SendMessage does: private ones included, with 0 or 1 argument.</summary>

@@ -71,7 +71,6 @@ namespace UnityEngine
             "Tile", "TileContainer", "Blocker", "GuideMask"
         };
         public static int NameToLayer(string layerName) { return Array.IndexOf(Layers, layerName); }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < Layers.Length ? Layers[layer] : ""; }
     }
 
     public static class Physics

@@ -42,18 +42,15 @@ namespace UnityEngine
             }
         }
 
-        public static void LoadLevel(string name) { Player.QueueLoad(name, false); }
         public static AsyncOperation LoadLevelAsync(string levelName) { return Player.QueueLoad(levelName, false); }
         public static void LoadLevelAdditive(string name) { Player.QueueLoad(name, true); }
         public static void Quit() { Debug.Log("Application.Quit"); }
-        public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
     }
 
     public static class Time
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static int frameCount { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static float timeScale { get; set; } = 1f;
@@ -61,7 +58,6 @@ namespace UnityEngine
         internal static void Advance(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt;
             realtimeSinceStartup += dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
@@ -69,7 +65,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
+            time = deltaTime = realtimeSinceStartup = 0f;
             frameCount = 0;
             timeScale = 1f;
         }
@@ -124,8 +120,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue) { return Prefs.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue; }
         public static void SetInt(string key, int value) { Set(key, value.ToString()); }
         public static string GetString(string key) { return Prefs.TryGetValue(key, out string v) ? v : ""; }
-        public static void SetString(string key, string value) { Set(key, value); }
-        public static void DeleteAll() { Prefs.Clear(); Save(); }
 
         static void Set(string key, string value) { Prefs[key] = value.Replace('\n', ' '); Save(); }
         public static void Save() { File.WriteAllLines(_file ?? Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"), Prefs.Select(p => p.Key + "\t" + p.Value)); }

@@ -34,7 +34,6 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     /// <summary>The player: what the Unity runtime does around the game's scripts. Not Unity API: the start and the
@@ -374,11 +373,6 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
             Invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return Invokes.Any(i => i.owner == (object)owner && i.method == method);
         }
 
         static void RunInvokes()

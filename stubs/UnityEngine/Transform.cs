@@ -114,8 +114,6 @@ namespace UnityEngine
             return false;
         }
 
-        public void Translate(Vector3 translation) { localPosition += translation; }
-
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
         internal IEnumerable<Transform> SelfAndDescendants()
