@@ -39,7 +39,7 @@ public class TileFiveMoveState : TileBaseState
 				_partner = null;
 
 				MoveDirectionEnum direction;
-				TileContainerBase partnerContainer = GetPartnerContainer(data as TileStateData, out direction);
+				TileContainerBase partnerContainer = TileMoveState.GetPartnerContainer(_currentContainer, data as TileStateData, out direction);
 				Tile partner = partnerContainer != null ? partnerContainer.GetCurrentTileBesideSpawner() : null;
 
 				if(_currentContainer == null || tile.isBlocked || !CanSwapWith(partnerContainer, partner))
@@ -167,44 +167,6 @@ public class TileFiveMoveState : TileBaseState
 					_moving = false;
 					TileGameManager.Instance.inMoveState = false;
 					TileGameManager.Instance.isTileMoveing = false;
-				}
-		}
-
-		/// <summary>
-		/// The neighbour in the drag's direction: the swipe direction, or the larger axis of the
-		/// finger's movement when the gesture has none.
-		/// </summary>
-		private TileContainerBase GetPartnerContainer(TileStateData data, out MoveDirectionEnum direction)
-		{
-				direction = MoveDirectionEnum.Horizontal;
-				if(data == null || data.gesture == null || _currentContainer == null)
-					return null;
-
-				EasyTouch.SwipeType swipe = data.gesture.swipe;
-				if(swipe != EasyTouch.SwipeType.Left && swipe != EasyTouch.SwipeType.Right
-				   && swipe != EasyTouch.SwipeType.Up && swipe != EasyTouch.SwipeType.Down)
-				{
-					Vector2 delta = data.gesture.deltaPosition;
-					if(Mathf.Abs(delta.x) > Mathf.Abs(delta.y))
-						swipe = delta.x < 0 ? EasyTouch.SwipeType.Left : EasyTouch.SwipeType.Right;
-					else if(delta.y != 0)
-						swipe = delta.y < 0 ? EasyTouch.SwipeType.Down : EasyTouch.SwipeType.Up;
-				}
-
-				switch(swipe)
-				{
-				case EasyTouch.SwipeType.Left:
-					return _currentContainer.neighborLeft;
-				case EasyTouch.SwipeType.Right:
-					return _currentContainer.neighborRight;
-				case EasyTouch.SwipeType.Up:
-					direction = MoveDirectionEnum.Vertical;
-					return _currentContainer.neighborUp;
-				case EasyTouch.SwipeType.Down:
-					direction = MoveDirectionEnum.Vertical;
-					return _currentContainer.neighborDown;
-				default:
-					return null;
 				}
 		}
 

@@ -40,7 +40,7 @@ public class TileMoveState : TileBaseState
 				_partner = null;
 
 				MoveDirectionEnum direction;
-				TileContainerBase partnerContainer = GetPartnerContainer(data as TileStateData, out direction);
+				TileContainerBase partnerContainer = GetPartnerContainer(_currentContainer, data as TileStateData, out direction);
 				Tile partner = partnerContainer != null ? partnerContainer.GetCurrentTileBesideSpawner() : null;
 
 				if(!CanMove() || !CanSwapWith(partnerContainer, partner))
@@ -209,10 +209,10 @@ public class TileMoveState : TileBaseState
 		/// The neighbour in the drag's direction: the swipe direction, or the larger axis of the
 		/// finger's movement when the gesture has none.
 		/// </summary>
-		private TileContainerBase GetPartnerContainer(TileStateData data, out MoveDirectionEnum direction)
+		internal static TileContainerBase GetPartnerContainer(TileContainerBase current, TileStateData data, out MoveDirectionEnum direction)
 		{
 				direction = MoveDirectionEnum.Horizontal;
-				if(data == null || data.gesture == null || _currentContainer == null)
+				if(data == null || data.gesture == null || current == null)
 					return null;
 
 				EasyTouch.SwipeType swipe = data.gesture.swipe;
@@ -229,15 +229,15 @@ public class TileMoveState : TileBaseState
 				switch(swipe)
 				{
 				case EasyTouch.SwipeType.Left:
-					return _currentContainer.neighborLeft;
+					return current.neighborLeft;
 				case EasyTouch.SwipeType.Right:
-					return _currentContainer.neighborRight;
+					return current.neighborRight;
 				case EasyTouch.SwipeType.Up:
 					direction = MoveDirectionEnum.Vertical;
-					return _currentContainer.neighborUp;
+					return current.neighborUp;
 				case EasyTouch.SwipeType.Down:
 					direction = MoveDirectionEnum.Vertical;
-					return _currentContainer.neighborDown;
+					return current.neighborDown;
 				default:
 					return null;
 				}
