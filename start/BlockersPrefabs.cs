@@ -2,8 +2,8 @@
 // quicksand (which the game also spawns from its pool when sand spreads), and the tiles that show a count or hide a
 // tile (time bombs, time bonuses, double obstacles): the board tile with a label for the count, and Sprite0/Sprite1
 // for the double obstacle's hidden tile and its cover. The cell blockers (ice, stones, cages, evil eyes) are not
-// prefabs but scene objects under BlockerGroup; SceneBlocker builds one as a level scene holds it. The start's plain
-// board has none.
+// prefabs but scene objects under BlockerGroup; SceneBlocker builds one as a level scene holds it (LevelScene.cs
+// Layouts).
 using UnityEngine;
 
 public static partial class Scenes
@@ -33,6 +33,7 @@ public static partial class Scenes
         SetSerialized(tile, "_tileType", type);
         SetSerialized(tile, "_tileElementType", element);
         SetSerialized(tile, "_durability", durability);
+        LeaveRuntimeLinks(tile);
         return tile;
     }
 
@@ -53,6 +54,7 @@ public static partial class Scenes
         Blocker blocker = go.AddComponent<Blocker>();
         SetSerialized(blocker, "_blockerType", type);
         SetSerialized(blocker, "_durability", durability);
+        Player.LeaveUnassigned(blocker, "stateMachine");
         return blocker;
     }
 }

@@ -12,12 +12,12 @@ public static class Board
     public static TileContainerBase Cell(int col, int row) { return GameObject.Find("Container_" + col + "_" + row).GetComponent<TileContainerBase>(); }
     public static Tile At(int col, int row) { return Cell(col, row).GetCurrentTileBesideSpawner(); }
 
-    /// <summary>Logs in as a guest, starts the level (built size x size) from the map's level info and runs until the
-    /// board takes swaps. Returns the scores the HUD was sent.</summary>
+    /// <summary>Logs in as a guest, starts the level (the start's own scene, or a plain board built size x size) from
+    /// the map's level info and runs until the board takes swaps. Returns the scores the HUD was sent.</summary>
     public static List<int> EnterLevel(string id = "001", int size = 5)
     {
         Size = size;
-        Player.RegisterScene("Lv_" + id, () => Scenes.Level(size, size));
+        if (size != Scenes.Columns) Player.RegisterScene("Lv_" + id, () => Scenes.Level(size, size));
         LoginTests.Login();
         // The level's marker on the map opens its level info; a level still locked there gets it opened directly.
         if (!(Device.Tap("TkChooseLevel-" + (int.Parse(id) - 1)) && Player.RunUntil(() => GameHost.Panel<LevelInfoPanel>() != null, 2f)))

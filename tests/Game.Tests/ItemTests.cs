@@ -108,81 +108,45 @@ public class ItemTests
         }
     }
 
-    /// <summary>Level 001 with a guide: step n leaves only its cell and its booster to the player.</summary>
-    static GuideManager EnterGuidedLevel(params (ItemType item, int c, int r)[] steps)
-    {
-        EnterLevel();
-        Player.RegisterScene("Lv_001", () =>
-        {
-            Scenes.Level(Size, Size);
-            var go = new GameObject("GuideManager");
-            GuideManager guide = go.AddComponent<GuideManager>();
-            guide.camera = Scenes.Child("GuideCamera", go);
-            Scenes.Child("Shade", guide.camera).AddComponent<MeshRenderer>();
-            guide.stepTransfrom = Scenes.Child("Steps", go).transform;
-            guide.itemTypes = new List<ItemType> { ItemType.FiveMoreSteps, ItemType.Hammer };
-            Player.LeaveUnassigned(guide, "menupanel");
-            for (int i = 0; i < steps.Length; i++)
-            {
-                GameObject step = Scenes.Child("Step" + (i + 1), guide.stepTransfrom.gameObject);
-                StepInformation info = step.AddComponent<StepInformation>();
-                info.itemType = steps[i].item;
-                info.key = "Guide." + (i + 1);
-                for (int r = 0; r < Size; r++)
-                    for (int c = 0; c < Size; c++)
-                        if ((c, r) != (steps[i].c, steps[i].r))
-                        {
-                            GameObject mask = Scenes.Child("Mask", step);
-                            mask.layer = LayerMask.NameToLayer("GuideMask");
-                            mask.transform.position = GameObject.Find("Container_" + c + "_" + r).transform.position;
-                            mask.AddComponent<BoxCollider2D>();
-                        }
-            }
-        });
-        Loader.LoadScene("Lv_001");
-        Assert.True(Player.RunUntil(() => GuideManager.Instance() != null && GuideManager.Instance().currentStep == 1, 15f));
-        Player.Run(1f);
-        Assert.True(Player.RunUntil(Settled, 5f));
-        return GuideManager.Instance();
-    }
-
     static bool Step(GuideManager guide, int n)
     {
         return Enumerable.Range(1, guide.stepTransfrom.childCount).All(i => guide.stepTransfrom.FindChild("Step" + i).gameObject.activeSelf == (i == n));
     }
 
     [Fact]
-    public void TheGuideShowsItsStepsInOrderAndLeavesItsBoostersUsable()
+    public void TheGuideOfTheFirstLevelLeadsItsSwapsAndThenFreesTheBoosters()
     {
         using (new GameHost())
         {
             Random.seed = 1;
-            GuideManager guide = EnterGuidedLevel((ItemType.Hammer, 2, 2), (ItemType.HorizontalMagicStick, 1, 1));
+            EnterLevel("001", Scenes.Columns);
+            Assert.True(Player.RunUntil(() => GuideManager.Instance() != null && GuideManager.Instance().currentStep == 1, 5f));
+            GuideManager guide = GuideManager.Instance();
             MenuPanel menu = GameHost.Panel<MenuPanel>();
             Assert.True(Step(guide, 1));
-            Assert.Equal("Guide.1", menu._guideLabel.text);
-            Assert.False(Device.Tap("LevelItemComponent-2"));
+            Assert.Equal(Language.Get("Guide.1"), menu._guideLabel.text);
+            Assert.False(Device.Tap("LevelItemComponent-1"));
 
-            // A tap on a masked cell does nothing; the step's own cell takes the hammer.
-            Tile masked = At(0, 0);
-            Assert.True(Device.Tap("LevelItemComponent-1") && Device.Tap("Container_0_0"));
-            Player.Run(0.5f);
-            Assert.Same(masked, At(0, 0));
-            Assert.Equal(1, Items.GetItemCount(ItemType.Hammer));
-            Use(-1, (2, 2)); // the hammer is still armed
-            Assert.True(Player.RunUntil(() => guide.currentStep == 2, 2f));
+            // A drag on a masked tile is not taken; the open tile's swap makes a three and the next step shows.
+            Tile masked = At(2, 6);
+            Assert.True(Device.Drag("Container_2_6", "down"));
+            Player.Run(1f);
+            Assert.Same(masked, At(2, 6));
+            Assert.Equal("20", MovesLeft());
+            Swap(1, 6, "down");
+            Assert.True(Player.RunUntil(() => guide.currentStep == 2, 5f));
             Assert.True(Step(guide, 2));
-            Assert.Equal("Guide.2", menu._guideLabel.text);
+            Assert.Equal(Language.Get("Guide.2"), menu._guideLabel.text);
 
-            Use(2, (1, 1));
-            Assert.Equal(TileTypeEnum.SpecialHorizon, At(1, 1).tileType);
-            Assert.True(Player.RunUntil(() => !guide.camera.activeSelf, 2f));
+            // The last step's swap ends the guide: masks, camera and text go, the boosters take touches again.
+            Swap(7, 6, "down");
+            Assert.True(Player.RunUntil(() => !guide.camera.activeSelf, 5f));
             Assert.True(Step(guide, 0));
-
-            // The masks' check stays on after the guide; a use from the bar has no cell to check.
-            Assert.False(Device.Tap("LevelItemComponent-3"));
-            Assert.True(Device.Tap("LevelItemComponent-0"));
-            Assert.Equal("25", MovesLeft());
+            Assert.False(menu._guideGroup.gameObject.activeSelf);
+            Assert.Equal("18", MovesLeft());
+            Assert.True(Player.RunUntil(Settled, 5f));
+            Use(1, (4, 4));
+            Assert.Equal(0, Items.GetItemCount(ItemType.Hammer));
         }
     }
 
