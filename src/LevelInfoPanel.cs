@@ -241,8 +241,6 @@ public class LevelInfoPanel : GameBasePanel
     }
     void CreateLevelItem(ItemProperty[] data)
     {
-        // Each level shows only its own boosters, so the previous level's are removed first.
-        ClearLevelItems(_levelItemList);
         if (data == null || data.Length <= 0)
         {
             return;
@@ -254,6 +252,19 @@ public class LevelInfoPanel : GameBasePanel
             _boosterTitle.gameObject.SetActive(false);
             return;
         }
+        // When there are as many components as items they are reused and updated in order; otherwise
+        // the previous level's are removed before the new ones are built.
+        if (_levelItemList.Count == data.Length)
+        {
+            for (int i = 0; i < _levelItemList.Count; i++)
+            {
+                _levelItemList[i].UpdateComponent(data[i]);
+            }
+            _itemParentGrid.Reposition();
+            return;
+        }
+        ClearLevelItems(_levelItemList);
+
         Transform itemPrefab = GameObjectUtil.LoadGameObject("Component/LevelItemComponent");
 
         for (int i = 0; i < data.Length; i++)
