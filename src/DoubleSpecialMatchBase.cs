@@ -68,8 +68,6 @@ public class DoubleSpecialMatchBase
 		_downOffset = new Vector3(0, -_currentContainer.GetContainerSize().y * 0.5f - 0.05f, 0);
 		_downRayCastPoint = _tile.GetTransform().position + _downOffset;
 
-		// Diagonal probes sit exactly on the container corner, without the 0.05 margin that the
-		// four side probes get.
 		Vector3 leftDownOffset = new Vector3(-_currentContainer.GetContainerSize().x * 0.5f, -_currentContainer.GetContainerSize().y * 0.5f, 0);
 		_leftDownRayCastPoint = _tile.GetTransform().position + leftDownOffset;
 

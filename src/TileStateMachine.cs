@@ -87,7 +87,7 @@ public class TileStateMachine : MonoBehaviour
     // Update is called once per frame
     public void Update()
     {
-        // Assumes _currentState is set; before Start adds a state, this would throw.
+        // Assumes _currentState is set; before Awake adds a state, this would throw.
         _currentState.OnUpdate();
 
         OnUpdate();

@@ -40,7 +40,7 @@ internal class TextAssetReader
 					break;
 			}
 			// end steps past the newline; the minus one in the length drops it. At end of buffer
-			// with no newline end steps one past the buffer, so the last line is still whole.
+			// with no newline this also drops the last real character.
 			++end;
 			
 			string line = ReadLine(mBuffer, mOffset, end - mOffset - 1);
