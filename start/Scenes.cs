@@ -23,7 +23,7 @@ public static partial class Scenes
         RegisterActors();
     }
 
-    /// <summary>Prefabs and scenes of each board area, in their own files (SpecialsPrefabs.cs, BlockersPrefabs.cs,
+    /// <summary>Prefabs and scenes of each board area, in their own files where the area has any (BlockersPrefabs.cs,
     /// ItemsPrefabs.cs, EndingPrefabs.cs, ActorsPrefabs.cs).</summary>
     static partial void RegisterSpecials();
     static partial void RegisterBlockers();

@@ -1,4 +1,5 @@
-// Stand-in for TouchScript (Interactive Lab) - namespaces only.
+// Stand-in for the namespaces that the code imports but uses no type from (TouchScript, Full Inspector, PlayMaker,
+// the developer's own libraries and others): namespaces only.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -31,7 +31,6 @@ namespace UnityEngine
             blank.name = Path.GetFileName(path);
             return blank;
         }
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
 
@@ -149,12 +148,7 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
-    public sealed class ParticleSystem : Component
-    {
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
-    }
+    public sealed class ParticleSystem : Component { }
 
     public struct Keyframe
     {
@@ -248,7 +242,6 @@ namespace UnityEngine
             l.time = (float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime) * ClipOf(stateNameHash).length;
         }
         public void CrossFade(int stateNameHash, float transitionDuration, int layer) { Play(stateNameHash, layer, 0f); }
-        public void CrossFade(string stateName, float transitionDuration) { Play(StringToHash(stateName), 0, 0f); }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
@@ -283,7 +276,6 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         public float orthographicSize { get; set; } = 5f;
-        public float depth { get; set; }
 
         /// <summary>The first enabled camera tagged MainCamera.</summary>
         public static Camera main

@@ -24,7 +24,6 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t) { if (obj) Player.ScheduleDestroy(obj, t); }
         public static void DestroyImmediate(Object obj) { if (obj) Player.DestroyNow(obj); }
         public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-        public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -32,7 +31,6 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.keepOnLoad = true;
         }
 
-        public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, position, rotation); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, null); }
 
@@ -80,7 +78,6 @@ namespace UnityEngine
         /// <summary>A prefab template made by a prefab builder: not part of the scene.</summary>
         internal bool template;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, new Type[0]) { }
         public GameObject(string name, params Type[] components)
         {
@@ -94,7 +91,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return _transform; } }
-        public GameObject gameObject { get { return this; } }
         public int layer { get; set; }
 
         /// <summary>The project's tag table: Unity's built-in tags and the ones the game names.</summary>
@@ -110,11 +106,9 @@ namespace UnityEngine
         {
             get { return _activeSelf && !destroyed && (_transform.parent == null || _transform.parent.gameObject.activeInHierarchy); }
         }
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
 
         public void SetActive(bool value)
         {
@@ -125,7 +119,6 @@ namespace UnityEngine
             else foreach (Component c in before) Player.Deactivated(c);
         }
 
-        public bool CompareTag(string tag) { return this.tag == tag; }
 
         internal void SetActiveQuietly(bool value) { _activeSelf = value; }
 
@@ -148,13 +141,7 @@ namespace UnityEngine
             if (placeholder && !type.IsAbstract && typeof(Component).IsAssignableFrom(type)) return AddComponent(type);
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            return components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed);
-        }
-        public T[] GetComponents<T>() where T : Component { return components.OfType<T>().Where(c => !c.destroyed).ToArray(); }
         public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T), false); }
-        public T GetComponentInChildren<T>(bool includeInactive) where T : Component { return (T)GetComponentInChildren(typeof(T), includeInactive); }
         internal Component GetComponentInChildren(Type type, bool includeInactive)
         {
             foreach (Transform t in _transform.SelfAndDescendants())
@@ -173,27 +160,12 @@ namespace UnityEngine
                 .Where(t => includeInactive || t.gameObject.activeInHierarchy)
                 .SelectMany(t => t.gameObject.components.OfType<T>()).Where(c => !c.destroyed).ToArray();
         }
-        public T GetComponentInParent<T>() where T : Component
-        {
-            for (Transform t = _transform; t != null; t = t.parent)
-            {
-                T c = t.gameObject.components.OfType<T>().FirstOrDefault(x => !x.destroyed);
-                if (c != null) return c;
-            }
-            return null;
-        }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!Messages.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver on " + name + "!");
         }
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
         public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
         {
             bool any = false;
@@ -233,27 +205,12 @@ namespace UnityEngine
 
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
 
         public T GetComponent<T>() where T : Component { return _gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
-        public Component GetComponent(string type) { return _gameObject.GetComponent(type); }
-        public T[] GetComponents<T>() where T : Component { return _gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() where T : Component { return _gameObject.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) where T : Component { return _gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() where T : Component { return _gameObject.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() where T : Component { return _gameObject.GetComponentInParent<T>(); }
         public bool CompareTag(string tag) { return _gameObject.tag == tag; }
 
-        public void SendMessage(string methodName) { _gameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { _gameObject.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { _gameObject.SendMessage(methodName, value, options); }
-        public void SendMessage(string methodName, SendMessageOptions options) { _gameObject.SendMessage(methodName, options); }
-        public void BroadcastMessage(string methodName) { _gameObject.BroadcastMessage(methodName); }
-        public void BroadcastMessage(string methodName, object parameter) { _gameObject.BroadcastMessage(methodName, parameter); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { _gameObject.BroadcastMessage(methodName, parameter, options); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { _gameObject.BroadcastMessage(methodName, options); }
     }
 
     public class Behaviour : Component
@@ -281,19 +238,7 @@ namespace UnityEngine
         internal bool started;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Player.StartCoroutine(this, routine); }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            MethodInfo m = Messages.Find(GetType(), methodName, value == null ? 0 : 1);
-            if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            var routine = (IEnumerator)m.Invoke(this, Messages.Args(m, value));
-            Coroutine c = Player.StartCoroutine(this, routine);
-            if (c != null) c.methodName = methodName;
-            return c;
-        }
-        public void StopCoroutine(string methodName) { Player.StopCoroutines(this, c => c.methodName == methodName); }
         public void StopCoroutine(IEnumerator routine) { Player.StopCoroutines(this, c => c.routine == routine); }
-        public void StopCoroutine(Coroutine routine) { Player.StopCoroutines(this, c => c == routine); }
         public void StopAllCoroutines() { Player.StopCoroutines(this, c => true); }
 
         public void Invoke(string methodName, float time) { Player.Invoke(this, methodName, time, -1f); }

@@ -55,7 +55,6 @@ namespace UnityEngine
         public Vector2 point { get; internal set; }
         public float distance { get; internal set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
     public struct LayerMask
@@ -98,16 +97,10 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public const int DefaultRaycastLayers = ~(1 << 2);
-
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, Mathf.Infinity, DefaultRaycastLayers); }
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction, distance, DefaultRaycastLayers); }
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
             return RaycastAll(origin, direction, distance, layerMask).FirstOrDefault();
         }
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) { return RaycastAll(origin, direction, Mathf.Infinity, DefaultRaycastLayers); }
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance) { return RaycastAll(origin, direction, distance, DefaultRaycastLayers); }
         /// <summary>Every box the ray meets, nearest first; a ray that starts inside a box hits it at distance 0, and a
         /// ray with no direction hits only the boxes that hold its origin.</summary>
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask)
@@ -123,18 +116,12 @@ namespace UnityEngine
             return hits.OrderBy(h => h.distance).ToArray();
         }
 
-        public static RaycastHit2D Linecast(Vector2 start, Vector2 end) { return LinecastAll(start, end, DefaultRaycastLayers).FirstOrDefault(); }
-        public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask) { return LinecastAll(start, end, layerMask).FirstOrDefault(); }
-        public static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end) { return LinecastAll(start, end, DefaultRaycastLayers); }
         public static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end, int layerMask)
         {
             Vector2 d = end - start;
             return RaycastAll(start, d, d.magnitude, layerMask);
         }
 
-        public static Collider2D OverlapPoint(Vector2 point) { return OverlapPointAll(point, DefaultRaycastLayers).FirstOrDefault(); }
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask) { return OverlapPointAll(point, layerMask).FirstOrDefault(); }
-        public static Collider2D[] OverlapPointAll(Vector2 point) { return OverlapPointAll(point, DefaultRaycastLayers); }
         public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask)
         {
             return RaycastAll(point, Vector2.zero, 0f, layerMask).Select(h => h.collider).ToArray();

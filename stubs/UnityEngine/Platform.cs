@@ -119,7 +119,6 @@ namespace UnityEngine
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Prefs.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue; }
         public static void SetInt(string key, int value) { Set(key, value.ToString()); }
-        public static string GetString(string key) { return Prefs.TryGetValue(key, out string v) ? v : ""; }
 
         static void Set(string key, string value) { Prefs[key] = value.Replace('\n', ' '); Save(); }
         public static void Save() { File.WriteAllLines(_file ?? Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"), Prefs.Select(p => p.Key + "\t" + p.Value)); }
@@ -189,7 +188,7 @@ namespace UnityEngine
     }
 
     /// <summary>A real HTTP GET in the background; yielding on it waits until it is done.</summary>
-    public sealed class WWW : IDisposable
+    public sealed class WWW
     {
         static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly Task<byte[]> _task;
@@ -205,9 +204,7 @@ namespace UnityEngine
         public bool isDone { get { return _task.IsCompleted; } }
         public string error { get { return !isDone ? null : _task.IsFaulted ? _task.Exception.GetBaseException().Message : _task.IsCanceled ? "timed out" : null; } }
         public byte[] bytes { get { return isDone && error == null ? _task.Result : new byte[0]; } }
-        public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
         public Texture2D texture { get { return _texture ?? (_texture = new Texture2D(bytes)); } }
-        public void Dispose() { }
     }
 
     /// <summary>The Java bridge: it records every call it was asked to make; no Java runs here.</summary>

@@ -17,7 +17,6 @@ namespace UnityEngine
         internal float resumeAt;
         internal int steppedFrame;
         internal bool done;
-        internal string methodName;
     }
 
     public class YieldInstruction { }
@@ -33,7 +32,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
     }
 
     /// <summary>The player: what the Unity runtime does around the game's scripts. Not Unity API: the start and the
