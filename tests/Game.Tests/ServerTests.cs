@@ -50,7 +50,8 @@ public class ServerTests
     {
         // The start button takes taps once the silent login has answered; a tap during a request is dropped.
         Assert.True(Player.RunUntil(() => !ConnectionManager.Instance.isConnecting && Device.Tap("_startTouristButton"), 10), "the start button took no tap");
-        Assert.True(Player.RunUntil(() => Application.loadedLevelName == "UITest" && !Loader.loading, 10), "the map did not open");
+        // A request answers or times out within the game's connect and request timeouts (10 + 3 s): wait past them.
+        Assert.True(Player.RunUntil(() => Application.loadedLevelName == "UITest" && !Loader.loading, 30), "the map did not open");
         Player.Run(1);
         return SystemInfo.deviceUniqueIdentifier;
     }
@@ -165,7 +166,10 @@ public class ServerTests
             using (var again = new GameHost(dataDir: first.DataDir, serverUrl: server.Url))
             {
                 again.Boot();
-                Assert.True(Player.RunUntil(() => Users.Get(uuid).money > 88, 10), "the queued purchase was not replayed");
+                // The silent login, then the replays: each answers or times out within 10 + 3 s.
+                Assert.True(Player.RunUntil(() => Users.Get(uuid).money > 88, 30), "the queued purchase was not replayed");
+                Assert.True(Player.RunUntil(() => EasySaveManager.LoadCommonStringList("ReChargeRequest", "ReChargeRequest").Count == 0
+                    && EasySaveManager.LoadCommonStringList("AreaLockRequest", "AreaLockRequest").Count == 0, 30), "the queues were not emptied");
                 Player.Run(2);
                 Assert.Equal(88 + 66, Users.Get(uuid).money);
                 Assert.Equal(1, GameServer.Answered["pay"]);
