@@ -241,6 +241,9 @@ public class LevelInfoPanel : GameBasePanel
     }
     void CreateLevelItem(ItemProperty[] data)
     {
+        // Each level shows only its own boosters: the previous level's are removed unless as many
+        // are reused below.
+        if (data == null || _levelItemList.Count != data.Length) ClearLevelItems(_levelItemList);
         if (data == null || data.Length <= 0)
         {
             return;
@@ -252,8 +255,7 @@ public class LevelInfoPanel : GameBasePanel
             _boosterTitle.gameObject.SetActive(false);
             return;
         }
-        // When there are as many components as items they are reused and updated in order; otherwise
-        // the previous level's are removed before the new ones are built.
+        // When there are as many components as items they are reused and updated in order.
         if (_levelItemList.Count == data.Length)
         {
             for (int i = 0; i < _levelItemList.Count; i++)
@@ -263,7 +265,6 @@ public class LevelInfoPanel : GameBasePanel
             _itemParentGrid.Reposition();
             return;
         }
-        ClearLevelItems(_levelItemList);
 
         Transform itemPrefab = GameObjectUtil.LoadGameObject("Component/LevelItemComponent");
 
