@@ -149,6 +149,7 @@ namespace UnityEngine
             Objects.Clear(); Coroutines.Clear(); Invokes.Clear(); Doomed.Clear(); PendingLoads.Clear();
             SceneBuilders.Clear(); PrefabBuilders.Clear(); Templates.Clear();
             Time.Reset();
+            _pacing = false; // the clock starts again at 0: a paced run takes the wall clock up anew
             Application.loadedLevelName = "";
             Device.Reset();
         }
