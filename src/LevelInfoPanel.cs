@@ -241,8 +241,9 @@ public class LevelInfoPanel : GameBasePanel
     }
     void CreateLevelItem(ItemProperty[] data)
     {
-        // Each level shows only its own boosters, so the previous level's are removed first.
-        ClearLevelItems(_levelItemList);
+        // Each level shows only its own boosters: the previous level's are removed unless as many
+        // are reused below.
+        if (data == null || _levelItemList.Count != data.Length) ClearLevelItems(_levelItemList);
         if (data == null || data.Length <= 0)
         {
             return;
@@ -254,6 +255,17 @@ public class LevelInfoPanel : GameBasePanel
             _boosterTitle.gameObject.SetActive(false);
             return;
         }
+        // When there are as many components as items they are reused and updated in order.
+        if (_levelItemList.Count == data.Length)
+        {
+            for (int i = 0; i < _levelItemList.Count; i++)
+            {
+                _levelItemList[i].UpdateComponent(data[i]);
+            }
+            _itemParentGrid.Reposition();
+            return;
+        }
+
         Transform itemPrefab = GameObjectUtil.LoadGameObject("Component/LevelItemComponent");
 
         for (int i = 0; i < data.Length; i++)

@@ -17,7 +17,6 @@ namespace UnityEngine
         internal float resumeAt;
         internal int steppedFrame;
         internal bool done;
-        internal string methodName;
     }
 
     public class YieldInstruction { }
@@ -33,7 +32,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
     }
 
     /// <summary>The player: what the Unity runtime does around the game's scripts. Not Unity API: the start and the
@@ -151,6 +149,7 @@ namespace UnityEngine
             Objects.Clear(); Coroutines.Clear(); Invokes.Clear(); Doomed.Clear(); PendingLoads.Clear();
             SceneBuilders.Clear(); PrefabBuilders.Clear(); Templates.Clear();
             Time.Reset();
+            _pacing = false; // the clock starts again at 0: a paced run takes the wall clock up anew
             Application.loadedLevelName = "";
             Device.Reset();
         }
