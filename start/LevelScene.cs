@@ -55,7 +55,7 @@ public static partial class Scenes
         { "007", new[] { "", "", "", "", "", "", "", "...e...." } },
         { "008", new[] { "", "", "", "", "", "", "", "b......b" } },
         { "009", new[] { "", "", "", "", "", "", "", "q......q" } },
-        { "010", new[] { "", "", "", "", "", "", "i.hiih.i", "o.hdd.io" } },
+        { "010", new[] { "", "", "", "", "", "..i..i..", "i.hiih.i", "oid..dio" } },
     };
 
     /// <summary>A level scene with a board of the given size, holding what Layouts gives for the level id.</summary>

@@ -4,18 +4,39 @@ using UnityEngine;
 using Xunit;
 using static Board;
 
-/// <summary>Obstacles on a 5 x 5 board: the tests lay out the colours, put the obstacles on the cells as a level scene
-/// holds them (with the start's builders) and play swaps.</summary>
+/// <summary>Obstacles as the levels' scenes hold them (Scenes.Layouts): the tests enter the level from the map, colour
+/// its 8 x 8 board with a pattern that holds no match, give the cells of a three colour 6 and play the swap.</summary>
 public class BlockerTests
 {
-    // Swapping (2,4) right clears (0..2,4); swapping (0,2) right clears column 1, then (4,2) left column 3.
     static readonly string[] Row4 = { "12345", "23451", "34512", "45123", "66161" };
-    static readonly string[] Columns13 = { "12345", "23412", "61245", "36152", "46253" };
 
     static Transform Group<T>() where T : Component { return Object.FindObjectOfType<T>().transform; }
 
-    /// <summary>A fixed obstacle's cell: its tile is taken away, and the cells below, which the spawner can no longer
-    /// reach, are marked isolated (filled by sliding in), as a level scene marks them.</summary>
+    static List<int> Enter(string id) { return EnterLevel(id, Scenes.Columns); }
+
+    /// <summary>Colours the board's plain tiles 1 + (col + 2 row) % 5 and the given cells' tiles 6.</summary>
+    static void Paint(params (int c, int r)[] sixes)
+    {
+        for (int r = 0; r < Size; r++)
+            for (int c = 0; c < Size; c++)
+            {
+                Tile t = At(c, r);
+                if (t != null && (t.tileType == TileTypeEnum.Normal || sixes.Contains((c, r))))
+                    t.tileElementType = (TileElementEnum)(sixes.Contains((c, r)) ? 6 : 1 + (c + 2 * r) % 5);
+            }
+    }
+
+    /// <summary>A three in the top row, away from the obstacles.</summary>
+    static void PlayAway()
+    {
+        Paint((0, 0), (1, 0), (2, 1));
+        Play(2, 1, "up");
+    }
+
+    static Blocker BlockerOn(int col, int row) { return Cell(col, row).GetCurrentBlockers().Single(); }
+
+    /// <summary>A blocker or obstacle tile that no level's scene holds, put on the cell as a scene holds it: a cell
+    /// blocker (a stone or an eye fills it), or a tile in place of the cell's tile.</summary>
     static void Fill(int col, int row)
     {
         At(col, row).GoKillState();
@@ -23,24 +44,20 @@ public class BlockerTests
             if (below.containerType == TileContainerTypeEnum.Normal) below.isIsolated = true;
     }
 
-    /// <summary>A cell blocker on the cell (a stone or an eye fills it).</summary>
     static Blocker Put(int col, int row, BlockerTypeEnum type, int durability = 0)
     {
-        if (type == BlockerTypeEnum.Stone || type == BlockerTypeEnum.SpecialStone || type == BlockerTypeEnum.EvilEye) Fill(col, row);
+        Fill(col, row);
         Blocker b = Scenes.SceneBlocker(Group<BlockerGroup>(), Cell(col, row).transform.position, type, durability);
         Player.Step();
         return b;
     }
 
-    /// <summary>An obstacle tile in place of the cell's tile, set up as the level's set-up does: the fixed ones (star,
-    /// web, sand) under BlockerGroup, the others among the board's tiles.</summary>
     static Tile PutTile(int col, int row, TileTypeEnum type, int element = 0, int durability = 0)
     {
-        bool fixedTile = type == TileTypeEnum.ColorStar || type == TileTypeEnum.SpiderWeb || type == TileTypeEnum.QuickSand;
-        if (fixedTile) Fill(col, row); else At(col, row).GoKillState();
-        Tile t = Scenes.SceneTileBlocker(fixedTile ? Group<BlockerGroup>() : Group<TileGroup>(), Cell(col, row).transform.position, type, (TileElementEnum)element, durability);
+        At(col, row).GoKillState();
+        Tile t = Scenes.SceneTileBlocker(Group<TileGroup>(), Cell(col, row).transform.position, type, (TileElementEnum)element, durability);
         t.InitTile();
-        if (!fixedTile) Manager.activeTiles.Add(t);
+        Manager.activeTiles.Add(t);
         Player.Step();
         return t;
     }
@@ -52,15 +69,20 @@ public class BlockerTests
         return Manager.destroyingCount == 0 && !Manager.moveLock && !Manager.isInMergePostCheckRoutine && !Manager.inMoveState && Manager.CheckIfTilesStill();
     }
 
+    /// <summary>Plays the swap and runs until the board is still and past the reshuffle that a board with no match
+    /// left gets 1.5 s after it shows "no match".</summary>
     static void Play(int col, int row, string dir)
     {
         Swap(col, row, dir);
         Assert.True(Player.RunUntil(Still, 10f));
+        Player.Run(1.6f);
     }
 
     static string Label(Component c) { return c.GetComponentInChildren<tk2dTextMesh>().text; }
 
     static List<int> Steps(List<int> scores) { return scores.Zip(scores.Skip(1), (a, b) => b - a).ToList(); }
+
+    static string Goal(string component) { return Device.Find("_collectGrid/" + component + "/_collLabel").GetComponent<TextMeshProController>().text; }
 
     [Fact]
     public void IceCracksUnderAMatchOrABlastAndCountsItsGoal()
@@ -68,22 +90,25 @@ public class BlockerTests
         using (new GameHost())
         {
             Random.seed = 1;
-            List<int> scores = EnterLevel();
-            Lay(Row4);
-            Blocker heavy = Put(1, 4, BlockerTypeEnum.HeavyIce), ice = Put(0, 0, BlockerTypeEnum.Ice);
-            At(0, 4).convertedByItem = true;
-            At(0, 4).ConvertToSpecialVertical();
+            List<int> scores = Enter("004");
+            Blocker heavy = BlockerOn(2, 7), ice = BlockerOn(1, 6);
+            Assert.Equal("10", Goal("IceComponent"));
+            Paint((0, 7), (1, 7), (2, 6));
+            At(1, 7).convertedByItem = true;
+            At(1, 7).ConvertToSpecialVertical();
             Player.Run(0.5f);
             var ices = new List<int>();
             Manager.OnIceChangeEvent += n => ices.Add(n);
 
-            // The matched three takes a layer off the heavy ice (60 + 100); the stripe's blast up column 0 clears the ice.
-            Play(2, 4, "right");
-            Assert.Equal(new[] { 60, 100 }, Steps(scores).Take(2));
+            // The three breaks the ice under it and takes a layer off the heavy ice; the stripe's blast up column 1
+            // breaks the ice above.
+            Play(2, 6, "down");
+            Assert.Equal(60, Steps(scores)[0]);
             Assert.Equal(BlockerTypeEnum.Ice, heavy.blockerType);
             Assert.True(heavy.gameObject.activeSelf);
             Assert.False(ice.gameObject.activeSelf);
-            Assert.Equal(new[] { 1, 2 }, ices);
+            Assert.Equal(new[] { 1, 2, 3 }, ices);
+            Assert.Equal("7", Goal("IceComponent"));
         }
     }
 
@@ -93,25 +118,30 @@ public class BlockerTests
         using (new GameHost())
         {
             Random.seed = 1;
-            List<int> scores = EnterLevel();
-            Lay(Columns13);
-            Blocker stone = Put(2, 4, BlockerTypeEnum.Stone), numbered = Put(4, 4, BlockerTypeEnum.SpecialStone, 2);
+            List<int> scores = Enter("005");
+            Blocker stone = BlockerOn(0, 7), numbered = BlockerOn(3, 7);
+            Assert.Equal("3", Label(numbered));
             var stones = new List<int>();
             Manager.OnStoneChangeEvent += n => stones.Add(n);
 
             // Column 1 clears beside the stone: it cracks (60 + 100).
-            Play(0, 2, "right");
-            Assert.Equal(new[] { 60, 100 }, Steps(scores));
+            Paint((1, 5), (1, 6), (2, 7));
+            Play(2, 7, "left");
+            Assert.Equal(new[] { 60, 100 }, Steps(scores).Take(2));
             Assert.Equal(BlockerTypeEnum.CrackedStone, stone.blockerType);
             Assert.Equal(new[] { 1 }, stones);
 
-            // Column 3 clears beside both: the cracked stone goes and its cell is refilled; the numbered one counts down.
-            Play(4, 2, "left");
+            // Column 2 clears beside the numbered stone: it counts down.
+            Paint((2, 5), (2, 6), (1, 7));
+            Play(1, 7, "right");
+            Assert.Equal("2", Label(numbered));
+
+            // Column 1 again: the cracked stone goes and its cell is refilled.
+            Paint((1, 5), (1, 6), (2, 7));
+            Play(2, 7, "left");
             Assert.False(stone.gameObject.activeSelf);
-            Assert.Equal(100, Steps(scores)[3]);
-            Assert.Equal(new[] { 1, 2, 3 }, stones);
-            Assert.Equal("1", Label(numbered));
-            Assert.True(Player.RunUntil(() => At(2, 4) != null && !Cell(2, 4).isObstacle, 3f));
+            Assert.Equal(new[] { 1, 2, 3 }, stones.Take(3));
+            Assert.True(Player.RunUntil(() => At(0, 7) != null && !Cell(0, 7).isObstacle, 3f));
         }
     }
 
@@ -121,20 +151,20 @@ public class BlockerTests
         using (new GameHost())
         {
             Random.seed = 1;
-            List<int> scores = EnterLevel();
-            Lay(Row4);
-            Blocker cage = Put(0, 4, BlockerTypeEnum.Cage);
-            Tile caged = At(0, 4);
-            Assert.True(Device.Drag("Container_0_4", "right"));
+            List<int> scores = Enter("003");
+            Blocker cage = BlockerOn(3, 7);
+            Tile caged = At(3, 7);
+            Paint((1, 7), (2, 6), (3, 7));
+            Assert.True(Device.Drag("Container_3_7", "left"));
             Player.Run(1f);
-            Assert.Same(caged, At(0, 4));
-            Assert.Equal("20", GameHost.Panel<MenuPanel>()._typeCountLabel.text);
+            Assert.Same(caged, At(3, 7));
+            Assert.Equal("25", GameHost.Panel<MenuPanel>()._typeCountLabel.text);
 
-            Play(2, 4, "right");
+            Play(2, 6, "down");
             Assert.Equal(new[] { 60, 100 }, Steps(scores).Take(2));
-            Assert.Same(caged, At(0, 4));
+            Assert.Same(caged, At(3, 7));
             Assert.False(cage.gameObject.activeSelf);
-            Assert.False(Cell(0, 4).isCaged);
+            Assert.False(Cell(3, 7).isCaged);
         }
     }
 
@@ -144,15 +174,15 @@ public class BlockerTests
         using (new GameHost())
         {
             Random.seed = 1;
-            EnterLevel();
-            Lay(Row4);
-            Blocker eye = Put(4, 0, BlockerTypeEnum.EvilEye);
-            TileContainerBase[] around = { Cell(3, 0), Cell(3, 1), Cell(4, 1) };
-            Play(2, 4, "right");
+            Enter("007");
+            Blocker eye = BlockerOn(3, 7);
+            TileContainerBase[] around = { Cell(2, 6), Cell(3, 6), Cell(4, 6), Cell(2, 7), Cell(4, 7) };
+            PlayAway();
             Assert.All(around, c => Assert.True(c.GetCurrentTile().isBlocked && c.isObstacle));
-            Assert.False(At(2, 0).isBlocked);
+            Assert.False(At(1, 6).isBlocked);
 
-            ItemFunction.HammerFunction(new ItemStateDate { tileContainerBase = Cell(4, 0), useInGame = true });
+            // The HUD's hammer on the eye's cell.
+            Assert.True(Device.Tap("LevelItemComponent-1") && Device.Tap("Container_3_7"));
             Assert.True(Player.RunUntil(() => around.All(c => !c.GetCurrentTile().isBlocked && !c.isObstacle && !c.isBookedByEye), 3f));
             Assert.False(eye.gameObject.activeSelf);
         }
@@ -164,21 +194,22 @@ public class BlockerTests
         using (new GameHost())
         {
             Random.seed = 1;
-            List<int> scores = EnterLevel();
-            Lay(Row4);
-            Tile star = PutTile(0, 4, TileTypeEnum.ColorStar, 6);
-            Assert.Equal("StartWater", star.tileSprite.GetCurrentSpriteDef().name);
-            Assert.True(Device.Drag("Container_0_4", "right"));
+            List<int> scores = Enter("003");
+            Tile star = At(0, 7);
+            Assert.Equal("StartTree", star.tileSprite.GetCurrentSpriteDef().name);
+            Assert.True(Device.Drag("Container_0_7", "right"));
             Player.Run(1f);
-            Assert.Same(star, At(0, 4));
+            Assert.Same(star, At(0, 7));
 
-            Play(2, 4, "right");
+            Paint();
+            At(1, 7).tileElementType = At(2, 6).tileElementType = star.tileElementType;
+            Play(2, 6, "down");
             Assert.Equal(new[] { 60, 100 }, Steps(scores).Take(2));
             Assert.False(star.gameObject.activeSelf);
             Assert.DoesNotContain(star, Manager.tileBlockers);
-            Assert.True(Player.RunUntil(Settled, 5f));
 
             // A colour star placed as a cell blocker has no behaviour: destroying it just removes it.
+            Assert.True(Player.RunUntil(Still, 5f));
             Blocker blocker = Put(2, 2, BlockerTypeEnum.ColorStar);
             blocker.Destruct();
             Assert.False(blocker.gameObject.activeSelf);
@@ -191,19 +222,18 @@ public class BlockerTests
         using (new GameHost())
         {
             Random.seed = 1;
-            EnterLevel();
-            Lay(Row4);
-            Tile near = PutTile(1, 3, TileTypeEnum.QuickSand), far = PutTile(4, 0, TileTypeEnum.QuickSand);
+            Enter("009");
+            Tile near = At(0, 7), far = At(7, 7);
             // The move clears the sand beside the three: nothing spreads.
-            Play(2, 4, "right");
+            Paint((1, 5), (1, 6), (2, 7));
+            Play(2, 7, "left");
             Player.Run(1f);
             Assert.False(near.gameObject.activeSelf);
             Assert.Equal(new[] { far }, Manager.quickSandTiles);
 
-            Lay(Row4);
-            Play(2, 4, "right");
+            PlayAway();
             Assert.True(Player.RunUntil(() => Manager.quickSandTiles.Count == 2, 2f));
-            Assert.True(Cell(3, 0).hasSand || Cell(4, 1).hasSand);
+            Assert.True(Cell(6, 7).hasSand || Cell(7, 6).hasSand);
         }
     }
 
@@ -213,24 +243,22 @@ public class BlockerTests
         using (new GameHost())
         {
             Random.seed = 1;
-            List<int> scores = EnterLevel();
-            Lay(Row4);
-            At(0, 4).convertedByItem = true;
-            At(0, 4).ConvertToSpecialVertical();
-            Tile web = PutTile(0, 2, TileTypeEnum.SpiderWeb), right = At(1, 2);
-            Tile[] above = { At(0, 0), At(0, 1) };
-            Player.Run(0.5f);
-            Assert.True(Device.Drag("Container_0_2", "right"));
-            Assert.True(Device.Drag("Container_1_2", "left"));
+            List<int> scores = Enter("006");
+            Tile web = At(1, 7), beyond = At(0, 7);
+            Assert.True(Device.Drag("Container_1_7", "right"));
+            Assert.True(Device.Drag("Container_2_7", "left"));
             Player.Run(1f);
-            Assert.Same(web, At(0, 2));
-            Assert.Same(right, At(1, 2));
+            Assert.Same(web, At(1, 7));
 
-            // The stripe in the three blasts up column 0: (0,3), then the web, which stops it.
-            Play(2, 4, "right");
+            // The stripe in the three of column 3 blasts along row 7: (2,7), then the web, which stops it.
+            Paint((3, 5), (3, 6), (4, 7));
+            At(4, 7).convertedByItem = true;
+            At(4, 7).ConvertToSpecialHorizon();
+            Player.Run(0.5f);
+            Play(4, 7, "left");
             Assert.False(web.gameObject.activeSelf);
-            Assert.All(above, t => Assert.Contains(t, Manager.activeTiles));
-            Assert.False(Cell(0, 2).isSpidered);
+            Assert.Contains(beyond, Manager.activeTiles);
+            Assert.False(Cell(1, 7).isSpidered);
             Assert.Contains(100, Steps(scores));
         }
     }
@@ -241,18 +269,19 @@ public class BlockerTests
         using (new GameHost())
         {
             Random.seed = 1;
-            EnterLevel();
-            Lay(Columns13);
-            Tile obstacle = PutTile(2, 4, TileTypeEnum.DoubleObstacle);
+            Enter("010");
+            Tile obstacle = At(0, 7);
             ((TileBlockerDoubleObstacle)obstacle.currentTile).SetInsideElementType(TileElementEnum.TileTree);
-            Play(0, 2, "right");
-            Assert.Same(obstacle, At(2, 4));
+            Paint((0, 5), (1, 6), (1, 7));
+            Play(0, 5, "right");
+            Assert.Same(obstacle, At(0, 7));
             Assert.Equal("DoubleObstacleOne", obstacle.transform.FindChild("Sprite1").GetComponent<tk2dSprite>().GetCurrentSpriteDef().name);
 
-            Play(4, 2, "left");
-            Assert.True(Player.RunUntil(() => At(2, 4) != null && At(2, 4) != obstacle, 2f));
-            Assert.Equal(TileTypeEnum.Normal, At(2, 4).tileType);
-            Assert.Equal(TileElementEnum.TileTree, At(2, 4).tileElementType);
+            Paint((0, 5), (1, 6), (1, 7));
+            Play(0, 5, "right");
+            Assert.True(Player.RunUntil(() => At(0, 7) != null && At(0, 7) != obstacle, 2f));
+            Assert.Equal(TileTypeEnum.Normal, At(0, 7).tileType);
+            Assert.Equal(TileElementEnum.TileTree, At(0, 7).tileElementType);
             Assert.False(obstacle.gameObject.activeSelf);
         }
     }
@@ -263,21 +292,22 @@ public class BlockerTests
         using (new GameHost())
         {
             Random.seed = 1;
-            EnterLevel();
-            Lay(Row4);
-            Tile bomb = PutTile(4, 0, TileTypeEnum.TimeBomb, 5, 2);
-            Assert.Equal("2", Label(bomb));
-            Play(2, 4, "right");
-            Assert.Equal("1", Label(bomb));
+            Enter("008");
+            Tile bomb = At(7, 7);
+            Assert.Equal("10", Label(bomb));
+            PlayAway();
+            Assert.Equal("9", Label(bomb));
             // The end of a move reported again (as a later cascade check does) does not tick it again.
             Manager.MergePostCheck();
             Player.Run(1f);
-            Assert.True(Player.RunUntil(Settled, 5f));
+            Assert.True(Player.RunUntil(Still, 5f));
+            Assert.Equal("9", Label(bomb));
+
+            for (int i = 0; i < 8; i++) PlayAway();
             Assert.Equal("1", Label(bomb));
             Assert.False(ConditionManager.Instance.isGameOver);
-
-            Lay(Row4);
-            Swap(2, 4, "right");
+            Paint((0, 0), (1, 0), (2, 1));
+            Swap(2, 1, "up");
             Assert.True(Player.RunUntil(() => GameHost.Panel<LoseTipsPanel>() != null, 3f));
             Assert.Equal("0", Label(bomb));
         }
@@ -309,12 +339,12 @@ public class BlockerTests
         using (new GameHost())
         {
             Random.seed = 1;
-            EnterLevel("002");
-            Lay(Row4);
-            Tile bonus = PutTile(1, 4, TileTypeEnum.TimeBonus, 6);
+            Enter("002");
+            Tile bonus = At(2, 7);
             Assert.Equal("+5", Label(bonus));
             Assert.Equal("60", GameHost.Panel<MenuPanel>()._typeCountLabel.text);
-            Swap(2, 4, "right");
+            Paint((0, 7), (1, 6), (2, 7));
+            Swap(1, 6, "down");
             Assert.True(Player.RunUntil(() => !bonus.gameObject.activeSelf, 1f));
             Assert.Equal("65", GameHost.Panel<MenuPanel>()._typeCountLabel.text);
         }
@@ -326,22 +356,20 @@ public class BlockerTests
         using (new GameHost())
         {
             Random.seed = 1;
-            EnterLevel();
-            Lay(Row4);
-            Tile tile = PutTile(4, 0, TileTypeEnum.DiscolourTile, 5);
-            Play(2, 4, "right");
+            Enter("010");
+            Tile tile = At(2, 7);
+            TileElementEnum first = tile.tileElementType;
+            PlayAway();
             TileElementEnum next = tile.tileElementType;
-            Assert.NotEqual(TileElementEnum.TileTree, next);
+            Assert.NotEqual(first, next);
             Manager.MergePostCheck();
             Player.Run(1f);
-            Assert.True(Player.RunUntil(Settled, 5f));
+            Assert.True(Player.RunUntil(Still, 5f));
             Assert.Equal(next, tile.tileElementType);
 
             // It goes back and forth between its two colours.
-            Lay(Row4);
-            tile.tileElementType = next;
-            Play(2, 4, "right");
-            Assert.Equal(TileElementEnum.TileTree, tile.tileElementType);
+            PlayAway();
+            Assert.Equal(first, tile.tileElementType);
         }
     }
 }

@@ -50,10 +50,10 @@ public static class Board
         Assert.True(Player.RunUntil(() => Manager.inMoveState, 1f), "the swap did not start");
     }
 
-    /// <summary>Every cell holds a still tile and no swap or cascade check is running.</summary>
+    /// <summary>Every cell that no obstacle fills holds a still tile and no swap or cascade check is running.</summary>
     public static bool Settled()
     {
-        for (int r = 0; r < Size; r++) for (int c = 0; c < Size; c++) if (At(c, r) == null) return false;
+        for (int r = 0; r < Size; r++) for (int c = 0; c < Size; c++) if (At(c, r) == null && !Cell(c, r).isObstacle) return false;
         return !Manager.moveLock && !Manager.isInMergePostCheckRoutine && !Manager.inMoveState && Manager.CheckIfTilesStill();
     }
 }
