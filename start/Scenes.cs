@@ -79,14 +79,16 @@ public static partial class Scenes
     /// <summary>Extra build steps of a panel prefab (children or inspector values its class needs), by panel.</summary>
     public static readonly Dictionary<UIPanelEnum, Action<GameObject>> PanelPrefabs = new Dictionary<UIPanelEnum, Action<GameObject>>();
 
-    /// <summary>The NGUI root: the UI camera, the bottom camera, a main camera unless the scene has one, and a
-    /// PanelController that holds one prefab per panel class (built further by PanelPrefabs) and opens the scene's
-    /// first panel.</summary>
+    /// <summary>The NGUI root: the UI camera, the bottom camera (the battle's, which hits shake), a main camera unless
+    /// the scene has one, and a PanelController that holds one prefab per panel class (built further by PanelPrefabs)
+    /// and opens the scene's first panel.</summary>
     public static PanelController UIRoot(UIPanelEnum first)
     {
         var root = new GameObject("UI Root") { layer = LayerMask.NameToLayer("UI") };
         Child("Camera", root).AddComponent<Camera>().tag = "UICamera";
-        Child("ButtomCamera", root).AddComponent<Camera>().tag = "ButtomCamera";
+        GameObject battleCamera = Child("ButtomCamera", root);
+        battleCamera.AddComponent<Camera>().tag = "ButtomCamera";
+        battleCamera.AddComponent<CameraShake>();
         if (GameObject.FindGameObjectWithTag("MainCamera") == null)
             new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
         PanelController panels = root.AddComponent<PanelController>();
