@@ -80,8 +80,8 @@ public static partial class Scenes
     public static readonly Dictionary<UIPanelEnum, Action<GameObject>> PanelPrefabs = new Dictionary<UIPanelEnum, Action<GameObject>>();
 
     /// <summary>The NGUI root: the UI camera, the bottom camera, a main camera unless the scene has one, and a
-    /// PanelController that holds one prefab per panel class (built further by PanelPrefabs) and opens the scene's
-    /// first panel.</summary>
+    /// PanelController that holds one prefab per panel class (built further by PanelPrefabs, its buttons given their
+    /// colliders) and opens the scene's first panel.</summary>
     public static PanelController UIRoot(UIPanelEnum first)
     {
         var root = new GameObject("UI Root") { layer = LayerMask.NameToLayer("UI") };
@@ -97,17 +97,26 @@ public static partial class Scenes
         {
             Type panelClass = typeof(GameBasePanel).Assembly.GetType(type.ToString());
             if (panelClass == null || !typeof(GameBasePanel).IsAssignableFrom(panelClass)) continue;
-            GameObject prefab = Player.Prefab(() =>
+            GameObject prefab = ButtonColliders(Player.Prefab(() =>
             {
                 var go = new GameObject(type.ToString());
                 go.AddComponent<UIPanel>();
                 go.AddComponent(panelClass);
                 if (PanelPrefabs.TryGetValue(type, out Action<GameObject> build)) build(go);
                 return go;
-            });
+            }));
             panels.panelList.Add(new PanelController.PanelInfo { type = type, prefab = prefab.transform });
         }
         return panels;
+    }
+
+    /// <summary>Gives each button of a built prefab (an object named ...Button, such as the placeholders of its
+    /// button fields) the BoxCollider that takes its touches, as the prefab holds it.</summary>
+    public static GameObject ButtonColliders(GameObject prefab)
+    {
+        foreach (Transform t in prefab.GetComponentsInChildren<Transform>(true))
+            if (t.name.EndsWith("Button") && t.GetComponents<BoxCollider>().Length == 0) t.gameObject.AddComponent<BoxCollider>();
+        return prefab;
     }
 
     /// <summary>A new child placed at its parent (local position zero).</summary>

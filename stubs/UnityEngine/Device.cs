@@ -58,13 +58,20 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The newest active object of that name, or of that path's end ("Parent/Child"), that takes touches
-        /// (its collider, if it has one, is on); else the newest of them; or null.</summary>
+        /// <summary>The newest active object of that name, or of that path's end ("Parent/Child"), that takes touches;
+        /// else the newest of them; or null.</summary>
         public static GameObject Find(string name)
         {
             string[] path = name.Split('/');
             var found = Player.SceneObjects().Where(g => g.activeInHierarchy && EndsWith(g.transform, path, path.Length - 1)).ToList();
-            return found.LastOrDefault(g => g.components.OfType<Collider>().All(c => c.enabled)) ?? found.LastOrDefault();
+            return found.LastOrDefault(TakesTouches) ?? found.LastOrDefault();
+        }
+
+        /// <summary>As NGUI and EasyTouch pick what a touch reaches by its collider, only an object with an enabled
+        /// collider (3D or 2D) takes touches.</summary>
+        static bool TakesTouches(GameObject g)
+        {
+            return g.GetComponents<Collider>().Any(c => c.enabled) || g.GetComponents<Collider2D>().Any(c => c.enabled);
         }
 
         static bool EndsWith(Transform t, string[] path, int i)
@@ -72,13 +79,12 @@ namespace UnityEngine
             return t != null && t.name == path[i] && (i == 0 || EndsWith(t.parent, path, i - 1));
         }
 
-        /// <summary>Taps the object: it is not reached when its collider is switched off.</summary>
+        /// <summary>Taps the object: it is not reached without an enabled collider.</summary>
         public static bool Tap(string name)
         {
             GameObject go = Find(name);
             if (go == null) { Debug.Log("Device: nothing named " + name + " to tap"); return false; }
-            Collider c = go.components.OfType<Collider>().FirstOrDefault();
-            if (c != null && !c.enabled) { Debug.Log("Device: " + name + " does not take touches now"); return false; }
+            if (!TakesTouches(go)) { Debug.Log("Device: " + name + " does not take touches now"); return false; }
             Debug.Log("Device: tap " + name);
             go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
@@ -87,11 +93,12 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>Drags from the object towards right, left, up or down.</summary>
+        /// <summary>Drags from the object towards right, left, up or down: as a tap, only from an enabled collider.</summary>
         public static bool Drag(string name, string direction)
         {
             GameObject go = Find(name);
             if (go == null) { Debug.Log("Device: nothing named " + name + " to drag"); return false; }
+            if (!TakesTouches(go)) { Debug.Log("Device: " + name + " does not take touches now"); return false; }
             Vector2 dir = direction == "right" ? Vector2.right : direction == "left" ? -Vector2.right
                 : direction == "up" ? Vector2.up : direction == "down" ? -Vector2.up
                 : throw new FormatException("Unknown drag direction: " + direction);

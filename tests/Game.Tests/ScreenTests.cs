@@ -94,7 +94,7 @@ public class ScreenTests
             Assert.Equal(!sound, map._soundMute.enabled);
 
             // The scene-only settings component starts from the kept state and toggles it.
-            GameObject template = Player.Prefab(() => { var go = new GameObject("Settings"); go.AddComponent<SettingComponent>(); return go; });
+            GameObject template = Scenes.ButtonColliders(Player.Prefab(() => { var go = new GameObject("Settings"); go.AddComponent<SettingComponent>(); return go; }));
             SettingComponent settings = ((GameObject)Object.Instantiate(template)).GetComponent<SettingComponent>();
             Player.Run(0.1f);
             Assert.Equal(!music, settings._musicMute.enabled);

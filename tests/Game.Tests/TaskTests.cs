@@ -73,7 +73,7 @@ public class TaskTests
             host.Boot();
             GameObject manager = Object.FindObjectOfType<TileGameManager>().gameObject;
             manager.AddComponent<SoundTest>().playSceneMusic = new AudioClip { name = "LevelMusic" };
-            Device.Tap("_startTouristButton");
+            Assert.True(Player.RunUntil(() => Device.Tap("_startTouristButton"), 5));
             Assert.True(Player.RunUntil(() => Application.loadedLevelName == "UITest" && !Loader.loading, 10));
             Assert.DoesNotContain("Play LevelMusic loop=True", SoundManager.requests);
 
