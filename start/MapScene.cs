@@ -1,6 +1,7 @@
 // The map scene builder (UITest) and the prefabs the map loads from Resources.
 // The scene's roots: the map camera "tk2dCamera" (the main camera), the map "BackGround" (BackGroundControl, a
 // transform root, since markers and clouds send their clicks to transform.root), the path "PhotoPath", EasyTouch,
+// the ConditionManager that the use-item dialog reaches (ConditionManager.Start names the map among its scenes),
 // and the NGUI root whose PanelController opens MapPanel first. Every other panel of the map comes from UIRoot's
 // panel list; a panel whose prefab needs more than its class gets a PanelPrefabs entry (Scenes.cs), registered with
 // the prefabs it loads in RegisterMapDialogs.
@@ -50,6 +51,7 @@ public static partial class Scenes
         };
 
         new GameObject("EasyTouch").AddComponent<EasyTouch>();
+        new GameObject("ConditionManager").AddComponent<ConditionManager>();
         UIRoot(UIPanelEnum.MapPanel);
     }
 

@@ -267,6 +267,13 @@ public class DialogTests
             Assert.Equal(11, bag.Count(i => i._countLabel.IsOpen && i._countLabel.text == "1"));
             LevelItemComponent life = bag.Single(i => i.itemType == ItemType.FiveMoreLife);
 
+            // A view-only item: its Use takes no touch, and Close closes the dialog on the map.
+            Assert.True(Tap(bag.Single(i => i.itemType == ItemType.Hammer)));
+            Assert.False(Device.Tap("_useButton"));
+            Assert.True(Device.Tap("_closeButton"));
+            Assert.Null(GameHost.Panel<SureUsePanel>());
+            Assert.Equal(1, Items.GetItemCount(ItemType.Hammer));
+
             Assert.True(Tap(life));
             Assert.True(Device.Tap("_useButton"));
             Assert.NotNull(GameHost.Panel<SureUsePanel>());
