@@ -2022,8 +2022,9 @@ public class ConnectionManager : GameBaseBehaviour
                 {
                     ConfigContext.Instance.gameLevelData.oldPassedID = lastID;
                     EasySaveManager.SaveString(lastID, Account, FileEnum.PlayerInfo.ToString(), "OldPassedID");
-                    ConfigContext.Instance.gameLevelData.newID = lastID;
-                    EasySaveManager.SaveString(lastID, Account, FileEnum.PlayerInfo.ToString(), "NewID");
+                    // The next level, as a win saves it, so that opening its area's cloud unlocks it.
+                    ConfigContext.Instance.gameLevelData.newID = nextID;
+                    EasySaveManager.SaveString(nextID, Account, FileEnum.PlayerInfo.ToString(), "NewID");
                 }
             }
         }

@@ -118,6 +118,33 @@ public class ServerTests
     }
 
     [Fact]
+    public void AfterALoginThatBringsTheWinsBeforeAClosedAreaItsCloudOpensByStarsAndUnlocksItsFirstLevel()
+    {
+        using (var server = new Server())
+        using (var first = new GameHost(serverUrl: server.Url))
+        {
+            first.Boot();
+            // The first install's delete is answered before the login makes the record.
+            Assert.True(Player.RunUntil(() => GameServer.Answered.ContainsKey("deleteuser"), 10), "no first-install delete");
+            UserRecord record = Users.Get(LogIn());
+            record.SetLevel(1, 1500, 1);
+            record.SetLevel(2, 4600, 3);
+
+            using (var again = new GameHost(dataDir: first.DataDir, serverUrl: server.Url))
+            {
+                again.Boot();
+                LogIn();
+                Assert.True(Player.RunUntil(() => GameHost.Panel<DailyLandingPanel>() != null, 5), "the daily reward did not open");
+                Assert.True(Device.Tap("_closeButton"));
+                Assert.True(Device.Tap("CloudLock"));
+                Assert.True(Player.RunUntil(() => !ConfigContext.Instance.GetPlayerInfoByID("003").locked, 5), "the area's first level stayed locked");
+                Assert.True(Player.RunUntil(() => Device.Tap("TkChooseLevel-2") && GameHost.Panel<LevelInfoPanel>() != null, 5));
+                Assert.Equal("Level 3", GameHost.Panel<LevelInfoPanel>()._levelLabel.text);
+            }
+        }
+    }
+
+    [Fact]
     public void LoginKeepsLocalCoinsBelowTheServersAndUploadsWhatTheServerLacks()
     {
         using (var server = new Server())
