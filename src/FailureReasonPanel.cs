@@ -225,7 +225,7 @@ public class FailureReasonPanel : GameBasePanel
     {
         ClearLevelItems(_failureComList);
         // Resets game state on close, which happens after both continue and give up.
-        TileGameManager.Instance.gameStateEnum = GameStateEnum.None;
+        FreeTiles();
         base.Close();
     }
 }

@@ -57,6 +57,17 @@ public class GameBasePanel:GameUIBase
 		this._isOpen=false;
 		InUIState();
 	}
+	/// <summary>
+	/// Lets tiles move again, unless another panel that locked them (the shop, a purchase, the coin tips, a continue
+	/// offer or an end screen) is still open.
+	/// </summary>
+	protected void FreeTiles()
+	{
+		foreach (UIPanelEnum locker in new[] { UIPanelEnum.ShopPanel, UIPanelEnum.SureBuyPanel, UIPanelEnum.TipsforBuyCoinPanel,
+			UIPanelEnum.FailureReasonPanel, UIPanelEnum.LoseTipsPanel, UIPanelEnum.WinTipsPanel })
+			if (PanelController.HasPanelOpened(locker)) return;
+		TileGameManager.Instance.gameStateEnum = GameStateEnum.None;
+	}
 	public virtual void Clear(){}
 	public virtual void Hide()
 	{

@@ -339,7 +339,7 @@ public class ShopPanel : GameBasePanel
     /// </summary>
     public override void Close()
     {
-        TileGameManager.Instance.gameStateEnum = GameStateEnum.None;
+        FreeTiles();
         base.Close();
     }
 }

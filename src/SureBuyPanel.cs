@@ -353,7 +353,7 @@ public class SureBuyPanel : GameBasePanel
     /// </summary>
     public override void Close()
     {
-        TileGameManager.Instance.gameStateEnum = GameStateEnum.None;
+        FreeTiles();
         base.Close();
     }
 }

@@ -93,7 +93,7 @@ public class TipsforBuyCoinPanel : GameBasePanel
     public override void Close()
     {
         // Releases the tile lock set in Open, before the base close runs.
-        TileGameManager.Instance.gameStateEnum = GameStateEnum.None;
+        FreeTiles();
 
         base.Close();
     }

@@ -290,6 +290,23 @@ public class DialogTests
     }
 
     [Fact]
+    public void InALevelACoinPackCancelledUnderTheShopLeavesTheBoardLockedUntilTheShopCloses()
+    {
+        using (new GameHost())
+        {
+            Board.EnterLevel();
+            Assert.True(Device.Tap("_addCoinButton"));
+            Assert.True(Player.RunUntil(() => Device.Tap("CoinComponent1"), 2));
+            Assert.NotNull(GameHost.Panel<SureBuyPanel>());
+            Assert.True(Device.Tap("_closeButton"));
+            Assert.NotNull(GameHost.Panel<ShopPanel>());
+            Assert.Equal(GameStateEnum.CantMoveTiles, Board.Manager.gameStateEnum);
+            Assert.True(Device.Tap("_closeButton"));
+            Assert.Equal(GameStateEnum.None, Board.Manager.gameStateEnum);
+        }
+    }
+
+    [Fact]
     public void AfterTheLastLevelTheMapShowsTheClearanceWhichClosesBackToTheMap()
     {
         using (new GameHost())
