@@ -141,6 +141,7 @@ namespace UnityEngine
             if (placeholder && !type.IsAbstract && typeof(Component).IsAssignableFrom(type)) return AddComponent(type);
             return null;
         }
+        public T[] GetComponents<T>() where T : Component { return components.OfType<T>().Where(c => !c.destroyed).ToArray(); }
         public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T), false); }
         internal Component GetComponentInChildren(Type type, bool includeInactive)
         {

@@ -267,6 +267,13 @@ public class DialogTests
             Assert.Equal(11, bag.Count(i => i._countLabel.IsOpen && i._countLabel.text == "1"));
             LevelItemComponent life = bag.Single(i => i.itemType == ItemType.FiveMoreLife);
 
+            // A view-only item: its Use takes no touch, and Close closes the dialog on the map.
+            Assert.True(Tap(bag.Single(i => i.itemType == ItemType.Hammer)));
+            Assert.False(Device.Tap("_useButton"));
+            Assert.True(Device.Tap("_closeButton"));
+            Assert.Null(GameHost.Panel<SureUsePanel>());
+            Assert.Equal(1, Items.GetItemCount(ItemType.Hammer));
+
             Assert.True(Tap(life));
             Assert.True(Device.Tap("_useButton"));
             Assert.NotNull(GameHost.Panel<SureUsePanel>());
@@ -279,6 +286,23 @@ public class DialogTests
             Assert.Equal(0, life.ItemCount);
             Assert.True(Device.Tap("_closeButton"));
             Assert.Equal("25", GameHost.Panel<MapPanel>()._livesLabel.text);
+        }
+    }
+
+    [Fact]
+    public void InALevelACoinPackCancelledUnderTheShopLeavesTheBoardLockedUntilTheShopCloses()
+    {
+        using (new GameHost())
+        {
+            Board.EnterLevel();
+            Assert.True(Device.Tap("_addCoinButton"));
+            Assert.True(Player.RunUntil(() => Device.Tap("CoinComponent1"), 2));
+            Assert.NotNull(GameHost.Panel<SureBuyPanel>());
+            Assert.True(Device.Tap("_closeButton"));
+            Assert.NotNull(GameHost.Panel<ShopPanel>());
+            Assert.Equal(GameStateEnum.CantMoveTiles, Board.Manager.gameStateEnum);
+            Assert.True(Device.Tap("_closeButton"));
+            Assert.Equal(GameStateEnum.None, Board.Manager.gameStateEnum);
         }
     }
 
