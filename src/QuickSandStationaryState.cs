@@ -10,7 +10,7 @@ public class QuickSandStationaryState : TileBaseState
 
     /// <summary>
     /// Marks the cell as a filled obstacle holding sand, which caps spawning and drop info in the
-    /// column. triggeredToSpawn is reset so the cell can spawn again after it clears.
+    /// column, and the cells below it as isolated. triggeredToSpawn is reset so the cell can spawn again after it clears.
     /// </summary>
     public override void InitState()
     {
@@ -21,6 +21,11 @@ public class QuickSandStationaryState : TileBaseState
         _currentContainer.haveStockTile = false;
         _currentContainer.hasSand = true;
         _currentContainer.triggeredToSpawn = false;
+        // The cells below can no longer be reached from the spawner: they are filled by sliding in.
+        foreach (TileContainerBase below in _currentContainer.downwardContainers)
+        {
+            if (below.containerType == TileContainerTypeEnum.Normal) below.isIsolated = true;
+        }
     }
 
 

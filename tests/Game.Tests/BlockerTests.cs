@@ -14,18 +14,6 @@ public class BlockerTests
 
     static List<int> Enter(string id) { return EnterLevel(id, Scenes.Columns); }
 
-    /// <summary>Colours the board's plain tiles 1 + (col + 2 row) % 5 and the given cells' tiles 6.</summary>
-    static void Paint(params (int c, int r)[] sixes)
-    {
-        for (int r = 0; r < Size; r++)
-            for (int c = 0; c < Size; c++)
-            {
-                Tile t = At(c, r);
-                if (t != null && (t.tileType == TileTypeEnum.Normal || sixes.Contains((c, r))))
-                    t.tileElementType = (TileElementEnum)(sixes.Contains((c, r)) ? 6 : 1 + (c + 2 * r) % 5);
-            }
-    }
-
     /// <summary>A three in the top row, away from the obstacles.</summary>
     static void PlayAway()
     {
@@ -119,29 +107,29 @@ public class BlockerTests
         {
             Random.seed = 1;
             List<int> scores = Enter("005");
-            Blocker stone = BlockerOn(0, 7), numbered = BlockerOn(3, 7);
+            Blocker stone = BlockerOn(1, 7), numbered = BlockerOn(4, 7);
             Assert.Equal("3", Label(numbered));
             var stones = new List<int>();
             Manager.OnStoneChangeEvent += n => stones.Add(n);
 
-            // Column 1 clears beside the stone: it cracks (60 + 100).
-            Paint((1, 5), (1, 6), (2, 7));
-            Play(2, 7, "left");
+            // Column 2 clears beside the stone: it cracks (60 + 100).
+            Paint((2, 5), (2, 6), (3, 7));
+            Play(3, 7, "left");
             Assert.Equal(new[] { 60, 100 }, Steps(scores).Take(2));
             Assert.Equal(BlockerTypeEnum.CrackedStone, stone.blockerType);
             Assert.Equal(new[] { 1 }, stones);
 
-            // Column 2 clears beside the numbered stone: it counts down.
-            Paint((2, 5), (2, 6), (1, 7));
-            Play(1, 7, "right");
+            // Column 3 clears beside the numbered stone: it counts down.
+            Paint((3, 5), (3, 6), (2, 7));
+            Play(2, 7, "right");
             Assert.Equal("2", Label(numbered));
 
-            // Column 1 again: the cracked stone goes and its cell is refilled.
-            Paint((1, 5), (1, 6), (2, 7));
-            Play(2, 7, "left");
+            // Column 2 again: the cracked stone goes and its cell is refilled.
+            Paint((2, 5), (2, 6), (3, 7));
+            Play(3, 7, "left");
             Assert.False(stone.gameObject.activeSelf);
             Assert.Equal(new[] { 1, 2, 3 }, stones.Take(3));
-            Assert.True(Player.RunUntil(() => At(0, 7) != null && !Cell(0, 7).isObstacle, 3f));
+            Assert.True(Player.RunUntil(() => At(1, 7) != null && !Cell(1, 7).isObstacle, 3f));
         }
     }
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -41,6 +42,19 @@ public static class Board
         for (int r = 0; r < Size; r++)
             for (int c = 0; c < Size; c++)
                 At(c, r).tileElementType = (TileElementEnum)(rows[r][c] - '0');
+    }
+
+    /// <summary>Colours the board's plain tiles 1 + (col + 2 row) % 5, which holds no match, and the given cells'
+    /// tiles (of any kind) 6.</summary>
+    public static void Paint(params (int c, int r)[] sixes)
+    {
+        for (int r = 0; r < Size; r++)
+            for (int c = 0; c < Size; c++)
+            {
+                Tile t = At(c, r);
+                if (t != null && (t.tileType == TileTypeEnum.Normal || sixes.Contains((c, r))))
+                    t.tileElementType = (TileElementEnum)(sixes.Contains((c, r)) ? 6 : 1 + (c + 2 * r) % 5);
+            }
     }
 
     /// <summary>Drags the tile on the cell and runs until the swap has begun.</summary>

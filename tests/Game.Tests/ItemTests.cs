@@ -54,22 +54,13 @@ public class ItemTests
 
     static Tile Item() { return Manager.activeTiles.FirstOrDefault(t => t.tileType == TileTypeEnum.Item); }
 
-    /// <summary>Colours every tile but the items with a pattern that holds no match, then the given cells with 6.</summary>
-    static void Paint(params (int c, int r)[] sixes)
-    {
-        for (int r = 0; r < Size; r++)
-            for (int c = 0; c < Size; c++)
-                if (At(c, r).tileType != TileTypeEnum.Item)
-                    At(c, r).tileElementType = (TileElementEnum)(sixes.Contains((c, r)) ? 6 : 1 + (c + r) % 5);
-    }
-
     [Fact]
     public void ItemsDropAfterSomeMovesFallWithTheTilesAndAreCollectedAtTheBottom()
     {
         using (new GameHost())
         {
             Random.seed = 1;
-            EnterLevel("005"); // drops 3 apples then 3 carrots, to be collected
+            EnterLevel("005", Scenes.Columns); // drops 3 apples then 3 carrots, to be collected
             for (int i = 0; i < 4; i++)
             {
                 Assert.Null(Item());
@@ -156,19 +147,14 @@ public class ItemTests
         using (new GameHost())
         {
             Random.seed = 1;
-            Size = 5;
-            Player.RegisterScene("Lv_007", () => Scenes.Level(Size, Size));
+            Size = Scenes.Columns;
             LoginTests.Login();
             PanelController.DisplayPanel(UIPanelEnum.LevelInfoPanel, new WindowInfo { levelInfoData = ConfigContext.Instance.GetLevelInfoByID("007"), id = "007" });
             Assert.True(Player.RunUntil(() => GameHost.Panel<LevelInfoPanel>() != null, 2f));
-            // The three share one name; each gets its own for the touch.
+            // The three share one name: the touch names each by its place.
             LevelItemComponent[] boosters = GameHost.Panel<LevelInfoPanel>().GetComponentsInChildren<LevelItemComponent>();
             Assert.Equal(new[] { ItemType.EnergyBallFiveDestroyer, ItemType.RandomDestroyer, ItemType.RaiseTenPerDestroyer }, boosters.Select(b => b.itemType));
-            for (int i = 0; i < boosters.Length; i++)
-            {
-                boosters[i].name = "Booster" + i;
-                Assert.True(Device.Tap("Booster" + i));
-            }
+            for (int i = 0; i < boosters.Length; i++) Assert.True(Device.Tap(boosters[i].name + "#" + i));
             Assert.True(Device.Tap("_startButton"));
             Assert.True(Player.RunUntil(() => Application.loadedLevelName == "Lv_007" && !Loader.loading
                 && Manager.gameStateEnum == GameStateEnum.None && !Manager.moveLock, 15f));
@@ -183,8 +169,8 @@ public class ItemTests
             Assert.All(boosters, b => Assert.Equal(0, Items.GetItemCount(b.itemType)));
 
             // The score booster adds a tenth to the score of a won level.
-            Lay("12345", "23451", "34512", "45123", "66161");
-            Swap(2, 4, "right");
+            Paint((0, 0), (1, 0), (2, 1));
+            Swap(2, 1, "up");
             Assert.True(Player.RunUntil(Settled, 5f));
             int score = int.Parse(GameHost.Panel<MenuPanel>()._scoreLabel.text);
             Assert.True(score > 0);

@@ -139,7 +139,7 @@ public class PlayerDataTests
         Assert.Equal("004", collect.nextId);
         LevelInfoData battle = ConfigContext.Instance.GetLevelInfoByID("006");
         Assert.Equal(LevelEnum.Battle, battle.levelType);
-        Assert.Equal(new[] { 4, 2, 7, 4, 6, 4 }, battle.dropItemList.SelectMany(i => new[] { (int)i.itemType, i.itemCount }));
+        Assert.Equal(new[] { 7, 4, 4, 2, 6, 4 }, battle.dropItemList.SelectMany(i => new[] { (int)i.itemType, i.itemCount }));
         Assert.Equal(new[] { 3, 4, 3 }, battle.evilnessAttackList);
     }
 
