@@ -59,10 +59,10 @@ namespace UnityEngine
         }
 
         /// <summary>The newest active object of that name, or of that path's end ("Parent/Child"), that takes touches;
-        /// else the newest of them; or null. "NAME#i" names the i-th (from 0, oldest first) of the objects so named.</summary>
+        /// else the newest of them; or null. "NAME@i" names the i-th (from 0, oldest first) of the objects so named.</summary>
         public static GameObject Find(string name)
         {
-            string[] nth = name.Split('#');
+            string[] nth = name.Split('@');
             string[] path = nth[0].Split('/');
             var found = Player.SceneObjects().Where(g => g.activeInHierarchy && EndsWith(g.transform, path, path.Length - 1)).ToList();
             if (nth.Length > 1) return found.ElementAtOrDefault(int.Parse(nth[1]));

@@ -48,7 +48,7 @@ public class DialogTests
     /// <summary>Taps this object among others of its name (level items, clouds and receive buttons share names).</summary>
     static bool Tap(Component c)
     {
-        c.gameObject.name += "+";
+        c.gameObject.name += "#";
         return Device.Tap(c.gameObject.name);
     }
 

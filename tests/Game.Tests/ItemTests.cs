@@ -154,7 +154,7 @@ public class ItemTests
             // The three share one name: the touch names each by its place.
             LevelItemComponent[] boosters = GameHost.Panel<LevelInfoPanel>().GetComponentsInChildren<LevelItemComponent>();
             Assert.Equal(new[] { ItemType.EnergyBallFiveDestroyer, ItemType.RandomDestroyer, ItemType.RaiseTenPerDestroyer }, boosters.Select(b => b.itemType));
-            for (int i = 0; i < boosters.Length; i++) Assert.True(Device.Tap(boosters[i].name + "#" + i));
+            for (int i = 0; i < boosters.Length; i++) Assert.True(Device.Tap(boosters[i].name + "@" + i));
             Assert.True(Device.Tap("_startButton"));
             Assert.True(Player.RunUntil(() => Application.loadedLevelName == "Lv_007" && !Loader.loading
                 && Manager.gameStateEnum == GameStateEnum.None && !Manager.moveLock, 15f));
