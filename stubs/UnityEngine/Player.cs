@@ -150,7 +150,7 @@ namespace UnityEngine
             foreach (GameObject go in Objects.Where(o => o.transform.parent == null).ToList()) DestroyNow(go);
             Objects.Clear(); Coroutines.Clear(); Invokes.Clear(); Doomed.Clear(); PendingLoads.Clear();
             SceneBuilders.Clear(); PrefabBuilders.Clear(); Templates.Clear();
-            Time.Reset();
+            Time.Reset(); _pacing = false; // the wall-clock pace starts again with the new clock
             Application.loadedLevelName = "";
             Device.Reset();
         }
