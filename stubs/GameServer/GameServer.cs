@@ -273,14 +273,16 @@ public static class GameServer
     }
 
     // The config the client's GameConfigJsonData reads (src/GameConfig.cs), enums as ints, toggles as text, for the pid
-    // (GameConfigEnum) asked: the iOS ones (2, 10, 11) get device iOS, the App Store and its rate dialog, the others
-    // device Android, Unibill and the Google Play rate dialog; no ads or notifications.
+    // (GameConfigEnum) asked, as the game ships it for that platform (src/Resources/GameConfig): the iOS ones (2, 10, 11)
+    // get device iOS, the App Store and its rate dialog, the others device Android, Unibill and the Google Play rate
+    // dialog; AndroidGooglePlay1 (20) has the Chartboost interstitial, the Tap for Tap offer wall and the rate dialog on,
+    // the others no ads or rate dialog; none has notifications.
     static Dictionary<string, object> GameConfig(int pid)
     {
-        bool ios = pid == 2 || pid == 10 || pid == 11;
+        bool ios = pid == 2 || pid == 10 || pid == 11, ads = pid == 20;
         return new Dictionary<string, object> {
-            { "device", ios ? 1 : 2 }, { "store", ios ? 1 : 4 }, { "interstitial", 0 }, { "banner", 0 }, { "offerwall", 0 }, { "rate", ios ? 1 : 2 }, { "notify", 0 },
-            { "toggleInterstitial", "false" }, { "toggleBanner", "false" }, { "toggleOfferWall", "false" }, { "toggleRateMe", "false" }, { "toggleNotify", "false" },
+            { "device", ios ? 1 : 2 }, { "store", ios ? 1 : 4 }, { "interstitial", ads ? 1 : 0 }, { "banner", 0 }, { "offerwall", ads ? 4 : 0 }, { "rate", ios ? 1 : 2 }, { "notify", 0 },
+            { "toggleInterstitial", ads ? "true" : "false" }, { "toggleBanner", "false" }, { "toggleOfferWall", ads ? "true" : "false" }, { "toggleRateMe", ads ? "true" : "false" }, { "toggleNotify", "false" },
             { "interstitialKey", "" }, { "interstitialSecret", "" }, { "bannerKey", "" }, { "bannerSecret", "" }, { "offerWallKey", "" }, { "offerWallSecret", "" } };
     }
 

@@ -9,10 +9,6 @@ using Xunit;
 /// <summary>Ads, the rate popup, notifications, Facebook, Flurry, QQ share and the hidden ad test scene.</summary>
 public class PlatformTests
 {
-    // The game config as the config server sends it: Chartboost interstitial and offer wall, App Store rating, all on.
-    const string AdsOn = "{\"device\":1,\"store\":1,\"interstitial\":1,\"banner\":0,\"offerwall\":1,\"rate\":1,\"notify\":0,"
-        + "\"toggleInterstitial\":\"true\",\"toggleBanner\":\"false\",\"toggleOfferWall\":\"true\",\"toggleRateMe\":\"true\",\"toggleNotify\":\"false\","
-        + "\"interstitialKey\":\"key\",\"interstitialSecret\":\"secret\",\"bannerKey\":\"\",\"bannerSecret\":\"\",\"offerWallKey\":\"\",\"offerWallSecret\":\"\"}";
     const string ShowAsked = "ChartboostAd.ShowInterstitialAd";
 
     /// <summary>Every line logged while it lives.</summary>
@@ -23,20 +19,20 @@ public class PlatformTests
         public void Dispose() { Debug.Logged -= Lines.Add; }
     }
 
-    /// <summary>Boots with AdsOn as the config that arrived and the online check answered.</summary>
+    /// <summary>Boots against the server stand-in, whose config answer is the one the game ships for its platform
+    /// (AndroidGooglePlay1: the Chartboost interstitial, the Tap for Tap offer wall and the rate dialog, all on).</summary>
     static void BootOnline(GameHost host)
     {
         host.Boot();
-        GameConfigManager.Instance.configData = ConfigDataCenter.GetInstance().GetConfigDataByRemoteInfo(AdsOn);
-        GameConfigManager.Instance.UpdateCurrentProperties();
-        ConnectionCenter.GetInstance().isOnline = true;
-        ConnectionManager.Instance.ratePopUpIteration = 3; // an inspector value; left 0, the play count never grows
+        Assert.True(Player.RunUntil(() => GameServer.Answered.ContainsKey("config") && GameConfigManager.Instance.toggleInterstitial, 10));
+        Assert.True(ConnectionCenter.GetInstance().isOnline);
     }
 
     static void LoginToMap()
     {
-        Assert.True(Player.RunUntil(() => Device.Tap("_startTouristButton"), 5));
+        Assert.True(Player.RunUntil(() => !ConnectionManager.Instance.isConnecting && Device.Tap("_startTouristButton"), 10));
         Assert.True(Player.RunUntil(() => Application.loadedLevelName == "UITest" && !Loader.loading && GameHost.Panel<MapPanel>() != null, 20));
+        Player.RealTime = false; // nothing after the login waits on a reply
     }
 
     /// <summary>Comes back to the map (as the level's end screens do) and stays there 4 s.</summary>
@@ -50,7 +46,8 @@ public class PlatformTests
     [Fact]
     public void InterstitialIsLoadedFromLevelInfoAndShownOnTheNextMapWithNoneLoadedTheGameGoesOn()
     {
-        using (var host = new GameHost())
+        using (var server = new ServerTests.Server())
+        using (var host = new GameHost(serverUrl: server.Url))
         using (var log = new LogWatch())
         {
             BootOnline(host);
@@ -73,7 +70,8 @@ public class PlatformTests
     [Fact]
     public void MapShowsTheInterstitialOnlyWithTheToggleOnlineAndAfterAVisitToLevelInfo()
     {
-        using (var host = new GameHost())
+        using (var server = new ServerTests.Server())
+        using (var host = new GameHost(serverUrl: server.Url))
         using (var log = new LogWatch())
         {
             BootOnline(host);
@@ -93,33 +91,36 @@ public class PlatformTests
         }
     }
 
+    /// <summary>The shipped offer wall is Tap for Tap's, whose load and show do nothing (AdvTap4Tap); the shop still
+    /// opens with it loaded and lists its entry, whose tap is no coin pack.</summary>
     [Fact]
-    public void OfferWallIsLoadedWhenTheShopOpensAndShownFromItsEntry()
+    public void OfferWallEntryIsListedInTheShopAndItsTapLeavesTheShopOpen()
     {
-        using (var host = new GameHost())
-        using (var log = new LogWatch())
+        using (var server = new ServerTests.Server())
+        using (var host = new GameHost(serverUrl: server.Url))
         {
             BootOnline(host);
             LoginToMap();
             Device.Tap("_shopButton");
             Assert.True(Player.RunUntil(() => GameHost.Panel<ShopPanel>() != null, 5));
-            Assert.Single(log.Lines, l => l == "Error: Chartboost doesn't support offerwall!");
             Device.Tap("_coinButton");
             Assert.True(Player.RunUntil(() => Device.Tap("CoinComponent0"), 5));
-            Assert.Equal(2, log.Lines.Count(l => l == "Error: Chartboost doesn't support offerwall!"));
+            Player.Run(0.5f);
             Assert.NotNull(GameHost.Panel<ShopPanel>());
+            Assert.Null(GameHost.Panel<SureBuyPanel>());
         }
     }
 
     [Fact]
     public void RatePopupAfterEnoughPlaysIsDeclinedAndNotShownAgain()
     {
-        using (var host = new GameHost())
+        using (var server = new ServerTests.Server())
+        using (var host = new GameHost(serverUrl: server.Url))
         {
             BootOnline(host);
             LoginToMap();
             LevelData data = ConfigContext.Instance.gameLevelData;
-            data.gamePlayTimes = 3;
+            data.gamePlayTimes = 5;
             BackToMap();
             Assert.Equal(1, data.ratePopUpUsed);
             Assert.Equal(0, data.gamePlayTimes);
@@ -129,32 +130,33 @@ public class PlatformTests
     [Fact]
     public void RatePopupComesAtEachMultipleOfThePlayCountUntilRated()
     {
-        using (var host = new GameHost())
+        using (var server = new ServerTests.Server())
+        using (var host = new GameHost(serverUrl: server.Url))
         using (var log = new LogWatch())
         {
             BootOnline(host);
             LoginToMap();
             LevelData data = ConfigContext.Instance.gameLevelData;
-            data.gamePlayTimes = 2;
+            data.gamePlayTimes = 4;
             BackToMap();
-            Assert.Equal(2, data.gamePlayTimes);
+            Assert.Equal(4, data.gamePlayTimes);
 
             IOSRateUsPopUp.nextResult = IOSDialogResult.REMIND;
-            data.gamePlayTimes = 3;
+            data.gamePlayTimes = 5;
             BackToMap();
             Assert.Equal(0, data.ratePopUpUsed);
             Assert.Equal(0, data.gamePlayTimes);
 
             IOSRateUsPopUp.nextResult = IOSDialogResult.RATED;
-            data.gamePlayTimes = 3;
+            data.gamePlayTimes = 5;
             BackToMap();
             Assert.Equal(1, data.ratePopUpUsed);
 
             log.Lines.Clear();
-            data.gamePlayTimes = 3;
+            data.gamePlayTimes = 5;
             BackToMap();
             Assert.DoesNotContain(log.Lines, l => l.StartsWith("IOSRateUsPopUp.Create"));
-            Assert.Equal(3, data.gamePlayTimes);
+            Assert.Equal(5, data.gamePlayTimes);
         }
     }
 

@@ -11,7 +11,7 @@ public class ServerTests
 {
     /// <summary>The server stand-in on a free port, its player table kept in a file so that a restart keeps it; the
     /// player keeps pace with the wall clock while it runs, since the replies take real time.</summary>
-    sealed class Server : IDisposable
+    internal sealed class Server : IDisposable
     {
         readonly string file = Path.Combine(Path.GetTempPath(), "game-server-" + Guid.NewGuid().ToString("N") + ".json");
         readonly int port;
