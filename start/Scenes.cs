@@ -50,13 +50,14 @@ public static partial class Scenes
         game.isConnectServer = Online;
         game.loadFromConfig = true; // levels read their settings from Level_Config
         Child("RayCaster", manager).AddComponent<RayCaster>();
+        manager.AddComponent<SoundTest>(); // asks for the music of each level scene the Loader brings in
 
         // The services that every later scene uses sit under the kept manager object.
         Child("ConnectionManager", manager).AddComponent<ConnectionManager>().ratePopUpIteration = 5;
         GameConfigManager config = new GameObject("GameConfigManager").AddComponent<GameConfigManager>();
         config.currentConfigName = GameConfigEnum.AndroidGooglePlay1;
         config.onlineMode = Online;
-        Child("PluginsManager", manager).AddComponent<PluginsManager>();
+        Child("PluginsManager", manager).AddComponent<PluginsManager>().useFlurry = true;
         CurveLibrary curves = Child("CurveLibrary", manager).AddComponent<CurveLibrary>();
         curves.exceptionTran = Child("ExceptionTran", curves.gameObject).AddComponent<ExceptionTran>();
 

@@ -1,4 +1,4 @@
-// Stand-in for SoundManager Pro (AntiLunchBox Studios): plays nothing, records every request in SoundManager.requests and keeps (and logs) the mute states.
+// Stand-in for SoundManager Pro (AntiLunchBox Studios): plays nothing, records every request in SoundManager.requests (and logs the music asked for) and keeps (and logs) the mute states.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -54,6 +54,7 @@ public class SoundManager : MonoBehaviour
     public static void Play(AudioClip clip, bool loop, SongCallBack runOnEndFunction)
     {
         requests.Add("Play " + ClipName(clip) + " loop=" + loop);
+        Debug.Log("SoundManager: " + requests[requests.Count - 1]);
     }
 
     public static bool IsMusicMuted() { return musicMuted; }

@@ -440,9 +440,8 @@ namespace UnityEngine
         }
 
         /// <summary>Gives each serialized field that is still null what Unity's loader would give: an empty
-        /// string, list or array, a new [Serializable] object or curve, and for a GameObject or component reference a
-        /// blank placeholder child named after the
-        /// field.</summary>
+        /// string, list or array, a new [Serializable] object or curve, a blank asset (clip, texture...) and for a
+        /// GameObject or component reference a blank placeholder child, each named after the field.</summary>
         internal static void Fill(Component c)
         {
             if (c.GetType().Assembly == StandInAssembly) return;
@@ -486,7 +485,12 @@ namespace UnityEngine
                 return ft == typeof(Transform) ? child.transform : child.GetComponent(ft);
             }
             if (typeof(Object).IsAssignableFrom(ft))
-                return ft.IsAbstract || ft.GetConstructor(Type.EmptyTypes) == null ? null : Activator.CreateInstance(ft);
+            {
+                if (ft.IsAbstract || ft.GetConstructor(Type.EmptyTypes) == null) return null;
+                var asset = (Object)Activator.CreateInstance(ft);
+                asset.name = name;
+                return asset;
+            }
             if (depth < 5 && ft.IsClass && !ft.IsAbstract && ft.IsSerializable && !typeof(Delegate).IsAssignableFrom(ft)
                 && ft.GetConstructor(Type.EmptyTypes) != null && ft.Assembly != typeof(object).Assembly)
             {

@@ -239,7 +239,6 @@ public class PlatformTests
         using (var host = new GameHost())
         {
             Player.LoadScene("StartGame");
-            PluginsManager.Instance.useFlurry = true;
             Assert.True(Player.RunUntil(() => FlurryAnalytics.Instance().loggedEvents.Contains("event Login : " + ConnectionManager.Instance.Uuid), 10));
         }
     }

@@ -71,8 +71,7 @@ public class TaskTests
         using (var host = new GameHost())
         {
             host.Boot();
-            GameObject manager = Object.FindObjectOfType<TileGameManager>().gameObject;
-            manager.AddComponent<SoundTest>().playSceneMusic = new AudioClip { name = "LevelMusic" };
+            Object.FindObjectOfType<SoundTest>().playSceneMusic = new AudioClip { name = "LevelMusic" };
             Device.Tap("_startTouristButton");
             Assert.True(Player.RunUntil(() => Application.loadedLevelName == "UITest" && !Loader.loading, 10));
             Assert.DoesNotContain("Play LevelMusic loop=True", SoundManager.requests);
