@@ -39,11 +39,13 @@ public static partial class Scenes
         map.AddComponent<BackGroundControl>();
 
         // The path the markers, clouds and player sit on: two bezier segments up the map, in LTBezierPath's order
-        // (start, end handle, start handle, end).
+        // (start, end handle, start handle, end); beside it PathEdit, the editor's helper that lays out its points.
         var path = new GameObject("PhotoPath");
         path.AddComponent<PhotoPath>();
+        GameObject points = Child("Path", path);
+        path.AddComponent<PathEdit>()._path = points.transform;
         float mid = (MapBottom + MapTop) / 2f;
-        Child("Path", path).AddComponent<LeanTweenPath>().vec3 = new[]
+        points.AddComponent<LeanTweenPath>().vec3 = new[]
         {
             new Vector3(0f, MapBottom, 0f), new Vector3(-3f, mid - 10f, 0f), new Vector3(3f, MapBottom + 10f, 0f), new Vector3(0f, mid, 0f),
             new Vector3(0f, mid, 0f), new Vector3(3f, MapTop - 10f, 0f), new Vector3(-3f, mid + 10f, 0f), new Vector3(0f, MapTop, 0f),

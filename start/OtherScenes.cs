@@ -1,4 +1,5 @@
-// The other scene builders: AdvTest, the hidden ad test screen that AdvTester's key sequence loads.
+// The other scene builders: AdvTest, the hidden ad test screen that AdvTester's key sequence loads; and the other
+// prefabs: the effects (EffectsPrefabs.cs).
 using UnityEngine;
 
 public static partial class Scenes
@@ -6,6 +7,7 @@ public static partial class Scenes
     static partial void RegisterOthers()
     {
         Player.RegisterScene("AdvTest", AdvTest);
+        RegisterEffects();
     }
 
     /// <summary>AdvShower with its two NGUI buttons, one per ad network; AdvShower shows each only while that
