@@ -3,10 +3,11 @@
 // layout (TileGameLayout + GFRectGrid), TileGroup, BlockerGroup and ContainerGroup. ContainerGroup holds one cell
 // (TileContainerBase, BoxCollider2D on layer TileContainer) at each GridToWorld(col, -row): rows 0..Rows-1 Normal,
 // row Rows the Ground row with a Column per cell; above row 0 each column has a stack of Rows Spawner cells, the
-// lowest of which holds the column's spawner tile. Every Normal cell starts with a tile. Cells are named
-// "Container_<col>_<row>" (row 0 at the top) so that a touch script can drag the tile on them. The level's settings
-// come from Level_Config (TileGameManager.loadFromConfig), not from the scene's ConditionConfig. What a level's scene
-// holds beyond the plain board (its obstacles, set colours, the guide) is in Layouts.
+// lowest of which holds the column's spawner tile. Every Normal cell starts with a tile, unless Layouts puts an
+// obstacle in its place. Cells are named "Container_<col>_<row>" (row 0 at the top) so that a touch script can drag
+// the tile on them. The level's settings come from Level_Config (TileGameManager.loadFromConfig), not from the
+// scene's ConditionConfig. What a level's scene holds beyond the plain board (its obstacles, set colours, the guide)
+// is in Layouts.
 using System;
 using System.Collections.Generic;
 using UniShare.Json;
@@ -115,7 +116,7 @@ public static partial class Scenes
                     isolated |= "scne*wq".IndexOf(mark) >= 0;
                     if ("scne*wqbtdo".IndexOf(mark) < 0)
                         SceneTile(tilePrefab, "Tile_" + col + "_" + row, tiles, at, TileTypeEnum.Normal, element);
-                    SceneObstacle(mark, "*wq".IndexOf(mark) >= 0 ? blockers : tiles, blockers, at, element);
+                    SceneObstacle(mark, tiles, blockers, at, element);
                 }
                 if (row == -1)
                     SceneTile(tilePrefab, "Spawner_" + col, tiles, at, TileTypeEnum.Spawner, TileElementEnum.None);
