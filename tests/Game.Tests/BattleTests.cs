@@ -64,6 +64,8 @@ public class BattleTests
                 Assert.True(Player.RunUntil(() => Manager.enemyBlood == health, 2f), item.Key + " did not hit");
                 Assert.True(Player.RunUntil(Idle, 5f));
             }
+            // Each hit shook the battle camera.
+            Assert.Equal(30, GameObject.FindGameObjectWithTag("ButtomCamera").GetComponent<CameraShake>().shakeCount);
             // Apples and carrots are counted on the board but are no weapon.
             Manager.SentItemToAnimation(ItemTypeEnum.Apple);
             Manager.SentItemToAnimation(ItemTypeEnum.Carrot);
