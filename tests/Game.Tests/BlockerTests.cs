@@ -205,7 +205,7 @@ public class BlockerTests
     }
 
     [Fact]
-    public void QuicksandSpreadsAfterAMoveThatClearsNoSand()
+    public void QuicksandSpreadsAfterAMoveThatClearsNoSandAndTheCellsBelowItAreRefilledBySliding()
     {
         using (new GameHost())
         {
@@ -221,7 +221,17 @@ public class BlockerTests
 
             PlayAway();
             Assert.True(Player.RunUntil(() => Manager.quickSandTiles.Count == 2, 2f));
-            Assert.True(Cell(6, 7).hasSand || Cell(7, 6).hasSand);
+            Assert.True(Cell(6, 7).hasSand);
+
+            // Sand that spreads over a cell cuts the cell below off from the spawner: when that cell is cleared, a tile
+            // slides in. The three in row 7 clears the sand beside it at (6,7), under the sand spread to (6,6).
+            Player.Run(1.6f);
+            At(6, 6).SpawnQuickSand();
+            Player.Run(1f);
+            Paint((3, 7), (4, 7), (5, 6));
+            Play(5, 6, "down");
+            Assert.True(Cell(6, 6).hasSand);
+            Assert.True(Player.RunUntil(() => !Cell(6, 7).hasSand && Settled(), 5f));
         }
     }
 
