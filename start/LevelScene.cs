@@ -43,7 +43,7 @@ public static partial class Scenes
     /// <summary>What each level's scene holds beyond the plain board, one row of marks per board row from the top:
     /// '.' a plain tile, a digit a tile of that colour; i ice, h heavy ice, g a cage (over a plain tile); s a stone,
     /// c a cracked stone, n a stone numbered 3, e an evil eye, * a colour star, w a spider web, q quicksand (in place of
-    /// the tile); b a time bomb (10 moves), t a time bonus, d a discolour tile, o a double obstacle (tiles of the board).
+    /// the tile); b a time bomb (15 moves), t a time bonus, d a discolour tile, o a double obstacle (tiles of the board).
     /// Level 001 sets its colours for the guide's two swaps.</summary>
     public static readonly Dictionary<string, string[]> Layouts = new Dictionary<string, string[]>
     {
@@ -146,7 +146,7 @@ public static partial class Scenes
         int i = "ihgscne".IndexOf(mark);
         if (i >= 0) SceneBlocker(blockers, at, CellBlockers[i], mark == 'n' ? 3 : 0);
         i = "*wqbtdo".IndexOf(mark);
-        if (i >= 0) SceneTileBlocker(i < 3 ? blockers : tiles, at, ObstacleTiles[i], element, mark == 'b' ? 10 : 0);
+        if (i >= 0) SceneTileBlocker(i < 3 ? blockers : tiles, at, ObstacleTiles[i], element, mark == 'b' ? 15 : 0);
     }
 
     /// <summary>The guide of level 001: a GuideManager whose steps each leave one tile of the board to drag, the rest

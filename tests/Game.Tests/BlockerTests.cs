@@ -292,16 +292,16 @@ public class BlockerTests
             Random.seed = 1;
             Enter("008");
             Tile bomb = At(7, 7);
-            Assert.Equal("10", Label(bomb));
+            Assert.Equal("15", Label(bomb));
             PlayAway();
-            Assert.Equal("9", Label(bomb));
+            Assert.Equal("14", Label(bomb));
             // The end of a move reported again (as a later cascade check does) does not tick it again.
             Manager.MergePostCheck();
             Player.Run(1f);
             Assert.True(Player.RunUntil(Still, 5f));
-            Assert.Equal("9", Label(bomb));
+            Assert.Equal("14", Label(bomb));
 
-            for (int i = 0; i < 8; i++) PlayAway();
+            for (int i = 0; i < 13; i++) PlayAway();
             Assert.Equal("1", Label(bomb));
             Assert.False(ConditionManager.Instance.isGameOver);
             Paint((0, 0), (1, 0), (2, 1));
