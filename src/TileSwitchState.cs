@@ -52,7 +52,7 @@ public class TileSwitchState : TileBaseState
 
 		/// <summary>
 		/// Match checks run one frame after the move ends, so the match results for both tiles are
-		/// up to date.
+		/// up to date. A tile that a blast cleared in that frame is left to its destroy state.
 		/// </summary>
 		private void OnMoveComplete()
 		{
@@ -64,7 +64,8 @@ public class TileSwitchState : TileBaseState
 		private void OnMoveCompleteAction()
 		{
 				ScheduledTaskManager.main.WaitForFrame(1).Then(delegate{
-				
+				if(ownerStateMachine.currentState != this)
+					return;
 		
 	     if(_sourceTile.doubleSpecialType == DoubleSpecialEnum.None)
 		{

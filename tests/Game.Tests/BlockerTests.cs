@@ -50,12 +50,8 @@ public class BlockerTests
         return t;
     }
 
-    /// <summary>Until no swap, clear or cascade check runs and every tile is still (unlike Settled, a cell that a
-    /// blocker fills holds no tile).</summary>
-    static bool Still()
-    {
-        return Manager.destroyingCount == 0 && !Manager.moveLock && !Manager.isInMergePostCheckRoutine && !Manager.inMoveState && Manager.CheckIfTilesStill();
-    }
+    /// <summary>Settled, and no clear is still running.</summary>
+    static bool Still() { return Manager.destroyingCount == 0 && Settled(); }
 
     /// <summary>Plays the swap and runs until the board is still and past the reshuffle that a board with no match
     /// left gets 1.5 s after it shows "no match".</summary>
