@@ -10,6 +10,7 @@
 // is in Layouts.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UniShare.Json;
 using UnityEngine;
 
@@ -124,7 +125,8 @@ public static partial class Scenes
         }
 
         var conditions = new GameObject("ConditionConfig");
-        conditions.AddComponent<ConditionConfig>().collectIce = id == "004" || id == "010";
+        // A level that holds ice counts it as a goal.
+        conditions.AddComponent<ConditionConfig>().collectIce = marks.Any(m => m.IndexOfAny(new[] { 'i', 'h' }) >= 0);
         conditions.AddComponent<ConditionManager>();
         if (id == "001") Guide(grid, columns, rows, new[] { 1, 6 }, new[] { 7, 6 });
 

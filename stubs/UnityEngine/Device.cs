@@ -76,6 +76,17 @@ namespace UnityEngine
             return g.GetComponents<Collider>().Any(c => c.enabled) || g.GetComponents<Collider2D>().Any(c => c.enabled);
         }
 
+        /// <summary>The object that a touch on that name reaches, or null (logged) when there is none or it takes no
+        /// touches now.</summary>
+        static GameObject Touched(string name, string action)
+        {
+            GameObject go = Find(name);
+            if (go == null) Debug.Log("Device: nothing named " + name + " to " + action);
+            else if (!TakesTouches(go)) Debug.Log("Device: " + name + " does not take touches now");
+            else return go;
+            return null;
+        }
+
         static bool EndsWith(Transform t, string[] path, int i)
         {
             return t != null && t.name == path[i] && (i == 0 || EndsWith(t.parent, path, i - 1));
@@ -84,9 +95,8 @@ namespace UnityEngine
         /// <summary>Taps the object: it is not reached without an enabled collider.</summary>
         public static bool Tap(string name)
         {
-            GameObject go = Find(name);
-            if (go == null) { Debug.Log("Device: nothing named " + name + " to tap"); return false; }
-            if (!TakesTouches(go)) { Debug.Log("Device: " + name + " does not take touches now"); return false; }
+            GameObject go = Touched(name, "tap");
+            if (go == null) return false;
             Debug.Log("Device: tap " + name);
             go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
@@ -98,9 +108,8 @@ namespace UnityEngine
         /// <summary>Drags from the object towards right, left, up or down: as a tap, only from an enabled collider.</summary>
         public static bool Drag(string name, string direction)
         {
-            GameObject go = Find(name);
-            if (go == null) { Debug.Log("Device: nothing named " + name + " to drag"); return false; }
-            if (!TakesTouches(go)) { Debug.Log("Device: " + name + " does not take touches now"); return false; }
+            GameObject go = Touched(name, "drag");
+            if (go == null) return false;
             Vector2 dir = direction == "right" ? Vector2.right : direction == "left" ? -Vector2.right
                 : direction == "up" ? Vector2.up : direction == "down" ? -Vector2.up
                 : throw new FormatException("Unknown drag direction: " + direction);
