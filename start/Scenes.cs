@@ -16,7 +16,6 @@ public static partial class Scenes
         RegisterMap();
         RegisterLevel();
         RegisterOthers();
-        RegisterSpecials();
         RegisterBlockers();
         RegisterItems();
         RegisterEnding();
@@ -25,7 +24,6 @@ public static partial class Scenes
 
     /// <summary>Prefabs and scenes of each board area, in their own files where the area has any (BlockersPrefabs.cs,
     /// ItemsPrefabs.cs, EndingPrefabs.cs, ActorsPrefabs.cs).</summary>
-    static partial void RegisterSpecials();
     static partial void RegisterBlockers();
     static partial void RegisterItems();
     static partial void RegisterEnding();
