@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 using static LoginTests;
@@ -12,38 +10,6 @@ public class DialogTests
 {
     static ItemSystem Items { get { return GameManager.Instance().ItemSystem; } }
     static EnergySystem Energy { get { return GameManager.Instance().EnergySystem; } }
-
-    /// <summary>The server stand-in on a free port, in this process.</summary>
-    sealed class Server : IDisposable
-    {
-        readonly string file = Path.Combine(Path.GetTempPath(), "game-server-" + Guid.NewGuid().ToString("N") + ".json");
-        public readonly string Url;
-
-        public Server()
-        {
-            var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-            l.Start();
-            Url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            GameServer.Answered.Clear();
-            GameServer.Start(int.Parse(Url.Split(':')[2]), file);
-            new Thread(GameServer.Serve) { IsBackground = true }.Start();
-        }
-
-        /// <summary>Boots online; the replies take real time, so the player keeps pace with the wall clock.</summary>
-        public void Boot(GameHost host)
-        {
-            host.Boot();
-            Player.RealTime = true;
-        }
-
-        public void Dispose()
-        {
-            GameServer.Stop();
-            Player.RealTime = false;
-            File.Delete(file);
-        }
-    }
 
     /// <summary>Taps this object among others of its name (level items, clouds and receive buttons share names).</summary>
     static bool Tap(Component c)
@@ -168,11 +134,11 @@ public class DialogTests
     [Fact]
     public void ACoinPackNotPaidGrantsNothingAndSaysSoAndAPaidOneGrantsItsCoinsAndTellsTheServer()
     {
-        using (var server = new Server())
+        using (var server = new ServerTests.Server())
         using (var host = new GameHost(serverUrl: server.Url))
         {
             // The config (the server's, as the shipped Android one) names Unibill.
-            server.Boot(host);
+            host.Boot();
             Login(false);
             Player.Run(1f);
             Assert.True(Device.Tap("_addCoinButton"));
@@ -196,10 +162,10 @@ public class DialogTests
     [Fact]
     public void ACloudOpensItsAreaByStarsAndWithoutThemBuyAreaSellsItForEightCoins()
     {
-        using (var server = new Server())
+        using (var server = new ServerTests.Server())
         using (var host = new GameHost(serverUrl: server.Url))
         {
-            server.Boot(host);
+            host.Boot();
             Login(false);
             SetLevel("001", true, 1);
             SetLevel("002", true, 3);
@@ -228,10 +194,10 @@ public class DialogTests
     [Fact]
     public void DailyRewardOpensWithTodayAvailableLaterDaysNotYetAndReceivingPaysItsCoins()
     {
-        using (var server = new Server())
+        using (var server = new ServerTests.Server())
         using (var host = new GameHost(serverUrl: server.Url))
         {
-            server.Boot(host);
+            host.Boot();
             Login(false);
             Assert.True(Player.RunUntil(() => GameHost.Panel<DailyLandingPanel>() != null, 5), "the daily reward did not open");
             DailyGiftComponent[] days = Open<DailyGiftComponent>().OrderBy(d => d.dailyGiftData.day).ToArray();
