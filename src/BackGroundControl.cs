@@ -464,6 +464,14 @@ public class BackGroundControl : MonoBehaviour
 
     private void CreateClouds()
     {
+        for (int i = 0; i < _cloudsList.Count; i++)
+        {
+            if (_cloudsList[i] != null)
+            {
+                GameObject.DestroyObject(_cloudsList[i].gameObject);
+            }
+        }
+        _cloudsList.Clear();
         List<AreaData> _areaDataList = ConfigContext.Instance.GetAreaDataList();
         if (_areaDataList != null && _areaDataList.Count > 0)
         {
