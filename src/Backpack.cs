@@ -71,8 +71,8 @@ public class Backpack
 	}
 
 	/// <summary>
-	/// Only stackable items are rebuilt; a saved count replaces rather than adds to an existing
-	/// stack.
+	/// Stackable items are rebuilt with a saved count that replaces rather than adds to an existing
+	/// stack; other items are rebuilt as one entry each.
 	/// </summary>
 	private void InitBackpack (List<ItemData> dataList)
 	{
@@ -97,6 +97,11 @@ public class Backpack
 						items.Add (item);
 					}
 				}
+			}
+			else if (HasEnoughSpace ())
+			{
+				item.OverlappingCount = idata.itemCount;
+				items.Add (item);
 			}
 		}
 		string temp = ItemToString (items);
@@ -159,8 +164,8 @@ public class Backpack
 
 	public void RemoveItem (ItemType type, int count = 1)
 	{
-		// Stops at the first matching entry: a stack loses the full count and is dropped at zero
-		// or below.
+		// A matching stack loses the full count and is dropped at zero or below; single entries
+		// are removed one per count.
 		for (int i = count, m = 0; m < items.Count && i > 0; m ++)
 		{
 			if (items [m].Type == type)
@@ -185,8 +190,7 @@ public class Backpack
 				else
 				{
 					items.RemoveAt (m);
-					// Steps back after RemoveAt, though the return below ends the loop after one
-					// entry.
+					// Steps back after RemoveAt so the next entry is not skipped.
 					m --;
 					i --;
 					string temp = ItemToString (items);
@@ -198,7 +202,7 @@ public class Backpack
 						ConnectionManager.Instance.SentToolsRequest(parameter);
 					}
 				}
-				return;
+				continue;
 			}
 		}
 	}
@@ -280,7 +284,7 @@ public class Backpack
 
 	public bool IsBackpackFull ()
 	{
-		return HasEnoughSpace ();
+		return !HasEnoughSpace ();
 	}
 
 	/// <summary>

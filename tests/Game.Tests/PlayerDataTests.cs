@@ -93,7 +93,7 @@ public class PlayerDataTests
     }
 
     [Fact]
-    public void BackpackDropsItemsThatDoNotStackOnReload()
+    public void BackpackKeepsItemsThatDoNotStackOnReload()
     {
         using (var host = new GameHost())
         {
@@ -108,7 +108,7 @@ public class PlayerDataTests
                 Player.Run(0.1f);
                 Items.GetItemDataByType(ItemType.FiveMoreLife).isOverlapping = false;
                 Login(false);
-                Assert.False(Items.HasItem(ItemType.FiveMoreLife));
+                Assert.True(Items.HasItem(ItemType.FiveMoreLife));
                 Assert.Equal(1, Items.GetItemCount(ItemType.Hammer));
             }
         }
