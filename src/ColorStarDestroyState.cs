@@ -95,10 +95,15 @@ public class ColorStarDestroyState : TileBaseState
     public override void OnExit()
     {
 
-        // Stopping early skips the count decrement, the score and the unspawn.
+        // Stopping early skips the score and the unspawn; the pending count and flag are released.
         if (_unspawnTileRoutine != null && _unspawnTileRoutine.Running)
         {
             _unspawnTileRoutine.Stop();
+            if (tile.destroying)
+            {
+                TileGameManager.totalTileDestroyCount--;
+                tile.destroying = false;
+            }
         }
 
 
