@@ -217,11 +217,11 @@ public class ConditionConfig : MonoBehaviour
         sortedKeys.Sort();//////排序生成的tile
 
         sortedElementProbablityDic = new Dictionary<TileElementEnum, float>();
-        // Elements are found again by probability value, so two elements with the same value make
-        // SingleOrDefault throw.
+        // Elements are found again by probability value, skipping ones already added, so elements
+        // with the same value each keep their own entry.
         foreach (var key in sortedKeys)
         {
-            TileElementEnum element = _elementProbablityDic.SingleOrDefault((x => x.Value == key)).Key;
+            TileElementEnum element = _elementProbablityDic.First(x => x.Value == key && !sortedElementProbablityDic.ContainsKey(x.Key)).Key;
             sortedElementProbablityDic.Add(element, key);////把value赋值给key
         }
     }
