@@ -255,7 +255,7 @@ public class ConnectionCenter:ManagerBase
 		string targetUrl=baseUrl+requestUrl+"?";
 		foreach(string key in keys){
 			url+=paramater[key];
-			targetUrl+=key+"="+paramater[key]+"&";
+			targetUrl+=key+"="+Uri.EscapeDataString(paramater[key])+"&";
 		}
 		url+=md5Key;
 		string md5Url=Md5Tool.CalculateMD5Hash(url);

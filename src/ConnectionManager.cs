@@ -2386,7 +2386,7 @@ public class ConnectionManager : GameBaseBehaviour
         foreach (string s in list)
         {
             temp += _dic[s];
-            url += s + "=" + _dic[s] + "&";
+            url += s + "=" + Uri.EscapeDataString(_dic[s]) + "&";
         }
         temp += md5_key;
 

@@ -286,7 +286,7 @@ public static class GameServer
             { "interstitialKey", "" }, { "interstitialSecret", "" }, { "bannerKey", "" }, { "bannerSecret", "" }, { "offerWallKey", "" }, { "offerWallSecret", "" } };
     }
 
-    // The query as the client builds it: key=value& pairs, values not escaped by the client, then sig.
+    // The query as the client builds it: key=value& pairs, values escaped by the client, then sig.
     static Dictionary<string, string> ParseQuery(string query, out string sig)
     {
         Dictionary<string, string> q = new Dictionary<string, string>();
