@@ -599,6 +599,7 @@ public class ConnectionManager : GameBaseBehaviour
 
         //LevelInfoUploadRequest操作
         string currentInfo = ConvertTool.ConvertDicToStringNoT(_dic);
+        httpRequest.Tag = currentInfo;
         List<string> tempList = new List<string>();
         if (EasySaveManager.IsCommonInfoExist(FileEnum.LevelInfoRequest.ToString(), FileEnum.LevelInfoRequest.ToString()))
         {
@@ -627,7 +628,7 @@ public class ConnectionManager : GameBaseBehaviour
             }
             if (tempList.Count > 0)
             {
-                tempList.RemoveAt(tempList.Count - 1);
+                tempList.Remove(request.Tag as string);
                 EasySaveManager.SaveCommonStringList(tempList, FileEnum.LevelInfoRequest.ToString(), FileEnum.LevelInfoRequest.ToString());
             }
 
@@ -670,6 +671,7 @@ public class ConnectionManager : GameBaseBehaviour
         string url = ConvertDataToUrl(_dic, levelUrl);
         //2.创建httpRequest
         var httpRequest = new HTTPRequest(new Uri(url), HTTPMethods.Get, false, OnLastLevelInfoFinished);
+        httpRequest.Tag = ConvertTool.ConvertDicToStringNoT(_dic);
         httpRequest.Timeout = TimeSpan.FromSeconds(3);
         //3.发送
         httpRequest.Send();
@@ -680,9 +682,9 @@ public class ConnectionManager : GameBaseBehaviour
     /// </summary>
     private void OnLastLevelInfoFinished(HTTPRequest request, HTTPResponse response)
     {
-        if (response != null)
+        if (response != null && response.IsSuccess)
         {
-            EasySaveManager.SaveCommonStringList(new List<string>(), FileEnum.LevelInfoRequest.ToString(), FileEnum.LevelInfoRequest.ToString());
+            RemoveSavedRequest(FileEnum.LevelInfoRequest, request);
             if (debugEnable)
             {
                 Debug.Log("OnLastLevelInfoFinished:  " + response.DataAsText);
@@ -722,6 +724,7 @@ public class ConnectionManager : GameBaseBehaviour
 
         //ConsumptionRequest操作
         string currentInfo = ConvertTool.ConvertDicToStringNoT(_dic);
+        httpRequest.Tag = currentInfo;
         List<string> tempList = new List<string>();
         if (EasySaveManager.IsCommonInfoExist(FileEnum.ConsumptionRequest.ToString(), FileEnum.ConsumptionRequest.ToString()))
         {
@@ -750,7 +753,7 @@ public class ConnectionManager : GameBaseBehaviour
             }
             if (tempList.Count > 0)
             {
-                tempList.RemoveAt(tempList.Count - 1);
+                tempList.Remove(request.Tag as string);
                 EasySaveManager.SaveCommonStringList(tempList, FileEnum.ConsumptionRequest.ToString(), FileEnum.ConsumptionRequest.ToString());
             }
 
@@ -793,6 +796,7 @@ public class ConnectionManager : GameBaseBehaviour
         string url = ConvertDataToUrl(_dic, buyUrl);
         //2.创建httpRequest
         var httpRequest = new HTTPRequest(new Uri(url), HTTPMethods.Get, false, OnLastConsumptionFinished);
+        httpRequest.Tag = ConvertTool.ConvertDicToStringNoT(_dic);
         httpRequest.Timeout = TimeSpan.FromSeconds(3);
         //3.发送
         httpRequest.Send();
@@ -803,9 +807,9 @@ public class ConnectionManager : GameBaseBehaviour
     /// </summary>
     private void OnLastConsumptionFinished(HTTPRequest request, HTTPResponse response)
     {
-        if (response != null)
+        if (response != null && response.IsSuccess)
         {
-            EasySaveManager.SaveCommonStringList(new List<string>(), FileEnum.ConsumptionRequest.ToString(), FileEnum.ConsumptionRequest.ToString());
+            RemoveSavedRequest(FileEnum.ConsumptionRequest, request);
             if (debugEnable)
             {
                 Debug.Log("OnLastConsumptionFinished:  " + response.DataAsText);
@@ -846,6 +850,7 @@ public class ConnectionManager : GameBaseBehaviour
 
         //ReChargeRequest操作
         string currentInfo = ConvertTool.ConvertDicToStringNoT(_dic);
+        httpRequest.Tag = currentInfo;
         List<string> tempList = new List<string>();
         if (EasySaveManager.IsCommonInfoExist(FileEnum.ReChargeRequest.ToString(), FileEnum.ReChargeRequest.ToString()))
         {
@@ -874,7 +879,7 @@ public class ConnectionManager : GameBaseBehaviour
             }
             if (tempList.Count > 0)
             {
-                tempList.RemoveAt(tempList.Count - 1);
+                tempList.Remove(request.Tag as string);
                 EasySaveManager.SaveCommonStringList(tempList, FileEnum.ReChargeRequest.ToString(), FileEnum.ReChargeRequest.ToString());
             }
 
@@ -917,6 +922,7 @@ public class ConnectionManager : GameBaseBehaviour
         string url = ConvertDataToUrl(_dic, payUrl);
         //2.创建httpRequest
         var httpRequest = new HTTPRequest(new Uri(url), HTTPMethods.Get, false, OnLastRechargeFinished);
+        httpRequest.Tag = ConvertTool.ConvertDicToStringNoT(_dic);
         httpRequest.Timeout = TimeSpan.FromSeconds(3);
         //3.发送
         httpRequest.Send();
@@ -927,9 +933,9 @@ public class ConnectionManager : GameBaseBehaviour
     /// </summary>
     private void OnLastRechargeFinished(HTTPRequest request, HTTPResponse response)
     {
-        if (response != null)
+        if (response != null && response.IsSuccess)
         {
-            EasySaveManager.SaveCommonStringList(new List<string>(), FileEnum.ReChargeRequest.ToString(), FileEnum.ReChargeRequest.ToString());
+            RemoveSavedRequest(FileEnum.ReChargeRequest, request);
             if (debugEnable)
             {
                 Debug.Log("OnLastConsumptionFinished:  " + response.DataAsText);
@@ -970,6 +976,7 @@ public class ConnectionManager : GameBaseBehaviour
 
         //AddCoinsRequest操作
         string currentInfo = ConvertTool.ConvertDicToStringNoT(_dic);
+        httpRequest.Tag = currentInfo;
         List<string> tempList = new List<string>();
         if (EasySaveManager.IsCommonInfoExist(FileEnum.AddCoinsRequest.ToString(), FileEnum.AddCoinsRequest.ToString()))
         {
@@ -998,7 +1005,7 @@ public class ConnectionManager : GameBaseBehaviour
             }
             if (tempList.Count > 0)
             {
-                tempList.RemoveAt(tempList.Count - 1);
+                tempList.Remove(request.Tag as string);
                 EasySaveManager.SaveCommonStringList(tempList, FileEnum.AddCoinsRequest.ToString(), FileEnum.AddCoinsRequest.ToString());
             }
 
@@ -1041,6 +1048,7 @@ public class ConnectionManager : GameBaseBehaviour
         string url = ConvertDataToUrl(_dic, addcoinsUrl);
         //2.创建httpRequest
         var httpRequest = new HTTPRequest(new Uri(url), HTTPMethods.Get, false, OnLastAddCoinsFinished);
+        httpRequest.Tag = ConvertTool.ConvertDicToStringNoT(_dic);
         httpRequest.Timeout = TimeSpan.FromSeconds(3);
         //3.发送
         httpRequest.Send();
@@ -1051,9 +1059,9 @@ public class ConnectionManager : GameBaseBehaviour
     /// </summary>
     private void OnLastAddCoinsFinished(HTTPRequest request, HTTPResponse response)
     {
-        if (response != null)
+        if (response != null && response.IsSuccess)
         {
-            EasySaveManager.SaveCommonStringList(new List<string>(), FileEnum.AddCoinsRequest.ToString(), FileEnum.AddCoinsRequest.ToString());
+            RemoveSavedRequest(FileEnum.AddCoinsRequest, request);
             if (debugEnable)
             {
                 Debug.Log("OnLastConsumptionFinished:  " + response.DataAsText);
@@ -1254,6 +1262,7 @@ public class ConnectionManager : GameBaseBehaviour
 
         //AreaLockRequest操作
         string currentInfo = ConvertTool.ConvertDicToStringNoT(_dic);
+        httpRequest.Tag = currentInfo;
         List<string> tempList = new List<string>();
         if (EasySaveManager.IsCommonInfoExist(FileEnum.AreaLockRequest.ToString(), FileEnum.AreaLockRequest.ToString()))
         {
@@ -1282,7 +1291,7 @@ public class ConnectionManager : GameBaseBehaviour
             }
             if (tempList.Count > 0)
             {
-                tempList.RemoveAt(tempList.Count - 1);
+                tempList.Remove(request.Tag as string);
                 EasySaveManager.SaveCommonStringList(tempList, FileEnum.AreaLockRequest.ToString(), FileEnum.AreaLockRequest.ToString());
             }
 
@@ -1325,6 +1334,7 @@ public class ConnectionManager : GameBaseBehaviour
         string url = ConvertDataToUrl(_dic, areaLockUrl);
         //2.创建httpRequest
         var httpRequest = new HTTPRequest(new Uri(url), HTTPMethods.Get, false, OnLastAreaLockFinished);
+        httpRequest.Tag = ConvertTool.ConvertDicToStringNoT(_dic);
         httpRequest.Timeout = TimeSpan.FromSeconds(3);
         //3.发送
         httpRequest.Send();
@@ -1335,9 +1345,9 @@ public class ConnectionManager : GameBaseBehaviour
     /// </summary>
     private void OnLastAreaLockFinished(HTTPRequest request, HTTPResponse response)
     {
-        if (response != null)
+        if (response != null && response.IsSuccess)
         {
-            EasySaveManager.SaveCommonStringList(new List<string>(), FileEnum.AreaLockRequest.ToString(), FileEnum.AreaLockRequest.ToString());
+            RemoveSavedRequest(FileEnum.AreaLockRequest, request);
             if (debugEnable)
             {
                 Debug.Log("OnLastAreaLockFinished:  " + response.DataAsText);
@@ -1377,6 +1387,7 @@ public class ConnectionManager : GameBaseBehaviour
 
         //EnergyRequest操作
         string currentInfo = ConvertTool.ConvertDicToStringNoT(_dic);
+        httpRequest.Tag = currentInfo;
         List<string> tempList = new List<string>();
         if (EasySaveManager.IsCommonInfoExist(FileEnum.EnergyRequest.ToString(), FileEnum.EnergyRequest.ToString()))
         {
@@ -1405,7 +1416,7 @@ public class ConnectionManager : GameBaseBehaviour
             }
             if (tempList.Count > 0)
             {
-                tempList.RemoveAt(tempList.Count - 1);
+                tempList.Remove(request.Tag as string);
                 EasySaveManager.SaveCommonStringList(tempList, FileEnum.EnergyRequest.ToString(), FileEnum.EnergyRequest.ToString());
             }
 
@@ -1448,6 +1459,7 @@ public class ConnectionManager : GameBaseBehaviour
         string url = ConvertDataToUrl(_dic, energyUrl);
         //2.创建httpRequest
         var httpRequest = new HTTPRequest(new Uri(url), HTTPMethods.Get, false, OnLastEnergyFinished);
+        httpRequest.Tag = ConvertTool.ConvertDicToStringNoT(_dic);
         httpRequest.Timeout = TimeSpan.FromSeconds(3);
         //3.发送
         httpRequest.Send();
@@ -1458,9 +1470,9 @@ public class ConnectionManager : GameBaseBehaviour
     /// </summary>
     private void OnLastEnergyFinished(HTTPRequest request, HTTPResponse response)
     {
-        if (response != null)
+        if (response != null && response.IsSuccess)
         {
-            EasySaveManager.SaveCommonStringList(new List<string>(), FileEnum.EnergyRequest.ToString(), FileEnum.EnergyRequest.ToString());
+            RemoveSavedRequest(FileEnum.EnergyRequest, request);
             if (debugEnable)
             {
                 Debug.Log("OnLastEnergyFinished:  " + response.DataAsText);
@@ -1500,6 +1512,7 @@ public class ConnectionManager : GameBaseBehaviour
 
         //EnergyTimeRequest操作
         string currentInfo = ConvertTool.ConvertDicToStringNoT(_dic);
+        httpRequest.Tag = currentInfo;
         List<string> tempList = new List<string>();
         if (EasySaveManager.IsCommonInfoExist(FileEnum.EnergyTimeRequest.ToString(), FileEnum.EnergyTimeRequest.ToString()))
         {
@@ -1528,7 +1541,7 @@ public class ConnectionManager : GameBaseBehaviour
             }
             if (tempList.Count > 0)
             {
-                tempList.RemoveAt(tempList.Count - 1);
+                tempList.Remove(request.Tag as string);
                 EasySaveManager.SaveCommonStringList(tempList, FileEnum.EnergyTimeRequest.ToString(), FileEnum.EnergyTimeRequest.ToString());
             }
 
@@ -1571,6 +1584,7 @@ public class ConnectionManager : GameBaseBehaviour
         string url = ConvertDataToUrl(_dic, energyUrl);
         //2.创建httpRequest
         var httpRequest = new HTTPRequest(new Uri(url), HTTPMethods.Get, false, OnLastEnergyTimeFinished);
+        httpRequest.Tag = ConvertTool.ConvertDicToStringNoT(_dic);
         httpRequest.Timeout = TimeSpan.FromSeconds(3);
         //3.发送
         httpRequest.Send();
@@ -1581,9 +1595,9 @@ public class ConnectionManager : GameBaseBehaviour
     /// </summary>
     private void OnLastEnergyTimeFinished(HTTPRequest request, HTTPResponse response)
     {
-        if (response != null)
+        if (response != null && response.IsSuccess)
         {
-            EasySaveManager.SaveCommonStringList(new List<string>(), FileEnum.EnergyTimeRequest.ToString(), FileEnum.EnergyTimeRequest.ToString());
+            RemoveSavedRequest(FileEnum.EnergyTimeRequest, request);
             if (debugEnable)
             {
                 Debug.Log("OnLastEnergyTimeFinished:  " + response.DataAsText);
@@ -2394,6 +2408,19 @@ public class ConnectionManager : GameBaseBehaviour
         url += "sig=" + sig;
 
         return url;
+    }
+
+    /// <summary>
+    /// Drops the one saved request that this request sent, kept in its Tag, from the list of that kind.
+    /// </summary>
+    private void RemoveSavedRequest(FileEnum file, HTTPRequest request)
+    {
+        if (EasySaveManager.IsCommonInfoExist(file.ToString(), file.ToString()))
+        {
+            List<string> tempList = EasySaveManager.LoadCommonStringList(file.ToString(), file.ToString());
+            tempList.Remove(request.Tag as string);
+            EasySaveManager.SaveCommonStringList(tempList, file.ToString(), file.ToString());
+        }
     }
     #endregion
 

@@ -40,6 +40,8 @@ namespace BestHTTP
         /// <summary>How long the request may take once the connection is made.</summary>
         public TimeSpan Timeout { get; set; }
         public int MaxRedirects { get; set; }
+        /// <summary>Any object the caller keeps with the request, handed back with it to the callback.</summary>
+        public object Tag { get; set; }
 
         public HTTPRequest Send()
         {
@@ -92,7 +94,7 @@ namespace BestHTTP
                         using (HttpResponseMessage answer = await client.SendAsync(message, requestTimer.Token))
                         {
                             byte[] data = await answer.Content.ReadAsByteArrayAsync(requestTimer.Token);
-                            Finish(HTTPRequestStates.Finished, new HTTPResponse(data), null);
+                            Finish(HTTPRequestStates.Finished, new HTTPResponse((int)answer.StatusCode, data), null);
                         }
                     }
                 }
@@ -133,9 +135,18 @@ namespace BestHTTP
     {
         private readonly byte[] data;
 
-        internal HTTPResponse(byte[] data)
+        internal HTTPResponse(int statusCode, byte[] data)
         {
+            StatusCode = statusCode;
             this.data = data;
+        }
+
+        public int StatusCode { get; private set; }
+
+        /// <summary>True for a 2xx status.</summary>
+        public bool IsSuccess
+        {
+            get { return StatusCode >= 200 && StatusCode < 300; }
         }
 
         public string DataAsText
