@@ -138,6 +138,10 @@ public class EnergySpace
 			
 			GameManager.Instance().EnergySystem.CountDownEnergy();
 			}
+			else
+			{
+				_lastTime += second;
+			}
 		}
 	}
 
