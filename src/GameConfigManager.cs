@@ -403,6 +403,11 @@ public class GameConfigManager : MonoBehaviour
         {
             _instance = this;
         }
+        else if (_instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
 
         filePath = "/Resources/GameConfig/";
         _configData = new GameConfigData();
