@@ -181,6 +181,7 @@ public class GuideManager : MonoBehaviour
 						else
 						{
 							SkipGuid();
+							return;
 						}
 					}
 				}
