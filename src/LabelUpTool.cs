@@ -62,9 +62,9 @@ public class LabelUpTool : MonoBehaviour
 	
 	///更新blood数值
 	private void UpdateBloodValue(float value){
-		// A zero change releases the bar without starting a tween.
+		// A zero change starts no tween and moves straight on to the next queued change.
 		if(value==0){
-			isPlaying=false;
+			UpdateBloodComplete();
 			return;
 		}
 		if(hpBGSprite!=null){
@@ -91,8 +91,9 @@ public class LabelUpTool : MonoBehaviour
 		// being queued again.
 		isPlaying=false;
 		if(addList!=null && addList.Count>0){
-			AddStateObj(StateObjEnum.LabelObj, addList[0], parentPanel);
-			addList.Remove(addList[0]);
+			float nextValue=addList[0];
+			addList.RemoveAt(0);
+			AddStateObj(StateObjEnum.LabelObj, nextValue, parentPanel);
 		}			
 	}
 	
@@ -127,8 +128,9 @@ public class LabelUpTool : MonoBehaviour
 		ObjectPoolManager.Unspawn(tranObj);
 		isPlaying=false;
 		if(addList!=null && addList.Count>0){
-			AddStateObj(StateObjEnum.LabelObj, addList[0], parentPanel);
-			addList.Remove(addList[0]);	
+			float nextValue=addList[0];
+			addList.RemoveAt(0);
+			AddStateObj(StateObjEnum.LabelObj, nextValue, parentPanel);
 		}
 	}
 	
