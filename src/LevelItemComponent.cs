@@ -58,14 +58,14 @@ public class LevelItemComponent : GameBaseComponent {
 	}
     void OnEnable()
     {
-        // Hides the label one frame after enabling, then reopens and refreshes it 0.25 seconds
-        // later so it redraws even when the count has not changed.
+        // Hides the label one frame after enabling, then reopens it when the count is positive and
+        // refreshes it 0.25 seconds later so it redraws even when the count has not changed.
         ScheduledTaskManager.main.WaitForFrame(0).Then(() =>
         {
             _countLabel.IsOpen = false;
             ScheduledTaskManager.main.WaitFor(0.25f).Then(() =>
             {
-                _countLabel.IsOpen = true;
+                _countLabel.IsOpen = _itemCount > 0;
                 _countLabel.Refresh();
                 // Refresh result is wrong after screen roate
                 // Due to no change count, need to wait count chage, use other property resolve it
