@@ -22,9 +22,9 @@ public class MatchSuper : MatchBase
 		{
 			foreach (Tile tile in _rows)
 			{
-				// This test has no negation, unlike the other match types, so only partners
+				// As in the other match types, only partners not
 				// flagged newlyConverted are destructed here.
-				if (tile.newlyConverted)
+				if (!tile.newlyConverted)
 				{
 					tile.Destruct(data);
 				}
@@ -36,7 +36,7 @@ public class MatchSuper : MatchBase
 		{
 			foreach (Tile tile in _Cols)
 			{
-				if (tile.newlyConverted)
+				if (!tile.newlyConverted)
 				{
 					tile.Destruct(data);
 				}
