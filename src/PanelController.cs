@@ -171,7 +171,7 @@ public class PanelController : GameBaseBehaviour{
 	}
 
 	/// <summary>
-	/// Clears _instance, so any static call made after this point throws.
+	/// Clears _instance when this is the live controller, so any static call made after that point throws.
 	/// </summary>
 	void OnDestroy()
 	{
@@ -188,7 +188,10 @@ public class PanelController : GameBaseBehaviour{
         panelList.Clear();
         panelList = null;
         
-       _instance = null;
+       if (_instance == this)
+       {
+           _instance = null;
+       }
 	}
 
 	/// <summary>
@@ -409,9 +412,11 @@ public class PanelController : GameBaseBehaviour{
 	
 	private void DisposeAllPanel()
 	{
-		// openedList and _currentPanel are not cleared here, so HasOpened and GetTopPanel still
+		// openedList and _currentPanel are cleared here, so HasOpened and GetTopPanel no longer
 		// report the old panels.
 		openedCount = 0;
+		openedList.Clear();
+		_currentPanel = null;
 		foreach (KeyValuePair<UIPanelEnum, GameObject> kv_pair in panelDic)
 		{
 			GameBasePanel bp = kv_pair.Value.GetComponent<GameBasePanel>();
