@@ -4,8 +4,8 @@ using System.Collections.Generic;
 using System.IO;
 
 /// <summary>
-/// Test: downloads an image, shows it, writes it as PNG under Resources, then loads it back by
-/// name.
+/// Test: downloads an image, shows it, writes it as PNG under Resources, then loads it back from
+/// the written file.
 /// </summary>
 public class SavePhotoTest : MonoBehaviour 
 {
@@ -65,9 +65,11 @@ public class SavePhotoTest : MonoBehaviour
 
 	private void LoadTexture()
 	{
-		// Resources.Load only finds assets packed into Resources at build time. It returns null
-		// when no Texture2D named myPicoh is there.
-		_2d = Resources.Load("myPicoh" , typeof(Texture2D)) as Texture2D;
+		// Reads the PNG written above back from the same platform path and decodes it into a
+		// new Texture2D.
+		string path = (Application.platform == RuntimePlatform.Android ? Application.persistentDataPath : Application.dataPath) + "/Resources/myPicoh.png";
+		_2d = new Texture2D(2, 2);
+		_2d.LoadImage(File.ReadAllBytes(path));
 
 		_tk.texture = _2d;
 		_tk.UpdateMe();

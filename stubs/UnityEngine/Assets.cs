@@ -67,14 +67,19 @@ namespace UnityEngine
         byte[] _png;
         public Texture2D() { }
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        internal Texture2D(byte[] png)
+        internal Texture2D(byte[] png) { LoadImage(png); }
+
+        /// <summary>Takes the image's bytes and its size from a PNG header; false when the bytes are no PNG.</summary>
+        public bool LoadImage(byte[] png)
         {
             _png = png;
             if (png != null && png.Length > 24 && png[1] == 'P' && png[2] == 'N' && png[3] == 'G')
             {
                 width = (png[16] << 24) | (png[17] << 16) | (png[18] << 8) | png[19];
                 height = (png[20] << 24) | (png[21] << 16) | (png[22] << 8) | png[23];
+                return true;
             }
+            return false;
         }
 
         /// <summary>The image as PNG: the bytes it was loaded from, or a blank (transparent) image of its size.</summary>
