@@ -22,8 +22,6 @@ public class TencentPlatform : PlatformBase, PlatformInterface
     }
     public void ShareToQQZone(string title, string summary, string URL, string imageURL)
     {
-        imageURL = "/storage/emulated/0/DCIM/Camera/IMG_20140825_151823.jpg";
-        URL = "http://bbs.open.qq.com/thread-5353238-1-1.html";
         using (AndroidJavaObject obj_Activity = jc.GetStatic<AndroidJavaObject>("currentActivity"))
         {
             obj_Activity.Call("ShareToQQZone", obj_Activity, title, summary, URL, imageURL);
