@@ -1005,8 +1005,9 @@ public class Tile : TileBehaviour
             // On a match, the first Normal tile in the run is given a new colour, which breaks the
             // line. Only one tile per direction is recoloured, so a caller may need to check
             // again.
-            foreach (RaycastHit2D hit in hits_right)
+            for (int i = 0; i < m_Score_horizontal - 1; i++)
             {
+                RaycastHit2D hit = hits_right[i];
                 TileContainerBase container = hit.collider.GetComponent<TileContainerBase> ();
                 Tile thisTile = container.GetCurrentTile ();
                 if (thisTile._tileType == TileTypeEnum.Normal)
@@ -1026,8 +1027,9 @@ public class Tile : TileBehaviour
         {
             tileMatched = true;
 
-            foreach (RaycastHit2D hit in hits_down)
+            for (int i = 0; i < m_Score_vertical - 1; i++)
             {
+                RaycastHit2D hit = hits_down[i];
                 TileContainerBase container = hit.collider.GetComponent<TileContainerBase> ();
                 Tile thisTile = container.GetCurrentTile ();
                 if (thisTile._tileType == TileTypeEnum.Normal)
