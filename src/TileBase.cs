@@ -68,7 +68,7 @@ public abstract class TileBase {
 				} else {
 						_tileElemntType = value;
 
-						if (_tile.tileType != TileTypeEnum.SpiderWeb || _tile.tileType != TileTypeEnum.Item) {
+						if (_tile.tileType != TileTypeEnum.SpiderWeb && _tile.tileType != TileTypeEnum.Item) {
 								// update your sprite
 								SetTileElementType (_tileElemntType);
 						}
