@@ -1664,8 +1664,8 @@ public class TileBehaviour : MonoBehaviour
 
     public bool ProcessHit(RaycastHit2D hit, TileStateData data)
     {
-        // The hit must have a collider, since it is read without a check.
-        TileContainerBase currentContainer = hit.collider.GetComponent<TileContainerBase>();
+        // A hit without a collider is treated as hitting no container.
+        TileContainerBase currentContainer = hit.collider ? hit.collider.GetComponent<TileContainerBase>() : null;
         if (currentContainer)
         {
             Tile tile = currentContainer.GetCurrentTile();
