@@ -82,10 +82,9 @@ public class TileGameCenter : MonoBehaviour {
         int adjustOffset1 = (int)adjustOffset;
         // For 17 columns max, 11 current and size 70: (595-385)*0.5 = 105.
         float tmp1 = (columnCountMax * containerSize * 0.5f - totalSize * 0.5f) * 0.5f;
-        // Convert.ToInt32 on the string form throws if the text is not a whole number, so these
-        // halves must come out whole.
-        int adjustOffset2 = System.Convert.ToInt32(tmp1.ToString());
-        int containerLoc = System.Convert.ToInt32((totalSize * 0.5f).ToString());
+        // Convert.ToInt32 rounds these halves to the nearest whole pixel.
+        int adjustOffset2 = System.Convert.ToInt32(tmp1);
+        int containerLoc = System.Convert.ToInt32(totalSize * 0.5f);
         // With size 70 and 11 columns: 385 + 105 - 86 = 404 pixels.
         containerLoc = containerLoc + adjustOffset2 - adjustOffset1;//+注释: 容器gameObject应放的位置
         _centerAnchor.AnchorOffsetPixels = new Vector2(0, containerLoc);
