@@ -24,6 +24,7 @@ public class TileSpawnerStationaryState : TileBaseState
 		private Task _spawnItemRoutine;
 		private Task _spawnRoutine;
 		private Task _spawnRandomItem;
+		private List<Tile> _watchedTiles = new List<Tile>();
 
 		public TileSpawnerStationaryState()
 		{}
@@ -86,11 +87,12 @@ public class TileSpawnerStationaryState : TileBaseState
 		
 		/// <summary>
 		/// Marks the chosen container Filled before spawning, so a second destroy in the same frame
-		/// picks a different container. If none is free, the position stays Vector3.zero.
+		/// picks a different container. If none is free, nothing spawns.
 		/// </summary>
 		private void SpawnTileRoutine()
 		{
 				Vector3 position = Vector3.zero;
+				bool found = false;
 			
 			
          	foreach(TileContainerBase upContainer in _containersUpwards)
@@ -100,11 +102,14 @@ public class TileSpawnerStationaryState : TileBaseState
 							{
 								position = upContainer.GetPosition();
 								upContainer.containerState = TileContainerStateEnum.Filled;
+								found = true;
 								break;
 							}
 				}
 			
 				
+				if(!found)
+					return;
 				TileStateData data = new TileStateData();
 				data.targetPosition = position;
 
@@ -132,9 +137,10 @@ public class TileSpawnerStationaryState : TileBaseState
 									TileGameManager.Instance.stepsCount = 0;
 								}
 								
-								// Returns even when the drawn item is None, so no normal tile
-								// spawns on this call.
-								return;
+								// Returns only when an item was drawn; a None draw falls through
+								// to a normal tile.
+								if( data.itemType != ItemTypeEnum.None )
+									return;
 					}	
 					}else if(TileGameManager.Instance.currentItemInScreen < ConditionConfig.Instance.itemCountMax )
 					{
@@ -151,7 +157,8 @@ public class TileSpawnerStationaryState : TileBaseState
 								TileGameManager.Instance.stepsCount = 0;
 							}
 								
-							return;
+							if( data.itemType != ItemTypeEnum.None )
+								return;
 						}
 					}
 			}
@@ -412,6 +419,7 @@ public class TileSpawnerStationaryState : TileBaseState
 							   && hitTile.tileType != TileTypeEnum.SpiderWeb)
 							{
 							    hitTile.OnContainerTileDestroyEvent += OnSpawnTileDestroy;
+							    _watchedTiles.Add(hitTile);
 							}
 					}
 				}
@@ -435,6 +443,9 @@ public class TileSpawnerStationaryState : TileBaseState
 	{
 		TileGameManager.Instance.OnDropCheckEvent -= OnDropCheck;
 		tile.OnContainerTileDestroyEvent -= OnSpawnTileDestroy;
+		foreach(Tile watchedTile in _watchedTiles)
+			watchedTile.OnContainerTileDestroyEvent -= OnSpawnTileDestroy;
+		_watchedTiles.Clear();
 		if(_ground != null)
 			_ground.OnGroundStillEvent -= OnGroundStillChanged;
 	}
