@@ -425,10 +425,11 @@ public class TileStateMachine : MonoBehaviour
         }
 
         TileBaseState temp = _currentState;
+        TileBaseState target = _previousState;
         _currentState.OnExit();
-        object data = _previousState.GetDataObject();
-        GoToState(_previousState, data);
-        _currentState = _previousState;
+        object data = target.GetDataObject();
+        GoToState(target, data);
+        _currentState = target;
         _previousState = temp;
     }
 
