@@ -75,7 +75,7 @@ public class TileSwitchState : TileBaseState
 			{
 				if(_sourceTile.newlyConverted)
 					{
-						if(tile.matchResult.matchType != TileMatchType.NoMatch)
+						if(tile.matchResult != null && tile.matchResult.matchType != TileMatchType.NoMatch)
 						   TileGameManager.Instance.tileMerge.MergeMatch(tile.matchResult);
 						else
 						{
