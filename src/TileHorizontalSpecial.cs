@@ -88,8 +88,8 @@ public class TileHorizontalSpecial : TileBase
 
 	private void SpawnSpecialParticleHorizon()
 	{
-		// For elements not listed, _parObject keeps its earlier value, and that object is what
-		// gets parented below.
+		// For elements not listed no effect is spawned or parented.
+		_parObject = null;
 		switch (_tile.tileElementType)
 		{
 		case TileElementEnum.TileFire:
@@ -111,7 +111,10 @@ public class TileHorizontalSpecial : TileBase
 			_parObject = EffectLibrary.GetInstance().PurPleSpecial(_tile.GetPosition());
 			break;
 		}
-		SpawnSpecialRoutineHorizon(_parObject);
+		if (_parObject != null)
+		{
+			SpawnSpecialRoutineHorizon(_parObject);
+		}
 	}
 
 	private void SpawnSpecialRoutineHorizon(GameObject par)

@@ -140,6 +140,7 @@ public class TileT : TileBase
 		}
 
 		// Spawn new particle
+		_parObject = null;
 		switch (_tile.tileElementType)
 		{
 			case TileElementEnum.TileFire:
@@ -173,7 +174,10 @@ public class TileT : TileBase
 					break;
 				}
 		}
-		SpawnParticleTRoutine(_parObject);
+		if (_parObject != null)
+		{
+			SpawnParticleTRoutine(_parObject);
+		}
 	}
 
 	private void SpawnParticleTRoutine(GameObject par)

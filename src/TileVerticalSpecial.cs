@@ -88,8 +88,8 @@ public class TileVerticalSpecial : TileBase
 
 	private void SpawnSpecialParticleVertical()
 	{
-		// For elements not listed, _parObject keeps its earlier value, and that object is what
-		// gets parented below.
+		// For elements not listed no effect is spawned or parented.
+		_parObject = null;
 		switch (_tile.tileElementType)
 		{
 		case TileElementEnum.TileFire:
@@ -111,7 +111,10 @@ public class TileVerticalSpecial : TileBase
 			_parObject = EffectLibrary.GetInstance().PurPleSpecial(_tile.GetPosition());
 			break;
 		}
-		SpawnSpecialRoutineVertical(_parObject);
+		if (_parObject != null)
+		{
+			SpawnSpecialRoutineVertical(_parObject);
+		}
 	}
 
 	private void SpawnSpecialRoutineVertical(GameObject par)
