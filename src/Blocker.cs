@@ -466,7 +466,7 @@ public class Blocker : MonoBehaviour {
 			foreach (RaycastHit2D hit in hitsUp) 
 			{
 				TileContainerBase containerUp = hit.collider.GetComponent<TileContainerBase>();
-				if ((bool)containerUp)
+				if (containerUp)
 				{
 					if(containerUp.containerType == TileContainerTypeEnum.Normal
   						|| containerUp.containerType == TileContainerTypeEnum.Ceiling

@@ -48,10 +48,10 @@ public class TileFiveSpecial : TileBase
 	{
 		// Returns any existing particle child to the pool so refreshes do not stack effects.
 		// Element and item type are cleared because this tile has no colour.
-		ParticleSystem componentInChildren = ((Component)_tile).GetComponentInChildren<ParticleSystem>();
-		if ((bool)componentInChildren)
+		ParticleSystem existingParticle = _tile.GetComponentInChildren<ParticleSystem>();
+		if (existingParticle)
 		{
-			ObjectPoolManager.Unspawn(componentInChildren.transform);
+			ObjectPoolManager.Unspawn(existingParticle.transform);
 		}
 		_tile.SetElementType(TileElementEnum.None);
 		_tile.SetItemTypeSimple(ItemTypeEnum.None);
@@ -76,8 +76,8 @@ public class TileFiveSpecial : TileBase
 		// 0 puts the effect at local z -0.01.
 		ScheduledTaskManager.main.WaitForFrame(1).Then(delegate
 		{
-			par.transform.parent = ((Component)_tile).transform;
-			Vector3 position = ((Component)_tile).transform.position;
+			par.transform.parent = _tile.transform;
+			Vector3 position = _tile.transform.position;
 			par.transform.localPosition = new Vector3(0f, 0f, position.z - 0.01f);
 		});
 	}

@@ -40,18 +40,18 @@ public class TileVerticalSpecial : TileBase
 
 	public override void Refresh()
 	{
-		ParticleSystem componentInChildren = ((Component)_tile).GetComponentInChildren<ParticleSystem>();
-		if ((bool)componentInChildren)
+		ParticleSystem existingParticle = _tile.GetComponentInChildren<ParticleSystem>();
+		if (existingParticle)
 		{
-			ObjectPoolManager.Unspawn(componentInChildren.transform);
+			ObjectPoolManager.Unspawn(existingParticle.transform);
 		}
 		// A colourless tile first gets a random colour. Random.Range excludes max, so a count of 6
 		// picks values 1 to 5.
 		if (_tile.tileElementType == TileElementEnum.None && _tile.GetElementTypeCount() > 0)
 		{
 			int max = _tile.GetElementTypeCount();
-			int num = Random.Range(1, max);
-			_tile.tileElementType = (TileElementEnum)num;
+			int randomIndex = Random.Range(1, max);
+			_tile.tileElementType = (TileElementEnum)randomIndex;
 			_tile.SetEditorNormalTileItemType(_tile.tileElementType);
 		}
 		// Both the sprite and the effect depend on the element, so they run after the colour is
@@ -123,8 +123,8 @@ public class TileVerticalSpecial : TileBase
 		// minus 0.01.
 		ScheduledTaskManager.main.WaitForFrame(1).Then(delegate
 		{
-			par.transform.parent = ((Component)_tile).transform;
-			Vector3 position = ((Component)_tile).transform.position;
+			par.transform.parent = _tile.transform;
+			Vector3 position = _tile.transform.position;
 			par.transform.localPosition = new Vector3(0f, 0f, position.z - 0.01f);
 		});
 	}
