@@ -18,15 +18,15 @@ public class TileDiscolourTile : TileNormal
 	/// </summary>
 	private TileElementEnum RandomNextElementType()
 	{
-		int num = 7;
-		int num2 = ConditionConfig.Instance.tileElementCount + 1;
-		num2 = ((num2 >= 4) ? ((num <= num2) ? num : num2) : num);
-		int num3 = Random.Range(1, num2);
-		while (num3 == (int)_tile.tileElementType)
+		int maxCount = 7;
+		int count = ConditionConfig.Instance.tileElementCount + 1;
+		count = ((count >= 4) ? ((maxCount <= count) ? maxCount : count) : maxCount);
+		int element = Random.Range(1, count);
+		while (element == (int)_tile.tileElementType)
 		{
-			num3 = Random.Range(1, num2);
+			element = Random.Range(1, count);
 		}
-		return (TileElementEnum)num3;
+		return (TileElementEnum)element;
 	}
 
 	/// <summary>
