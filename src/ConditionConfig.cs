@@ -231,7 +231,7 @@ public class ConditionConfig : MonoBehaviour
     void WaitToInit()
     {
         ScheduledTaskManager.main
-            .WaitFor((float)(0.1f))
+            .WaitFor(0.1f)
             .Then(() =>
         {
             int itemCount = TileGameManager.Instance.GetItemCount();
