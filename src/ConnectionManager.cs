@@ -621,16 +621,7 @@ public class ConnectionManager : GameBaseBehaviour
         }
         if (response != null)
         {
-            List<string> tempList = new List<string>();
-            if (EasySaveManager.IsCommonInfoExist(FileEnum.LevelInfoRequest.ToString(), FileEnum.LevelInfoRequest.ToString()))
-            {
-                tempList = EasySaveManager.LoadCommonStringList(FileEnum.LevelInfoRequest.ToString(), FileEnum.LevelInfoRequest.ToString());
-            }
-            if (tempList.Count > 0)
-            {
-                tempList.Remove(request.Tag as string);
-                EasySaveManager.SaveCommonStringList(tempList, FileEnum.LevelInfoRequest.ToString(), FileEnum.LevelInfoRequest.ToString());
-            }
+            RemoveSavedRequest(FileEnum.LevelInfoRequest, request);
 
             if (!this.connectServerSuc)
             {                
@@ -746,16 +737,7 @@ public class ConnectionManager : GameBaseBehaviour
         }
         if (response != null)
         {
-            List<string> tempList = new List<string>();
-            if (EasySaveManager.IsCommonInfoExist(FileEnum.ConsumptionRequest.ToString(), FileEnum.ConsumptionRequest.ToString()))
-            {
-                tempList = EasySaveManager.LoadCommonStringList(FileEnum.ConsumptionRequest.ToString(), FileEnum.ConsumptionRequest.ToString());
-            }
-            if (tempList.Count > 0)
-            {
-                tempList.Remove(request.Tag as string);
-                EasySaveManager.SaveCommonStringList(tempList, FileEnum.ConsumptionRequest.ToString(), FileEnum.ConsumptionRequest.ToString());
-            }
+            RemoveSavedRequest(FileEnum.ConsumptionRequest, request);
 
             if (!this.connectServerSuc)
             {
@@ -872,16 +854,7 @@ public class ConnectionManager : GameBaseBehaviour
         }
         if (response != null)
         {
-            List<string> tempList = new List<string>();
-            if (EasySaveManager.IsCommonInfoExist(FileEnum.ReChargeRequest.ToString(), FileEnum.ReChargeRequest.ToString()))
-            {
-                tempList = EasySaveManager.LoadCommonStringList(FileEnum.ReChargeRequest.ToString(), FileEnum.ReChargeRequest.ToString());
-            }
-            if (tempList.Count > 0)
-            {
-                tempList.Remove(request.Tag as string);
-                EasySaveManager.SaveCommonStringList(tempList, FileEnum.ReChargeRequest.ToString(), FileEnum.ReChargeRequest.ToString());
-            }
+            RemoveSavedRequest(FileEnum.ReChargeRequest, request);
 
             if (!this.connectServerSuc)
             {
@@ -998,16 +971,7 @@ public class ConnectionManager : GameBaseBehaviour
         }
         if (response != null)
         {
-            List<string> tempList = new List<string>();
-            if (EasySaveManager.IsCommonInfoExist(FileEnum.AddCoinsRequest.ToString(), FileEnum.AddCoinsRequest.ToString()))
-            {
-                tempList = EasySaveManager.LoadCommonStringList(FileEnum.AddCoinsRequest.ToString(), FileEnum.AddCoinsRequest.ToString());
-            }
-            if (tempList.Count > 0)
-            {
-                tempList.Remove(request.Tag as string);
-                EasySaveManager.SaveCommonStringList(tempList, FileEnum.AddCoinsRequest.ToString(), FileEnum.AddCoinsRequest.ToString());
-            }
+            RemoveSavedRequest(FileEnum.AddCoinsRequest, request);
 
             if (!this.connectServerSuc)
             {
@@ -1284,16 +1248,7 @@ public class ConnectionManager : GameBaseBehaviour
         }
         if (response != null)
         {
-            List<string> tempList = new List<string>();
-            if (EasySaveManager.IsCommonInfoExist(FileEnum.AreaLockRequest.ToString(), FileEnum.AreaLockRequest.ToString()))
-            {
-                tempList = EasySaveManager.LoadCommonStringList(FileEnum.AreaLockRequest.ToString(), FileEnum.AreaLockRequest.ToString());
-            }
-            if (tempList.Count > 0)
-            {
-                tempList.Remove(request.Tag as string);
-                EasySaveManager.SaveCommonStringList(tempList, FileEnum.AreaLockRequest.ToString(), FileEnum.AreaLockRequest.ToString());
-            }
+            RemoveSavedRequest(FileEnum.AreaLockRequest, request);
 
             if (!this.connectServerSuc)
             {
@@ -1409,16 +1364,7 @@ public class ConnectionManager : GameBaseBehaviour
         }
         if (response != null)
         {
-            List<string> tempList = new List<string>();
-            if (EasySaveManager.IsCommonInfoExist(FileEnum.EnergyRequest.ToString(), FileEnum.EnergyRequest.ToString()))
-            {
-                tempList = EasySaveManager.LoadCommonStringList(FileEnum.EnergyRequest.ToString(), FileEnum.EnergyRequest.ToString());
-            }
-            if (tempList.Count > 0)
-            {
-                tempList.Remove(request.Tag as string);
-                EasySaveManager.SaveCommonStringList(tempList, FileEnum.EnergyRequest.ToString(), FileEnum.EnergyRequest.ToString());
-            }
+            RemoveSavedRequest(FileEnum.EnergyRequest, request);
 
             if (!this.connectServerSuc)
             {
@@ -1534,16 +1480,7 @@ public class ConnectionManager : GameBaseBehaviour
         }
         if (response != null)
         {
-            List<string> tempList = new List<string>();
-            if (EasySaveManager.IsCommonInfoExist(FileEnum.EnergyTimeRequest.ToString(), FileEnum.EnergyTimeRequest.ToString()))
-            {
-                tempList = EasySaveManager.LoadCommonStringList(FileEnum.EnergyTimeRequest.ToString(), FileEnum.EnergyTimeRequest.ToString());
-            }
-            if (tempList.Count > 0)
-            {
-                tempList.Remove(request.Tag as string);
-                EasySaveManager.SaveCommonStringList(tempList, FileEnum.EnergyTimeRequest.ToString(), FileEnum.EnergyTimeRequest.ToString());
-            }
+            RemoveSavedRequest(FileEnum.EnergyTimeRequest, request);
 
             if (!this.connectServerSuc)
             {
