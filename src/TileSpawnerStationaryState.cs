@@ -135,12 +135,10 @@ public class TileSpawnerStationaryState : TileBaseState
 									SpawnItemByTypeEnum(data);
 									TileGameManager.Instance.currentItemInScreen+=1;
 									TileGameManager.Instance.stepsCount = 0;
-								}
-								
-								// Returns only when an item was drawn; a None draw falls through
-								// to a normal tile.
-								if( data.itemType != ItemTypeEnum.None )
+									// Returns only when an item was drawn; a None draw falls
+									// through to a normal tile.
 									return;
+								}
 					}	
 					}else if(TileGameManager.Instance.currentItemInScreen < ConditionConfig.Instance.itemCountMax )
 					{
@@ -155,10 +153,8 @@ public class TileSpawnerStationaryState : TileBaseState
 								SpawnItemByTypeEnum(data);
 								TileGameManager.Instance.currentItemInScreen+=1;
 								TileGameManager.Instance.stepsCount = 0;
-							}
-								
-							if( data.itemType != ItemTypeEnum.None )
 								return;
+							}
 						}
 					}
 			}
