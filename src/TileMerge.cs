@@ -675,9 +675,8 @@ public class TileMerge
 			if (leftOverTilesQueue.Count > 0) {
 				Tile tb = leftOverTilesQueue.Dequeue();
 
-				// If a null tile or a tile with no currentTile is dequeued, the recursion stops
-				// there, the queue keeps any remaining entries and WaitForDestroyLeftOver stays
-				// false.
+				// A null tile, one with no currentTile or one already destroying is skipped; the
+				// walk goes on until the queue is empty.
 				if(tb != null){
 					if (tb.currentTile != null) {
 						if (!tb.currentTile.TestDestroyState()){
@@ -697,12 +696,10 @@ public class TileMerge
 							}else{
 								tb.Destruct();
 							}
-							DestroyLeftOverTiles();
-						}else{
-							DestroyLeftOverTiles();
 						}
 					}
 				}
+				DestroyLeftOverTiles();
 			} 
 
 		});
