@@ -255,6 +255,8 @@ public class LevelInfoPanel : GameBasePanel
             _boosterTitle.gameObject.SetActive(false);
             return;
         }
+        _itemScrollView.gameObject.SetActive(true);
+        _boosterTitle.gameObject.SetActive(true);
         // When there are as many components as items they are reused and updated in order.
         if (_levelItemList.Count == data.Length)
         {
