@@ -464,7 +464,7 @@ public class TileStateMachine : MonoBehaviour
     }
 
     /// <summary>
-    /// userData is not forwarded; the pushed state gets the parameterless OnEnter.
+    /// As PushState, with userData passed to the pushed state's OnEnter.
     /// </summary>
     public void PushState(TileBaseState inState, object userData)
     {
@@ -480,7 +480,7 @@ public class TileStateMachine : MonoBehaviour
             {
                 _previousStateForPop = _currentState;
                 _currentState = state;
-                _currentState.OnEnter();
+                _currentState.OnEnter(userData);
                 _statePushed = true;
                 return;
             }
